@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using LibCore;
-using Utility;
 
 [Serializable]
 public class BattleReport

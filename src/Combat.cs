@@ -1008,7 +1008,7 @@ public class Combat : MonoBehaviour {
 
 		// Each escort sunk refunds its construction logistics cost to the defender's logistics
 		// used.
-		Game.M.country[defender].logisticsUsed -= Game.M.kind.ConstructionLogisticsCost((int)ICUnitsNIS.ESCORTSHIP)*Damage.ANavalDamage;
+		Game.M.country[defender].logisticsUsed -= Game.M.kind.ConstructionLogisticsCost((int)Unit.ConstructionKind.Escort)*Damage.ANavalDamage;
         
 		Game.M.replay.AddAttackOther(x, y);
         ReportManager.CombatLogAddText("<b>Defenders\n</b>Escorts " + Damage.TotalEscortsInDefense +
@@ -1123,7 +1123,7 @@ public class Combat : MonoBehaviour {
             ObjectManager.SetDamagePopup(selectorX, selectorY, 4, "1");
 
             Game.M.country[Game.M.map[Selector.X, Selector.Y].control].airTransports--;
-			Game.M.country[Game.M.map[Selector.X, Selector.Y].control].logisticsUsed -= Game.M.kind.ConstructionLogisticsCost((int)ICUnitsNIS.AIRTRANSPORTS);
+			Game.M.country[Game.M.map[Selector.X, Selector.Y].control].logisticsUsed -= Game.M.kind.ConstructionLogisticsCost((int)Unit.ConstructionKind.AirTransport);
             Game.M.country[Game.M.map[Selector.X, Selector.Y].control].airTransportsUsed--;
         }//Failure
         else {
@@ -1197,7 +1197,7 @@ public class Combat : MonoBehaviour {
             ReportManager.BattleShowParadropCombatMaker(x, y, "PARADROP - FAILURE", false, Hex.IsValidMapXY(attEscortVectorHex), Hex.IsValidMapXY(defAirDefenseHex));
             ReportManager.CombatLogAddText("Paradrop mission intercepted and aborted with 50% casualties");
             Game.M.country[Game.M.map[x, y].land.owner].airTransports--;
-			Game.M.country[Game.M.map[x, y].land.owner].logisticsUsed -= Game.M.kind.ConstructionLogisticsCost((int)ICUnitsNIS.AIRTRANSPORTS);
+			Game.M.country[Game.M.map[x, y].land.owner].logisticsUsed -= Game.M.kind.ConstructionLogisticsCost((int)Unit.ConstructionKind.AirTransport);
 
             Game.M.country[Game.M.map[x, y].land.owner].airTransportsUsed--;
 

@@ -1,10 +1,4 @@
 using System.Collections.Generic;
-using ConditionFunctions = Utility.ConditionFunctions;
-using Icons = Utility.Icons;
-using ReportManager = Utility.ReportManager;
-using MapFind = LibCore.MapFind;
-using MapFind_Invasion = LibCore.MapFind_Invasion;
-using MapFind_Convoy = LibCore.MapFind_Convoy;
 using UnityEngine;
 using System.Linq;
 

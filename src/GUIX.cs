@@ -465,7 +465,7 @@ public static class GUIX
     /// <summary>
     /// Makes a box style that has the text aligned upper right instead of in the center.
     /// </summary>
-    public static GUIStyle StyleAlignBoxRight(int fontSize)
+    public static GUIStyle StyleAlignBoxRight(int fontSize = 0)
     {
         // GUIStyle("box") copies the style from the current skin, so these helpers need to run
         // where GUI.skin is valid, such as inside OnGUI. A fontSize of 0 or below keeps the skin's

@@ -1519,9 +1519,8 @@ public class GameCycle
                     }
                     else if (IsPortSupplySourceHex(i, j, moveTurn) && Game.M.map[i, j].supply.IsPortSupplySource())
                     {
-                        // A port with stock left is drawn as disabled and an empty one as normal.
-                        // The tile constants decide how each looks.
-                        if (Game.M.map[i, j].portSupply10 > 0)
+                        // A port out of stock is drawn as disabled.
+                        if (Game.M.map[i, j].portSupply10 <= 0)
                         {
                             MapManager.ChangeSingle((int)Tilemap.Supply, i, j, (int)Constant.PortDisabled);
                         }

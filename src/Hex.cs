@@ -2796,7 +2796,7 @@ public class Hex
                             {
                                 validHex = Game.M.map[node.x, node.y].IsConvoy() &&
                                             (Game.M.map[current.position.x, current.position.y].IsConvoy() ||
-                                            (Game.M.map[current.position.x, current.position.y].IsPort() && !(Game.M.map[node.x, node.y].weather.Condition == WeatherCondition.Blizzard)));
+                                            (Game.M.map[current.position.x, current.position.y].IsPort() && !(Game.M.map[node.x, node.y].weather.Condition == Weather.Blizzard)));
                             }
                         }
                     }

@@ -1,12 +1,6 @@
 using System.Collections.Generic;
-using Icons = Utility.Icons;
-using ReportManager = Utility.ReportManager;
-using Unit_US = Main.Unit_US;
-using ExtensionMethods = Utility.ExtensionMethods;
 using UnityEngine;
 using System.Linq;
-using LibCore;
-using Utility;
 
 /// <summary>
 /// Draws a line between two hexes with the GameObject's line renderer and destroys the GameObject after the attack display time.
@@ -36,7 +30,7 @@ public class InterdictionLine : MonoBehaviour
         this.startTime = Time.time;
         LineRenderer line = base.GetComponent<LineRenderer>();
 
-        foreach (LibCore.Hex.MapXY xy in drawPath)
+        foreach (Hex.MapXY xy in drawPath)
         {
             XYLoc.Add(new Vector3(Game.M.hexMap[xy.x, xy.y].xPosition, Game.M.hexMap[xy.x, xy.y].yPosition, transform.position.z));
         }
@@ -69,7 +63,7 @@ public class InterdictionLine : MonoBehaviour
     /// </summary>
     /// <param name="start">Hex the line starts at.</param>
     /// <param name="end">Hex the line ends at.</param>
-	public static void SetPath(LibCore.Hex.MapXY start, LibCore.Hex.MapXY end)
+	public static void SetPath(Hex.MapXY start, Hex.MapXY end)
     {
         drawPath.Add(start);
         drawPath.Add(end);

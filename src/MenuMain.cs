@@ -930,7 +930,7 @@ Beta Testers - Their time, dedication, and suggestions improved WarPlan signific
       }
       else
       {
-         if (result.ErrorCode < errorCodes.Length)
+         if (result.ErrorCode >= 0 && result.ErrorCode < errorCodes.Length)
          {
             MessageManager.SendGUIMessage(errorCodes[result.ErrorCode]);
          }
@@ -953,7 +953,7 @@ Beta Testers - Their time, dedication, and suggestions improved WarPlan signific
       }
       else
       {
-         if (result.ErrorCode < errorCodes.Length)
+         if (result.ErrorCode >= 0 && result.ErrorCode < errorCodes.Length)
          {
             MessageManager.SendGUIMessage(errorCodes[result.ErrorCode]);
          }
@@ -1608,7 +1608,7 @@ Beta Testers - Their time, dedication, and suggestions improved WarPlan signific
       }
       else
       {
-         if (response.ErrorCode < errorCodes.Length)
+         if (response.ErrorCode >= 0 && response.ErrorCode < errorCodes.Length)
          {
             MessageManager.SendGUIMessage(errorCodes[response.ErrorCode]);
          }
@@ -1635,7 +1635,7 @@ Beta Testers - Their time, dedication, and suggestions improved WarPlan signific
       }
       else
       {
-         if (response.ErrorCode < errorCodes.Length)
+         if (response.ErrorCode >= 0 && response.ErrorCode < errorCodes.Length)
          {
             MessageManager.SendGUIMessage(errorCodes[response.ErrorCode]);
          }

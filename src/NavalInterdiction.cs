@@ -1,12 +1,6 @@
 using System.Collections.Generic;
-using Icons = Utility.Icons;
-using ReportManager = Utility.ReportManager;
-using Unit_US = Main.Unit_US;
-using ExtensionMethods = Utility.ExtensionMethods;
 using UnityEngine;
 using System.Linq;
-using LibCore;
-using Utility;
 
 public class NavalInterdiction
 {
@@ -23,8 +17,8 @@ public class NavalInterdiction
         bool close = false;
         Damage damage = new Damage();
         damage.ClearVariables();
-        LibCore.Hex.MapXY airS1 = LibCore.Hex.Null;
-        LibCore.Hex.MapXY airD2 = LibCore.Hex.Null;
+        Hex.MapXY airS1 = Hex.Null;
+        Hex.MapXY airD2 = Hex.Null;
         ReportManager.ClearBattleShowAndAddTitle(Game.M.country[Game.M.map[ix, iy].air.owner].politics.alliance);
         string text = string.Empty;
         //Attackers injure AirInterdiction
@@ -37,11 +31,11 @@ public class NavalInterdiction
             //Defenders injure Airdefenders because intercepting Attackers
 				airD2 = MapFind.InterceptorOverFriendlyHex(dx, dy, num);
             // An escort is looked for only once a defending interceptor exists.
-            if (LibCore.Hex.IsValidMapXY(airD2))
+            if (Hex.IsValidMapXY(airD2))
             {
 					airS1 = MapFind.EscortOverEnemyHex(dx, dy, num);
             }
-            if (LibCore.Hex.IsValidMapXY(airS1) && LibCore.Hex.IsValidMapXY(airD2))
+            if (Hex.IsValidMapXY(airS1) && Hex.IsValidMapXY(airD2))
             {
                 damage.AirVsAir(ref Game.M.map[airS1.x, airS1.y].air, ref Game.M.map[airD2.x, airD2.y].air);
                 Game.M.map[airS1.x, airS1.y].air.UseSuppressionToAttack();
@@ -59,7 +53,7 @@ public class NavalInterdiction
                 Game.M.map[airD2.x, airD2.y].air.UseSuppressionToAttack();
                 Game.M.map[airD2.x, airD2.y].air.UseOilToDefendOverFriendlyLand();
             }
-            else if (!LibCore.Hex.IsValidMapXY(airS1) && LibCore.Hex.IsValidMapXY(airD2))
+            else if (!Hex.IsValidMapXY(airS1) && Hex.IsValidMapXY(airD2))
             {
                 Game.M.map[airD2.x, airD2.y].air.UseOilToDefendOverFriendlyLand();
                 //Intercepting defender only

@@ -281,7 +281,7 @@ public class ObjectManager : MonoBehaviour
         UnitXYAndBranch.Enqueue(Hex.ConvertMapXY(x, y, 3));
     }
 
-    public static void InstantiateNavalUnit(int x, int y, bool copyOrNew)
+    public static void InstantiateNavalUnit(int x, int y, bool copyOrNew = false)
     {
         // Applies to the next naval marker spawned.
         KeepCurrentStatusOrResetFlags = copyOrNew;

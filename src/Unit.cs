@@ -14,6 +14,11 @@ public class Unit
     public const Int32 LandDL1ProdImage = 32;
     public const Int32 AirDL1ProdImage = 33;
 
+    // Construction kinds (index of Kind.constructionName, 11 support types 0..10): 1 landing craft
+    // (AI.Production), 2 oiler (SpecialOperations tanker), 3 supply truck (AI), 6 coastal defense,
+    // 7 airfield, 8 AA (GameMenu deploy); the rest fill 0, 4, 5, 9, 10 in GameCycle's order.
+    public enum ConstructionKind { Transport = 0, Amphibious = 1, Tanker = 2, Lorry = 3, AirTransport = 4, Shipyard = 5, MerchantMarine = 9, Escort = 10 }
+
     public Int32 owner;
 
     public Int32 mission = 1;

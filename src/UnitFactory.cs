@@ -153,7 +153,7 @@ public class UnitFactory
 		return goodToGo;
 	}
 	
-	public static Unit ProduceMilitaryUnit(int player, Frame unitContructor, string unitName, bool purchaseOrFree, bool allowUndo)
+	public static Unit ProduceMilitaryUnit(int player, Frame unitContructor, string unitName, bool purchaseOrFree = false, bool allowUndo = false)
 	{
 		Unit unit = new Unit();
 		if (allowUndo)

@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs the program as its start does: the scenes of Scenes, the menu first, typed commands through the
+/// engine stand-in's loop. Every run writes under a temporary HOME.
+/// </summary>
+public static class Play
+{
+	public static readonly string Home = Path.Combine(Path.GetTempPath(), "wargame-tests-" + Guid.NewGuid().ToString("N"));
+
+	static Play()
+	{
+		Directory.CreateDirectory(Home);
+		Environment.SetEnvironmentVariable("HOME", Home);
+		Environment.SetEnvironmentVariable("MONO_IOMAP", "all");
+		Scenes.Register();
+	}
+
+	/// <summary>Starts the menu afresh and runs the commands; returns what `screen` printed.</summary>
+	public static string Menu(params string[] commands)
+	{
+		Host.Reset();
+		Host.LoadScene("menu");
+		return Commands(commands);
+	}
+
+	/// <summary>The menu behind the expiry check, as a user's run begins.</summary>
+	public static string MenuBehindCheck(params string[] commands)
+	{
+		Menu("frames 1", "set MenuMain.validSerial true", "frames 1");
+		return Commands(commands);
+	}
+
+	public static string Commands(params string[] commands)
+	{
+		StringWriter output = new StringWriter();
+		TextWriter old = Host.Out;
+		Host.Out = output;
+		try
+		{
+			foreach (string c in commands)
+			{
+				if (!Host.Execute(c))
+				{
+					output.WriteLine("<ended>");
+					break;
+				}
+			}
+		}
+		finally
+		{
+			Host.Out = old;
+		}
+		return output.ToString();
+	}
+}
