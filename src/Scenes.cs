@@ -74,6 +74,8 @@ public static class Scenes
 		Transform ai = Prefab<AI>("AI").transform;
 		GameMenu menu = Add<GameMenu>("GameMenu");
 		menu.maps = Maps();
+		// An icon for each of the five file menu items.
+		menu.menuFileIcon = new Texture2D[5];
 		menu.AIModule = ai;
 		menu.VictoryObj = Prefab<VictoryIcon>("VictoryIcon", typeof(SpriteRenderer)).transform;
 		menu.convoyObject = Prefab<ConvoyView>("ConvoyView", typeof(LineRenderer)).transform;
@@ -117,6 +119,7 @@ public static class Scenes
 		Combat combat = Add<Combat>("Combat", typeof(SpriteRenderer));
 		Child(combat, typeof(TextMesh), 1);
 		combat.landAttackMarker = Prefab<AttackStackLand>("AttackStackLand", typeof(SpriteRenderer)).transform;
+		// The land mode images go up to index 5.
 		Add<SpecialOperations>("SpecialOperations").landImage = new Texture2D[6];
 		Add<GUIInfoGame>("GUIInfoGame");
 		Add<SideInfo>("SideInfo", typeof(SpriteRenderer));

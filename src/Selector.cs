@@ -186,7 +186,7 @@ public class Selector : MonoBehaviour
 	}
 
 	/// <summary>
-	/// pick: which ships of a fleet (see navalPick); -1 picks ships first in a mixed fleet.
+	/// pick: which ships of a mixed fleet (see navalPick); -1 picks the ships first.
 	/// </summary>
 	private static void Select(int x, int y, int kind, int pick)
 	{
@@ -226,7 +226,7 @@ public class Selector : MonoBehaviour
 				subs |= u.IsSub();
 				ships |= !u.IsSub();
 			}
-			navalPick = pick >= 0 ? pick : (subs && ships ? 1 : 0);
+			navalPick = !(subs && ships) ? 0 : pick >= 0 ? pick : 1;
 			Fleet.NullSelected();
 			for (int i = 0; i < s.naval.Count && i < Fleet.MaxShips; i++)
 			{

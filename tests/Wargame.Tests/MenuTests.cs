@@ -1,3 +1,4 @@
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class MenuTests
@@ -9,5 +10,43 @@ public class MenuTests
 		Assert.Contains("Beta has expired", shown);
 		Assert.DoesNotContain("New Game", shown);
 		Assert.EndsWith("<ended>", shown.Trim());
+	}
+
+	[Fact]
+	public void BehindTheCheckTheMenuShowsItsButtonsAndStays()
+	{
+		string shown = Play.MenuBehindCheck("wait 6", "screen");
+		foreach (string b in new[] { "New Game", "Load Game", "Multiplayer", "Editor", "Options", "Credits", "Quit" })
+		{
+			Assert.Contains("Button (910,", shown.Substring(shown.IndexOf("\"" + b + "\"") - 40));
+		}
+		Assert.DoesNotContain("<ended>", shown);
+	}
+
+	[Fact]
+	public void OptionsAreSavedAndKeptOnTheNextStart()
+	{
+		string shown = Play.MenuBehindCheck("click Options", "click \"Tooltips On\"", "click Save", "screen");
+		Assert.Contains("\"Tooltips Off\"", shown);
+		shown = Play.MenuBehindCheck("click Options", "screen");
+		Assert.Contains("\"Tooltips Off\"", shown);
+		Play.MenuBehindCheck("click Options", "click \"Tooltips Off\"", "click Save");
+	}
+
+	[Fact]
+	public void CreditsShowAndCloseAndQuitEnds()
+	{
+		string shown = Play.MenuBehindCheck("click Credits", "screen", "click \"Close Panel\"", "screen");
+		int closed = shown.IndexOf("\"Credits\"", shown.IndexOf("Close Panel"));
+		Assert.Contains("Coding", shown.Substring(0, closed));
+		Assert.DoesNotContain("Coding", shown.Substring(closed));
+		Assert.EndsWith("<ended>", Play.Commands("click Quit", "frames 1").Trim());
+	}
+
+	[Fact]
+	public void EditorOpensTheEditorScene()
+	{
+		Play.MenuBehindCheck("click Editor", "click Create", "frames 20");
+		Assert.Equal("editor", SceneManager.GetActiveScene().name);
 	}
 }
