@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using PbemExamples;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 /// <summary>
 /// What each scene holds and each prefab carries, wired as the engine's inspector did. The art and
@@ -45,6 +48,7 @@ public static class Scenes
 		Host.RegisterScene("menu", () => Build(Menu));
 		Host.RegisterScene("game", () => Build(GameScene));
 		Host.RegisterScene("editor", () => Build(EditorScene));
+		Host.RegisterScene("pbem-examples", () => Build(PbemExamplesScene));
 	}
 
 	static void Build(Action scene)
@@ -62,8 +66,7 @@ public static class Scenes
 	{
 		Common(false);
 		Add<MenuMain>("MenuMain");
-		PbemMultiplayer pbem = Add<PbemMultiplayer>("PbemMultiplayer");
-		typeof(PbemMultiplayer).GetField("liveUrl", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(pbem, Environment.GetEnvironmentVariable("PBEM_URL") ?? "http://127.0.0.1:8085/");
+		Multiplayer();
 		Add<LoadScreen>("LoadScreen");
 		Add<MusicManagerMain>("MusicManagerMain", typeof(AudioSource));
 	}
@@ -79,11 +82,13 @@ public static class Scenes
 		menu.AIModule = ai;
 		menu.VictoryObj = Prefab<VictoryIcon>("VictoryIcon", typeof(SpriteRenderer)).transform;
 		menu.convoyObject = Prefab<ConvoyView>("ConvoyView", typeof(LineRenderer)).transform;
+		menu.convoyObject.GetComponent<Renderer>().material = Sheet(new Texture2D(64, 64));
 		menu.airRangeDisplayObject = Prefab<AirRangeDisplay>("AirRangeDisplay", typeof(LineRenderer)).transform;
 
 		ObjectManager objects = Add<ObjectManager>("ObjectManager");
 		ReplayManager replay = Prefab<ReplayManager>("ReplayManager");
 		replay.moveItem = Prefab<ReplayMove>("ReplayMove", typeof(LineRenderer)).transform;
+		replay.moveItem.GetComponent<Renderer>().material = Sheet(new Texture2D(64, 64));
 		replay.attackItem = Prefab<ReplayAttack>("ReplayAttack", typeof(SpriteRenderer)).transform;
 		objects.replayManager = replay.transform;
 		objects.aiManager = ai;
@@ -126,6 +131,7 @@ public static class Scenes
 		Add<HQManager>("HQManager").hqHighlighter = Prefab<HQHighlighter>("HQHighlighter", typeof(SpriteRenderer)).transform;
 		Child(Add<SelectorIndicator>("SelectorIndicator", typeof(SpriteRenderer)), typeof(TextMesh), 2);
 		Add<MovePathLine>("MovePathLine", typeof(LineRenderer));
+		Add<Selector>("Selector");
 	}
 
 	static void EditorScene()
@@ -154,6 +160,126 @@ public static class Scenes
 		{
 			Add<TileCreator>("TileCreator " + n).mapNumber = n;
 		}
+	}
+
+	/// <summary>
+	/// The multiplayer API's example panel on the engine's uGUI, a scene of its own: sign-in, then my
+	/// games, my challenges and the open challenges (with the password popup), and the in-game panel.
+	/// Each button calls the handler it is wired to, as in the scene file.
+	/// </summary>
+	static void PbemExamplesScene()
+	{
+		Multiplayer();
+		MultiplayerPanel panel = Add<MultiplayerPanel>("MultiplayerPanel");
+		GameObject auth = Inspect(panel, "authenticatePanel", Node("AuthenticatePanel", panel.gameObject));
+		Inputs(panel, auth, "usernameField", "Username", "passwordField", "Password", "serialField", "Serial", "emailField", "Email");
+		OnClick("Login", auth).AddPersistentListener(panel.Login);
+		OnClick("Register", auth).AddPersistentListener(panel.Register);
+
+		GameObject games = Inspect(panel, "gamesPanel", Node("GamesPanel", panel.gameObject));
+		Inspect(panel, "usernameLabel", Control<Text>("UsernameLabel", games));
+		OnClick("Logout", games).AddPersistentListener(panel.Logout);
+		MyGamesView mine = Inspect(panel, "myGamesView", Control<MyGamesView>("MyGames", games));
+		OnClick("Refresh games", mine.gameObject).AddPersistentListener(mine.OnRefresh);
+		Rows(mine, "Download", mine.OnDownload);
+		MyChallengesView issued = Inspect(panel, "myChallengesView", Control<MyChallengesView>("MyChallenges", games));
+		Inputs(issued, issued.gameObject, "gameNameInput", "Game name", "miscDataInput", "Misc data", "playerCountInput", "Player count", "sideCountInput", "Side count", "mySideInput", "My side");
+		Inspect(issued, "pairedToggle", Labelled<Toggle>("Paired", issued.gameObject));
+		Inputs(issued, issued.gameObject, "passwordInput", "Challenge password");
+		OnClick("New challenge", issued.gameObject).AddPersistentListener(issued.OnNew);
+		Rows(issued, "Cancel challenge", issued.OnCancel);
+		ChallengesView open = Inspect(panel, "challengesView", Control<ChallengesView>("Challenges", games));
+		OnClick("Refresh challenges", open.gameObject).AddPersistentListener(open.OnRefresh);
+		Rows(open, "Accept", open.OnAccept);
+		ChallengePasswordPopup popup = Inspect(panel, "passwordPopup", Control<ChallengePasswordPopup>("PasswordPopup", games));
+		Inputs(popup, popup.gameObject, "passwordField", "Password");
+		OnClick("OK", popup.gameObject).AddPersistentListener(popup.OnOkay);
+		OnClick("Cancel", popup.gameObject).AddPersistentListener(popup.OnCancel);
+		popup.gameObject.SetActive(false);
+
+		IngamePanel ingame = Inspect(panel, "ingamePanel", Control<IngamePanel>("IngamePanel", panel.gameObject));
+		Inspect(ingame, "gameNameLabel", Control<Text>("GameName", ingame.gameObject));
+		GameObject upload = Inspect(ingame, "uploadDetails", Node("UploadDetails", ingame.gameObject));
+		Inputs(ingame, upload, "gameDataInput", "Game data", "nextPlayerInput", "Next player", "nextSideInput", "Next side");
+		Inspect(ingame, "resignToggle", Labelled<Toggle>("Resign", upload));
+		Inspect(ingame, "gameOverToggle", Labelled<Toggle>("Game over", upload));
+		OnClick("Upload", upload).AddPersistentListener(ingame.OnUpload);
+		Control<Text>("Text", Inspect(ingame, "gameOverDetails", Node("GameOverDetails", ingame.gameObject))).text = "Game over";
+		OnClick("Close", ingame.gameObject).AddPersistentListener(ingame.OnClose);
+	}
+
+	/// <summary>
+	/// A list's row template, which the view shows as the first row and clones for the others: the
+	/// row's text and a button calling the view's handler with the row.
+	/// </summary>
+	static void Rows<T>(MultiplayerGamesView<T> view, string label, UnityAction<MultiplayerGameEntry> handler)
+	{
+		MultiplayerGameEntry row = Control<MultiplayerGameEntry>("Row", Node("Rows", view.gameObject));
+		Inspect(row, "text", Control<Text>("Text", row.gameObject));
+		OnClick(label, row.gameObject).AddPersistentListener(handler, row);
+		Inspect(view, "prefab", row);
+	}
+
+	/// <summary>
+	/// Input fields, each named as the label beside it, set into the owner's fields (pairs of field
+	/// and name).
+	/// </summary>
+	static void Inputs(Component owner, GameObject parent, params string[] fieldsAndNames)
+	{
+		for (int i = 0; i < fieldsAndNames.Length; i += 2)
+		{
+			Inspect(owner, fieldsAndNames[i], Control<InputField>(fieldsAndNames[i + 1], parent));
+		}
+	}
+
+	static UnityEvent OnClick(string label, GameObject parent)
+	{
+		return Labelled<Button>(label, parent).onClick;
+	}
+
+	/// <summary>
+	/// A button or toggle with its label text.
+	/// </summary>
+	static T Labelled<T>(string label, GameObject parent) where T : Component
+	{
+		T control = Control<T>(label, parent);
+		Control<Text>("Label", control.gameObject).text = label;
+		return control;
+	}
+
+	static T Control<T>(string name, GameObject parent) where T : Component
+	{
+		return Node(name, parent).AddComponent<T>();
+	}
+
+	static GameObject Node(string name, GameObject parent)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go;
+	}
+
+	/// <summary>
+	/// Sets an inspector field of the owner, also a private one declared on a base type.
+	/// </summary>
+	static T Inspect<T>(object owner, string field, T value)
+	{
+		const BindingFlags fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+		Type t = owner.GetType();
+		while (t.GetField(field, fields) == null)
+		{
+			t = t.BaseType;
+		}
+		t.GetField(field, fields).SetValue(owner, value);
+		return value;
+	}
+
+	/// <summary>
+	/// The PBEM client, with the server URL from the setting PBEM_URL.
+	/// </summary>
+	static void Multiplayer()
+	{
+		Inspect(Add<PbemMultiplayer>("PbemMultiplayer"), "liveUrl", Environment.GetEnvironmentVariable("PBEM_URL") ?? "http://127.0.0.1:8085/");
 	}
 
 	/// <summary>

@@ -92,7 +92,7 @@ namespace PbemExamples
             this.serialField.text = PlayerPrefs.GetString(SERIAL_KEY);
         }
 
-        private void Login()
+        public void Login()
         {
             // The callback rereads the fields when the response arrives, so any edits made while
             // the request is pending are the values that get saved.
@@ -123,7 +123,7 @@ namespace PbemExamples
             }
         }
 
-        private void Register()
+        public void Register()
         {
             this.multiplayer.Register(
                 this.usernameField.text,

@@ -1,6 +1,6 @@
 // Stand-in for the publisher's play-by-email server, which is not available: an HTTP server on
 // 127.0.0.1 answering the endpoints the game calls, with everything kept in memory.
-// Usage: mono PbemServer.exe [port]   (port 8085 if none is given)
+// Usage: mono PbemServer.exe [port]   (port 8085 if none is given); a test runs Program.Serve on its own listener.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,10 +18,27 @@ namespace PbemServer
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();
 			Console.WriteLine("PBEM stand-in listening on http://127.0.0.1:" + port + "/");
+			Serve(listener);
+		}
+
+		/// <summary>
+		/// Answers the requests with a new, empty service until the listener is stopped.
+		/// </summary>
+		public static void Serve(HttpListener listener)
+		{
 			Service service = new Service();
-			while (true)
+			while (listener.IsListening)
 			{
-				HttpListenerContext context = listener.GetContext();
+				HttpListenerContext context;
+				try
+				{
+					context = listener.GetContext();
+				}
+				catch (Exception)
+				{
+					// Stopped while waiting.
+					return;
+				}
 				try
 				{
 					Call call = new Call(context.Request);

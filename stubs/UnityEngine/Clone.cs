@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	// Engine components are copied member by member; the project's behaviours are made anew (their
 	// field initialisers run) and get the serialized fields (public or [SerializeField]) copied.
-	// References into the source hierarchy are remapped to the clone.
+	// References into the source hierarchy (and a Button's wired calls) are remapped to the clone.
 	static class Cloner
 	{
 		internal static Object Instantiate(Object original, Transform parent, bool placed, Vector3 position)
@@ -36,6 +36,10 @@ namespace UnityEngine
 				if (pair.Key is MonoBehaviour)
 				{
 					CopyFields(pair.Key, pair.Value, pair.Key.GetType(), typeof(MonoBehaviour), map, 0);
+				}
+				else if (pair.Value is UI.Button)
+				{
+					((UI.Button)pair.Value).onClick = ((UI.Button)pair.Key).onClick.Copy(map);
 				}
 			}
 			root.SetName(source.name + "(Clone)");

@@ -20,9 +20,14 @@
 //                       Rects are screen pixels with the origin at the TOP-LEFT (GUI coordinates),
 //                       after groups, windows and GUI.matrix; controls clipped away by their group
 //                       are left out.
+//                       Then the live uGUI controls (UnityEngine.UI), in hierarchy order, without rects:
+//                       UI.InputField#N "text" name "object" (numbered on after the IMGUI text fields),
+//                       UI.Toggle "label" on|off, UI.Button "label", UI.Text "text" (a Text under a
+//                       Button or Toggle is its label).
 //   click TEXT          click the first button, toggle, toolbar or grid item of the last frame whose
 //                       text (as printed, else without rich-text tags), else tooltip, else image
-//                       name is TEXT
+//                       name is TEXT; else the first uGUI Button (invoking onClick) or Toggle (flipping
+//                       it) whose label is TEXT
 //   clickat X Y         left click at a screen point, TOP-LEFT origin (as `screen` prints): the
 //                       control the engine hands the click to answers (lowest depth, first drawn)
 //                       if it is drawn again (same kind and texts) in the frame of the release
@@ -30,7 +35,7 @@
 //                       Input.mousePosition (Y = 1080 - the GUI y); as in the engine, either
 //                       button also reaches the control there, as clickat does
 //   hover X Y           move the mouse to X Y (BOTTOM-LEFT origin, as mouse) and run one frame
-//   field N TEXT        type TEXT into text field N of the last frame (replaces its text)
+//   field N TEXT        type TEXT into text field N of the last frame, IMGUI or uGUI (replaces its text)
 //   key KEY             press KEY (a KeyCode name): GetKeyDown, GetKey and a KeyDown event in one
 //                       frame, GetKeyUp and a KeyUp event in the next
 //   down KEY / up KEY   hold / release a key (LeftShift, LeftControl...)
@@ -152,7 +157,7 @@ namespace UnityEngine
 					sb.Append(GUI.Describe(d)).Append('\n');
 				}
 			}
-			return sb.ToString();
+			return sb.Append(UI.Controls.Screen(FieldCount())).ToString();
 		}
 
 		// One command; false when the loop must end.
@@ -334,6 +339,14 @@ namespace UnityEngine
 					return;
 				}
 			}
+			foreach (Behaviour b in UI.Controls.Live())
+			{
+				if ((b is UI.Button || b is UI.Toggle) && Matches(UI.Controls.Label(b), text))
+				{
+					Step(() => UI.Controls.Press(b));
+					return;
+				}
+			}
 			Console.Error.WriteLine("click: no control \"" + text + "\" on the screen");
 		}
 
@@ -364,6 +377,12 @@ namespace UnityEngine
 			{
 				found |= d.Field == field && d.Shown;
 			}
+			UI.InputField input = found ? null : UI.Controls.Field(field - FieldCount());
+			if (input != null)
+			{
+				Step(() => input.text = text);
+				return;
+			}
 			if (!found)
 			{
 				Console.Error.WriteLine("field: no text field " + field + " on the screen");
@@ -373,6 +392,16 @@ namespace UnityEngine
 				GUI.typeField = field;
 				GUI.typeText = text;
 			});
+		}
+
+		static int FieldCount()
+		{
+			int n = 0;
+			foreach (GUI.Drawn d in GUI.last)
+			{
+				n = Math.Max(n, d.Field);
+			}
+			return n;
 		}
 
 		// What the inspector does: a member of the first live component of the type, or a static one.

@@ -18,6 +18,8 @@ public static class Play
 		Directory.CreateDirectory(Home);
 		Environment.SetEnvironmentVariable("HOME", Home);
 		Environment.SetEnvironmentVariable("MONO_IOMAP", "all");
+		// Mono reads the documents folder from the HOME it started with.
+		Game.MyGames = Game.MyGames.Replace(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), Home);
 		Scenes.Register();
 	}
 

@@ -1,0 +1,130 @@
+using UnityEngine;
+
+/// <summary>
+/// A small playable campaign, made with the calls the editor's jobs use and saved by the editor's
+/// File/Quit "Save" (its checks, map update and supply pass) into ~/My Games/.../Campaigns.
+/// The map is 16 x 8: rows 0-1 ocean, rows 2-7 land; France (Allies) holds columns 0-7, Germany
+/// (Axis) columns 8-15, so the front runs between columns 7 and 8. Axis moves first.
+/// </summary>
+public static class TestCampaign
+{
+	public const int Width = 16, Height = 8, Front = 8;
+	public const int Axis = 1, Allies = 5; // Germany, France (countryNames.txt)
+	public const int Division = 1, Corps = 2, Armor = 5, Fighter = 11, Destroyer = 16; // kindNames.txt
+
+	// Where each country's pieces stand (map x, y). Land units face each other across the front.
+	public static readonly int[] AxisCapital = { 13, 5 }, AlliedCapital = { 2, 5 };
+	public static readonly int[] AxisPort = { 12, 2 }, AlliedPort = { 3, 2 };
+	public static readonly int[] AxisCorps = { 8, 4 }, AxisArmor = { 9, 5 }, AxisFighter = { 11, 4 }, AxisFleet = { 12, 1 };
+	public static readonly int[] AlliedCorps = { 7, 4 }, AlliedDivision = { 6, 5 }, AlliedFighter = { 4, 4 }, AlliedFleet = { 3, 1 };
+
+	/// <summary>Makes and saves the campaign as Campaigns\name.scn; Game.M holds it afterwards.</summary>
+	public static void Make(string name)
+	{
+		Play.Menu("frames 1");
+		Game.CreateDataStructure(Width, Height);
+		for (int x = 0; x < Width; x++)
+		{
+			for (int y = 2; y < Height; y++)
+			{
+				// A land tile as the Tile palette paints it, owned and controlled by its side.
+				Map m = Game.M.map[x, y];
+				m.tile = Game.M.allLand;
+				m.owner = m.control = x < Front ? Allies : Axis;
+				m.weather.zoneID = 3;
+				m.terrain = (x == Front - 1 || x == Front) && y == 6 ? 2 : 0; // forest on the front, else clear
+			}
+		}
+		Country(Axis, 1, AxisCapital, AxisPort);
+		Country(Allies, 2, AlliedCapital, AlliedPort);
+		Place(Axis, Corps, AxisCorps);
+		Place(Axis, Armor, AxisArmor);
+		Place(Axis, Fighter, AxisFighter);
+		Place(Axis, Destroyer, AxisFleet);
+		Place(Allies, Corps, AlliedCorps);
+		Place(Allies, Division, AlliedDivision);
+		Place(Allies, Fighter, AlliedFighter);
+		Place(Allies, Destroyer, AlliedFleet);
+		Game.M.gameStartDate = Game.M.gameNowDate = new System.DateTime(1939, 9, 1);
+		Game.M.gameEndDate = new System.DateTime(1939, 10, 13); // six turns of 7 days
+		Game.M.moveOrderTurn = 1;
+		Game.M.originalCampaignName = string.Empty;
+
+		// The editor's own save: File/Quit, type the name, Save.
+		Host.Reset();
+		MapManager.CreateMapFlag = true;
+		Game.SetEditorMode();
+		Host.LoadScene("editor");
+		Play.Commands("frames 2", "click File/Quit");
+		string screen = Play.Commands("screen");
+		string field = screen.Substring(screen.LastIndexOf("TextField#") + 10).Split(' ')[0];
+		Play.Commands("field " + field + " " + name, "click Save", "frames 1");
+		Game.LoadCampaign(name);
+	}
+
+	static void Country(int c, int alliance, int[] capital, int[] port)
+	{
+		Country country = Game.M.country[c];
+		country.active = true;
+		country.politics.alliance = country.politics.loyalty = alliance;
+		country.politics.entryLevel = 100;
+		country.politics.atWar[alliance == 1 ? Allies : Axis] = true;
+		Game.M.map[capital[0], capital[1]].resource = 4; // Capital: a supply source
+		Game.M.map[port[0], port[1]].resource = 6; // Port
+		country.AddCapitol(capital[0], capital[1]);
+		country.PPSaved = 200;
+		country.manpower = 100;
+		country.logistics = 200;
+		country.shipyard = 50;
+		country.transports = 5;
+		country.amphibs = 2;
+		country.lorries = 2;
+		country.tankers = 2;
+		country.rail = 5;
+	}
+
+	/// <summary>A unit as the Country panel's Unit Build places it (full health, 50% experience).</summary>
+	static void Place(int c, int kind, int[] at)
+	{
+		UnitFactory.Frame f = UnitFactory.Info(kind, c, Game.M.research[Game.M.country[c].Controller].field[Game.M.kind.TechCategory(kind, 0), 0], 0, 0);
+		f.supplies = 3;
+		f.experience = 50;
+		Unit u = UnitFactory.ProduceMilitaryUnit(c, f, Game.M.kind.Name[kind]);
+		Map m = Game.M.map[at[0], at[1]];
+		switch (Game.M.kind.Branch[kind])
+		{
+			case 1:
+				m.naval.group.Add(u);
+				m.naval.ResetEditor();
+				break;
+			case 2:
+				m.land = u;
+				break;
+			default:
+				m.air = u;
+				break;
+		}
+		m.UpdateUnits();
+	}
+
+	/// <summary>
+	/// The screen point (bottom-left origin, as the `mouse` and `hover` commands take) of a map hex
+	/// under the live camera. Mouse finds the hex under the pointer by walking a few hexes a frame,
+	/// so hover there and run some frames before clicking.
+	/// </summary>
+	public static string Point(int x, int y)
+	{
+		Camera cam = Camera.main;
+		float perPixel = cam.orthographicSize / (Screen.height * 0.5f);
+		float sx = (Game.M.hexMap[x, y].xPosition - cam.transform.position.x) / perPixel + cam.pixelWidth / 2f;
+		float sy = (Game.M.hexMap[x, y].yPosition - cam.transform.position.y) / perPixel + cam.pixelHeight / 2f;
+		return (int)System.Math.Round(sx) + " " + (int)System.Math.Round(sy);
+	}
+
+	/// <summary>Commands that click a map hex with the given button ("left" or "right").</summary>
+	public static string[] Click(int[] at, string button)
+	{
+		string p = Point(at[0], at[1]);
+		return new[] { "hover " + p, "frames 10", "mouse " + p + " " + button };
+	}
+}
