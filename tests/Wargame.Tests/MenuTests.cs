@@ -49,4 +49,30 @@ public class MenuTests
 		Play.MenuBehindCheck("click Editor", "click Create", "frames 20");
 		Assert.Equal("editor", SceneManager.GetActiveScene().name);
 	}
+
+	[Fact]
+	public void NewGameListsTheCampaignsAndStartOpensTheGame()
+	{
+		TestCampaign.Make("tc-menu");
+		System.IO.File.WriteAllText(Game.DefaultCampaignPath + @"tc-menu\scenarioDescription.txt", "A short test war.\nSix turns.");
+		string shown = Play.MenuBehindCheck("click \"New Game\"", "frames 2", "screen", "click tc-menu", "click Hotseat", "screen", "click Start", "frames 20");
+		Assert.Contains("\"tc-menu\"", shown);
+		Assert.Contains("A short test war.", shown);
+		Assert.Equal("game", SceneManager.GetActiveScene().name);
+		Assert.Equal(Game.opponentHotSeat, Game.M.gameOpponent);
+		Assert.Equal("tc-menu", Game.M.originalCampaignName);
+	}
+
+	[Fact]
+	public void LoadGameListsTheSavedGamesAndOpensOne()
+	{
+		GameRun.NewGame("Hotseat");
+		Game.SaveGame("menu-load");
+		string shown = Play.MenuBehindCheck("click \"Load Game\"", "frames 2", "screen");
+		Assert.Contains("\"menu-load\"", shown);
+		Game.M = new Data();
+		GameRun.Load("menu-load");
+		Assert.Equal("game", SceneManager.GetActiveScene().name);
+		Assert.Equal(TestCampaign.Width, Game.M.mapWidth);
+	}
 }
