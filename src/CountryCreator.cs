@@ -779,7 +779,7 @@ public class CountryCreator : MonoBehaviour
 			Game.M.unitNames[selectedCountry, unitKindSelected].Add(enteredName);
 			enteredName = string.Empty;
 		}
-		if (GUI.Button(new Rect(420f, yp1 + ySpacer * 13f + 10f, 100f, bH), "Remove Name"))
+		if (GUI.Button(new Rect(420f, yp1 + ySpacer * 13f + 10f, 100f, bH), "Remove Name") && array.Length > 0)
 		{
 			Game.M.unitNames[selectedCountry, unitKindSelected].RemoveAt(nameSelected);
 		}

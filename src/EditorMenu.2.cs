@@ -96,6 +96,10 @@ public partial class EditorMenu : MonoBehaviour
                         case (int)ResettableMaps.LOGISTICS:
                             Game.M.map[p.x, p.y].logistics = p.g;
                             break;
+
+                        case MapManager.TileFillMap:
+                            Game.M.map[p.x, p.y].tileFill = p.g;
+                            break;
                     }
                     // The tile value is restored first, then the display of that one hex is
                     // refreshed for the same layer; doing it in the other order would redraw the

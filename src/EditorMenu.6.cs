@@ -159,7 +159,7 @@ public partial class EditorMenu : MonoBehaviour {
 					}
 				}
 				FileManager Store = new FileManager();
-				Store.SaveData_UserSavedData("_tileFIllMap", tileFillList);
+				Store.SaveData_UserSavedData("_tileFillMap", tileFillList);
 				MessageManager.SendGUIMessage("data saved under \\UserSavedData");
 			}
 

@@ -198,7 +198,11 @@ public class GameCycle
             GameMenu.MapOn();
             
             Selector.NewUpdate(0, 0);
-            Mouse.MoveCameraToFollow(Game.M.country[ActionList[0]].Capitol.x, Game.M.country[ActionList[0]].Capitol.y);
+            // A side with no acting country left (the game is won) has no capital to show.
+            if (ActionList.Count > 0)
+            {
+                Mouse.MoveCameraToFollow(Game.M.country[ActionList[0]].Capitol.x, Game.M.country[ActionList[0]].Capitol.y);
+            }
         }
         Game.WatchMode = false;
     }

@@ -188,7 +188,7 @@ namespace PbemServer
 				return Code(PasswordRule(password));
 			}
 			int side = call.Int("ChallengerSide");
-			if (side < 1 || side > call.Int("SidesNum"))
+			if (side < 0 || side > call.Int("SidesNum"))
 			{
 				return Code(WrongSide);
 			}
@@ -272,7 +272,7 @@ namespace PbemServer
 				return Code(WrongChallengePassword);
 			}
 			int side = call.Int("PlayerSide");
-			if (side < 1 || side > challenge.SidesNum || (challenge.SidesNum == challenge.PlayersNum && challenge.Players.Exists(p => p.Side == side)))
+			if (side < 0 || side > challenge.SidesNum || (challenge.SidesNum == challenge.PlayersNum && challenge.Players.Exists(p => p.Side == side)))
 			{
 				return Code(WrongSide);
 			}

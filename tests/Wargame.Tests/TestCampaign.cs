@@ -73,6 +73,7 @@ public static class TestCampaign
 		Game.M.map[port[0], port[1]].resource = 6; // Port
 		country.AddCapitol(capital[0], capital[1]);
 		country.PPSaved = 200;
+		country.manpowerProduction = 10;
 		country.manpower = 100;
 		country.logistics = 200;
 		country.shipyard = 50;
