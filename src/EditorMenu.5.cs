@@ -142,6 +142,7 @@ public partial class EditorMenu : MonoBehaviour
 
                 // The resized map is saved under the campaign name with "_resize" appended, and
                 // the editor returns to the main menu.
+                Game.M.moveOrderTurn = moveOrderHolder;
                 Game.SaveCampaign(Game.M.originalCampaignName + "_resize");
                 menuController = 0;
 

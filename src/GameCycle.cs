@@ -180,9 +180,9 @@ public class GameCycle
         AutoRepairAndUpgradeUnits();
         FogAndNavalDetectionLevelAndResetUnitsCalc();
 
-        // The AI takes over on the opponent's turn. In test mode, any side with acting countries
-        // is handed to the AI.
-        if (Game.M.moveOrderTurn == Game.M.gameOpponent || (Game.IsTestMode() && ActionList.Count > 0))
+        // The AI takes over on the opponent's turn, and in test mode on either side, while the
+        // side has acting countries.
+        if ((Game.M.moveOrderTurn == Game.M.gameOpponent || Game.IsTestMode()) && ActionList.Count > 0)
         {
             foreach (int countryColor in ActionList)
             {
@@ -293,7 +293,7 @@ public class GameCycle
                                 ReportManager.CombatLogClearCurrent();
                                 // The log names the hex owner, which need not be the country j
                                 // whose partisans acted.
-                                ReportManager.CombatLogAddText(Utility.String(Game.M.country[Game.M.map[k, l].owner] + " Partisan Activity at " + k + ", " + l));
+                                ReportManager.CombatLogAddText(Utility.String(Game.M.country[Game.M.map[k, l].owner].name + " Partisan Activity at " + k + ", " + l));
                                 ReportManager.CombatLogCreate(k, l, "Partisan Activity");
                                 SideInfo.AddPartisan(k, l);
 

@@ -22,6 +22,17 @@ public static class GameRun
 	/// </summary>
 	public static string NewGame(string side, params string[] then)
 	{
+		Start(side);
+		if (side != "Test")
+		{
+			Play.Commands("click \"Close Panel\"");
+		}
+		return Play.Commands(then);
+	}
+
+	/// <summary>As NewGame, but leaves the new-turn report open; returns the screen.</summary>
+	public static string Start(string side)
+	{
 		TestCampaign.Make(Campaign);
 		List<string> c = new List<string> { "click \"New Game\"", "frames 2" };
 		if (side == "Test")
@@ -44,11 +55,7 @@ public static class GameRun
 		{
 			Play.Commands("wait 1");
 		}
-		if (side != "Test")
-		{
-			Play.Commands("click \"Close Panel\"");
-		}
-		return Play.Commands(then);
+		return Play.Commands("screen");
 	}
 
 	/// <summary>Load Game: starts the saved game of that name (from the menu) and closes the report.</summary>

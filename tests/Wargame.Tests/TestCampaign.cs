@@ -18,6 +18,16 @@ public static class TestCampaign
 	public static readonly int[] AxisCorps = { 8, 4 }, AxisArmor = { 9, 5 }, AxisFighter = { 11, 4 }, AxisFleet = { 12, 1 };
 	public static readonly int[] AlliedCorps = { 7, 4 }, AlliedDivision = { 6, 5 }, AlliedFighter = { 4, 4 }, AlliedFleet = { 3, 1 };
 
+	/// <summary>
+	/// When set, Make adds Italy (Axis, column 15) and neutral Belgium (column 0, rows 6-7), and gives
+	/// Germany research centers, diplomats and escorts. Germany's and Italy's capitals are joined by
+	/// rail to their ports and a convoy lane (North Atlantic) along row 1: RailToItaly then the lane.
+	/// </summary>
+	public static bool Neighbours;
+	public const int Italy = 2, Belgium = 11;
+	public static readonly int[] ItalyCapital = { 15, 5 }, ItalyPort = { 15, 2 }, BelgiumCapital = { 0, 7 };
+	public static readonly int[,] RailToItaly = { { 13, 5 }, { 13, 4 }, { 12, 4 }, { 12, 3 }, { 12, 2 }, { 15, 2 }, { 15, 3 }, { 15, 4 }, { 15, 5 } };
+
 	/// <summary>Makes and saves the campaign as Campaigns\name.scn; Game.M holds it afterwards.</summary>
 	public static void Make(string name)
 	{
@@ -45,6 +55,10 @@ public static class TestCampaign
 		Place(Allies, Division, AlliedDivision);
 		Place(Allies, Fighter, AlliedFighter);
 		Place(Allies, Destroyer, AlliedFleet);
+		if (Neighbours)
+		{
+			AddNeighbours();
+		}
 		Game.M.gameStartDate = Game.M.gameNowDate = new System.DateTime(1939, 9, 1);
 		Game.M.gameEndDate = new System.DateTime(1939, 10, 13); // six turns of 7 days
 		Game.M.moveOrderTurn = 1;
@@ -82,6 +96,34 @@ public static class TestCampaign
 		country.lorries = 2;
 		country.tankers = 2;
 		country.rail = 5;
+	}
+
+	static void AddNeighbours()
+	{
+		for (int y = 2; y < Height; y++)
+		{
+			Game.M.map[Width - 1, y].owner = Game.M.map[Width - 1, y].control = Italy;
+		}
+		Game.M.map[0, 6].owner = Game.M.map[0, 6].control = Game.M.map[0, 7].owner = Game.M.map[0, 7].control = Belgium;
+		Country(Italy, 1, ItalyCapital, ItalyPort);
+		Game.M.country[Allies].politics.atWar[Italy] = true;
+		for (int i = 0; i < RailToItaly.GetLength(0); i++)
+		{
+			Game.M.map[RailToItaly[i, 0], RailToItaly[i, 1]].logistics = 1; // rail
+		}
+		for (int x = 13; x <= 15; x++)
+		{
+			Game.M.map[x, 1].logistics = 48; // convoy lane of escort area 0
+		}
+		Country belgium = Game.M.country[Belgium];
+		belgium.active = true;
+		belgium.politics.alliance = 0;
+		belgium.politics.loyalty = 2;
+		belgium.politics.entryLevel = 20;
+		belgium.AddCapitol(BelgiumCapital[0], BelgiumCapital[1]);
+		Game.M.research[Axis].centers = 2;
+		Game.M.country[Axis].politics.diplomats = 2;
+		Game.M.country[Axis].escorts = 3;
 	}
 
 	/// <summary>A unit as the Country panel's Unit Build places it (full health, 50% experience).</summary>
