@@ -114,6 +114,7 @@ namespace UnityEngine
 				posted.Clear();
 			}
 			Input.ResetInputAxes();
+			Input.released.Clear();
 			Input.mouse = Input.Away;
 			Event.frameEvent = new Event();
 			GUI.frame = new List<GUI.Drawn>();

@@ -114,9 +114,9 @@ namespace UnityEngine
 
 		public static void ResetInputAxes()
 		{
+			// Axes and held keys; a key released this frame still reads as released.
 			held.Clear();
 			pressed.Clear();
-			released.Clear();
 			for (int i = 0; i < 3; i++)
 			{
 				buttonHeld[i] = buttonDown[i] = buttonUp[i] = false;
