@@ -48,8 +48,8 @@ public class GameMoveTests
 		Assert.Equal(side == "Allies" ? 2 : 1, Game.M.moveOrderTurn);
 		Assert.Contains("tooltip \"Close Panel\"", shown);
 		Assert.DoesNotContain("End Turn", shown);
-		// G1: its X closes the report and shows the top bar.
-		shown = Play.Commands("click \"Close Panel\"", "screen");
+		// G1: its X (or Escape) closes the report and shows the top bar.
+		shown = Play.Commands(side == "Hotseat" ? "key Escape" : "click \"Close Panel\"", "screen");
 		Assert.Contains("tooltip \"End Turn\"", shown);
 		Assert.Contains("\"Build\" \"Convoys\"", shown);
 		NoErrors();
