@@ -47,8 +47,10 @@ public static class GameRun
 		c.AddRange(new[] { "click Start", "frames 20" });
 		log = new StringWriter();
 		Console.SetError(log);
-		// A game left during the computer's turn (only a test can leave it so) keeps watch mode on.
+		// A game left during the computer's turn, or with its end panel open (only a test can leave
+		// it so), keeps watch mode and the panel on.
 		Game.WatchMode = false;
+		GameMenu.VictoryCalculate = false;
 		Play.MenuBehindCheck(c.ToArray());
 		// Against the computer as the Allies, its Axis turn runs first.
 		for (int i = 0; i < 600 && side == "Allies" && Game.IsAITurn(); i++)
@@ -64,6 +66,7 @@ public static class GameRun
 		log = new StringWriter();
 		Console.SetError(log);
 		Game.WatchMode = false;
+		GameMenu.VictoryCalculate = false;
 		Play.MenuBehindCheck("click \"Load Game\"", "frames 2", "click " + name, "click Start", "frames 20", "click \"Close Panel\"");
 		return Play.Commands(then);
 	}

@@ -27,6 +27,8 @@ public static class Play
 	public static string Menu(params string[] commands)
 	{
 		Host.Reset();
+		// A new start: message popups left open by an earlier run in this process stack no further.
+		Host.Execute("set MessagePopupGUI.stackIt 0");
 		Host.LoadScene("menu");
 		return Commands(commands);
 	}

@@ -20,13 +20,28 @@ public static class TestCampaign
 
 	/// <summary>
 	/// When set, Make adds Italy (Axis, column 15) and neutral Belgium (column 0, rows 6-7), and gives
-	/// Germany research centers, diplomats and escorts. Germany's and Italy's capitals are joined by
-	/// rail to their ports and a convoy lane (North Atlantic) along row 1: RailToItaly then the lane.
+	/// Germany research centers, diplomats, escorts and a major port. Germany's and Italy's capitals
+	/// are joined by rail to their ports (RailToItaly) and a convoy lane (North Atlantic) on row 1.
 	/// </summary>
 	public static bool Neighbours;
 	public const int Italy = 2, Belgium = 11;
 	public static readonly int[] ItalyCapital = { 15, 5 }, ItalyPort = { 15, 2 }, BelgiumCapital = { 0, 7 };
 	public static readonly int[,] RailToItaly = { { 13, 5 }, { 13, 4 }, { 12, 4 }, { 12, 3 }, { 12, 2 }, { 15, 2 }, { 15, 3 }, { 15, 4 }, { 15, 5 } };
+
+	/// <summary>Turns of 7 days from the start date to the end date.</summary>
+	public static int Turns = 6;
+
+	/// <summary>
+	/// When set, Make adds the pieces the combat and special-operation jobs use: Axis HQ, a second
+	/// corps on the front, tactical bomber, paratroopers, a division in the Axis port, sub, cruiser
+	/// and carrier at sea next to an Allied cruiser; ships get a strike range (Unit Basics), row 2
+	/// from column 5 to 10 is coast, and Germany gets oil, air transports, landing craft, rail points
+	/// and a rail line along row 5 from the front to its capital.
+	/// </summary>
+	public static bool AllArms;
+	public const int HQ = 0, Paratroopers = 7, TacBomber = 12, Sub = 15, Cruiser = 17, Carrier = 19;
+	public static readonly int[] AxisHQ = { 10, 4 }, AxisCorps2 = { 8, 5 }, AxisBomber = { 10, 5 }, AxisPara = { 12, 4 }, AxisDivision = { 12, 2 };
+	public static readonly int[] AxisSub = { 9, 0 }, AxisCruiser = { 8, 1 }, AxisCarrier = { 10, 0 }, AlliedCruiser = { 8, 0 };
 
 	/// <summary>Makes and saves the campaign as Campaigns\name.scn; Game.M holds it afterwards.</summary>
 	public static void Make(string name)
@@ -59,8 +74,12 @@ public static class TestCampaign
 		{
 			AddNeighbours();
 		}
+		if (AllArms)
+		{
+			AddAllArms();
+		}
 		Game.M.gameStartDate = Game.M.gameNowDate = new System.DateTime(1939, 9, 1);
-		Game.M.gameEndDate = new System.DateTime(1939, 10, 13); // six turns of 7 days
+		Game.M.gameEndDate = Game.M.gameStartDate.AddDays(7 * Turns);
 		Game.M.moveOrderTurn = 1;
 		Game.M.originalCampaignName = string.Empty;
 
@@ -124,6 +143,36 @@ public static class TestCampaign
 		Game.M.research[Axis].centers = 2;
 		Game.M.country[Axis].politics.diplomats = 2;
 		Game.M.country[Axis].escorts = 3;
+		Game.M.map[AxisPort[0], AxisPort[1]].portSize = 5; // a major port, where ships deploy
+	}
+
+	static void AddAllArms()
+	{
+		for (int k = Sub; k <= Carrier + 1; k++)
+		{
+			Game.M.kind.specs[Axis, k, 14] = Game.M.kind.specs[Allies, k, 14] = k < Carrier ? 1 : 8;
+		}
+		for (int x = Front; x <= AxisCapital[0]; x++)
+		{
+			Game.M.map[x, 5].logistics = 1; // rail
+		}
+		for (int x = 5; x <= 10; x++)
+		{
+			Game.M.map[x, 2].tile = 2; // coast, where troops may land from the sea
+		}
+		Game.M.country[Axis].airTransports = 3;
+		Game.M.country[Axis].amphibs = 10;
+		Game.M.country[Axis].rail = 20;
+		Game.M.country[Axis].OPSaved = Game.M.country[Allies].OPSaved = 100;
+		Place(Axis, HQ, AxisHQ);
+		Place(Axis, Corps, AxisCorps2);
+		Place(Axis, TacBomber, AxisBomber);
+		Place(Axis, Paratroopers, AxisPara);
+		Place(Axis, Division, AxisDivision);
+		Place(Axis, Sub, AxisSub);
+		Place(Axis, Cruiser, AxisCruiser);
+		Place(Axis, Carrier, AxisCarrier);
+		Place(Allies, Cruiser, AlliedCruiser);
 	}
 
 	/// <summary>A unit as the Country panel's Unit Build places it (full health, 50% experience).</summary>
