@@ -2000,7 +2000,7 @@ public class GameCycle
                                                         Game.M.country[Game.M.country[author].Controller].merchantMarineNeeded += p_1;
                                                         int o = Math.Min(oil, Game.M.country[Game.M.country[author].Controller].MerchantMarineAvailable);
                                                         o = Math.Max(0, o);
-                                                        oil = Math.Min(prod, o);
+                                                        oil = Math.Min(oil, o);
                                                         Game.M.country[Game.M.country[author].Controller].merchantMarineNeeded += o;
 
                                                         shippedProd[Game.M.country[author].Controller] += prod;

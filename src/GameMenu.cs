@@ -890,7 +890,7 @@ public class GameMenu : MonoBehaviour
 
                 newMenuItem = true;
                 scrollPositionCurrent = Vector2.zero;
-                selectedCountry = GameCycle.ActionList[0];
+                selectedCountry = GameCycle.ActionList.Count > 0 ? GameCycle.ActionList[0] : 0;
 
                 if (GameCycle.ActionList.Count > 1)
                 {
