@@ -781,6 +781,7 @@ public class Combat : MonoBehaviour {
                     else { //Surface or sub attack
 
                         bool isAttackSuccessful = true;
+                        typeOfAttack = "Surface Combat";
 
                         bool isAttackerSub = Game.M.map[Selector.X, Selector.Y].naval.IsSubFleet();
 
@@ -824,7 +825,6 @@ public class Combat : MonoBehaviour {
                         // Sunk ships are removed after the retreat check, so the retreat test sees
                         // the post-battle health first.
                         Game.M.map[Selector.X, Selector.Y].naval.RemoveSunkShips(); Game.M.map[Mouse.X, Mouse.Y].naval.RemoveSunkShips();
-                        typeOfAttack = "Surface Combat";
                          
                         Game.M.replay.AddAttackOther(Mouse.X, Mouse.Y);
                     }
@@ -1118,8 +1118,7 @@ public class Combat : MonoBehaviour {
             text = "AIR RESUPPLY - FAILURE";
             ReportManager.BattleShowAirCombatMaker(Selector.X, Selector.Y, selectorX, selectorY, text, 3);
 
-            // This popup reads defAirDefenseHex, which is only valid when interceptors were found.
-            ObjectManager.SetDamagePopup(defAirDefenseHex.x, defAirDefenseHex.y, 8, string.Empty);
+            if (Hex.IsValidMapXY(defAirDefenseHex)) { ObjectManager.SetDamagePopup(defAirDefenseHex.x, defAirDefenseHex.y, 8, string.Empty); }
             ObjectManager.SetDamagePopup(selectorX, selectorY, 4, "1");
 
             Game.M.country[Game.M.map[Selector.X, Selector.Y].control].airTransports--;

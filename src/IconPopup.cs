@@ -27,9 +27,9 @@ public class IconPopup : MonoBehaviour {
     void Awake()
     {
 
-        // This is not followed by a return, so an empty queue throws on the Dequeue below.
         if (location.Count == 0) {
             Destroy(transform.gameObject);
+            return;
         }
 
         GameMenu.MapOff();
