@@ -23,7 +23,6 @@ public class General
 		general.combat = combat;
 		general.mobility = mobility;
 		general.tenacity = tenacity;
-		general.available = true;
 		return general;
 	}
 

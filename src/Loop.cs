@@ -44,7 +44,7 @@ public class Loop
 	{
 		for (int i = 0; i < EnterXY.Count; i++)
 		{
-			if (EnterXY[i].x == x && EnterXY[i].y == y)
+			if (Hex.IsXYEqual(EnterXY[i], x, y))
 			{
 				Transit t = new Transit();
 				t.fleet = Game.M.map[x, y].naval;

@@ -220,13 +220,8 @@ public class Selector : MonoBehaviour
 		}
 		if (OnNaval)
 		{
-			bool subs = false, ships = false;
-			foreach (Unit u in s.naval.group)
-			{
-				subs |= u.IsSub();
-				ships |= !u.IsSub();
-			}
-			navalPick = !(subs && ships) ? 0 : pick >= 0 ? pick : 1;
+			int subs = s.naval.SubgroupCount();
+			navalPick = subs == 0 || subs == s.naval.Count ? 0 : pick >= 0 ? pick : 1;
 			Fleet.NullSelected();
 			for (int i = 0; i < s.naval.Count && i < Fleet.MaxShips; i++)
 			{
@@ -259,7 +254,7 @@ public class Selector : MonoBehaviour
 	/// </summary>
 	private static bool MayRail(Map s, Unit u)
 	{
-		return !u.HasMoved() && u.moveLeft > 0 && !u.IsGarrisonStatus() && s.IsRail() && !s.IsDamagedRail() &&
+		return !u.HasMoved() && u.moveLeft > 0 && !u.IsGarrisonStatus() && s.IsUndamagedRail() &&
 			s.supply.IsMaxSupplied() && !s.ZoC && Game.M.country[u.owner].HasAvailableRail(u.health);
 	}
 
@@ -273,8 +268,7 @@ public class Selector : MonoBehaviour
 
 	private static bool NextToSelected()
 	{
-		return !IsAtLocation(Mouse.X, Mouse.Y) && Hex.EucDistance(X, Y, Mouse.X, Mouse.Y) <= Hex.Euc_1 &&
-			Hex.AreTilesLandConnected(X, Y, Mouse.X, Mouse.Y);
+		return !IsAtLocation(Mouse.X, Mouse.Y) && Hex.EucDistance1(X, Y, Mouse.X, Mouse.Y) && Hex.AreTilesLandConnected(X, Y, Mouse.X, Mouse.Y);
 	}
 
 	/// <summary>
@@ -411,13 +405,13 @@ public class Selector : MonoBehaviour
 	/// </summary>
 	public static void ValidateMoveArea()
 	{
-		ClearMovePath();
 		if (OnNaval && SpecialOperations.Invade)
 		{
 			SelectFirstLandUnitInFleetThatCanInvadeOrDisembark();
 			UpdateSetInvasionHexes();
 			return;
 		}
+		ClearMovePath();
 		Map s = Game.M.map[X, Y];
 		if (CanMove(X, Y, NavalLandAir))
 		{
@@ -616,20 +610,14 @@ public class Selector : MonoBehaviour
 	public static bool SelectFirstLandUnitInFleetThatCanInvadeOrDisembark()
 	{
 		Fleet fleet = Game.M.map[X, Y].naval;
-		if (!OnNaval || !fleet.CanUnload())
+		int i = fleet.GetLandUnitIndex();
+		if (!OnNaval || !fleet.CanUnload() || i >= Fleet.MaxShips)
 		{
 			return false;
 		}
-		for (int i = 0; i < fleet.Count && i < Fleet.MaxShips; i++)
-		{
-			if (fleet.group[i].IsLandBranch())
-			{
-				Fleet.NullSelected();
-				Fleet.Select(i);
-				return true;
-			}
-		}
-		return false;
+		Fleet.NullSelected();
+		Fleet.Select(i);
+		return true;
 	}
 
 	public static bool SelectedNaval(int shipIndex)
