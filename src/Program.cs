@@ -12,13 +12,14 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		Scenes.Register();
-		int first = args.Length > 1 && args[0] == "--scene" && args[1] == "pbem-examples" ? 2 : 0;
-		if (args.Length > 0 && args[0] == "--scene" && first == 0)
+		bool examples = args.Length > 0 && args[0] == "--scene";
+		if (examples && (args.Length < 2 || args[1] != "pbem-examples"))
 		{
 			Console.Error.WriteLine("Only the scene pbem-examples opens from the command line.");
 			return;
 		}
-		Host.LoadScene(first == 0 ? "menu" : "pbem-examples");
+		int first = examples ? 2 : 0;
+		Host.LoadScene(examples ? "pbem-examples" : "menu");
 		if (args.Length > first)
 		{
 			using (StreamReader input = new StreamReader(args[first]))

@@ -265,12 +265,12 @@ public static class Scenes
 	static T Inspect<T>(object owner, string field, T value)
 	{
 		const BindingFlags fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-		Type t = owner.GetType();
-		while (t.GetField(field, fields) == null)
+		FieldInfo f = null;
+		for (Type t = owner.GetType(); f == null; t = t.BaseType)
 		{
-			t = t.BaseType;
+			f = t.GetField(field, fields);
 		}
-		t.GetField(field, fields).SetValue(owner, value);
+		f.SetValue(owner, value);
 		return value;
 	}
 
@@ -369,17 +369,19 @@ public static class Scenes
 
 	static T Add<T>(string name, params Type[] with) where T : MonoBehaviour
 	{
-		GameObject go = new GameObject(name);
-		foreach (Type t in with)
-		{
-			go.AddComponent(t);
-		}
-		return Record(go.AddComponent<T>());
+		return Carrying<T>(new GameObject(name), with);
 	}
 
 	static T Prefab<T>(string name, params Type[] with) where T : MonoBehaviour
 	{
-		GameObject go = GameObject.NewPrefab(name);
+		return Carrying<T>(GameObject.NewPrefab(name), with);
+	}
+
+	/// <summary>
+	/// The given components, then the behaviour (recorded for Fill).
+	/// </summary>
+	static T Carrying<T>(GameObject go, Type[] with) where T : MonoBehaviour
+	{
 		foreach (Type t in with)
 		{
 			go.AddComponent(t);

@@ -123,9 +123,10 @@ namespace PbemServer
 			{
 				return Code(NameInUse);
 			}
-			if (PasswordRule(password) != Ok)
+			int code = PasswordRule(password);
+			if (code != Ok)
 			{
-				return Code(PasswordRule(password));
+				return Code(code);
 			}
 			int at = email.IndexOf('@');
 			if (at < 1 || at == email.Length - 1 || email.Contains(" "))
@@ -183,18 +184,20 @@ namespace PbemServer
 				return Code(MissingParams);
 			}
 			string password = call.Get("ChallengePassword");
-			if (password != null && PasswordRule(password) != Ok)
+			int code = password == null ? Ok : PasswordRule(password);
+			if (code != Ok)
 			{
-				return Code(PasswordRule(password));
+				return Code(code);
 			}
 			int side = call.Int("ChallengerSide");
 			if (side < 0 || side > call.Int("SidesNum"))
 			{
 				return Code(WrongSide);
 			}
-			if (CheckBody(call) != Ok)
+			code = CheckBody(call);
+			if (code != Ok)
 			{
-				return Code(CheckBody(call));
+				return Code(code);
 			}
 			Challenge challenge = new Challenge
 			{
@@ -348,9 +351,10 @@ namespace PbemServer
 			{
 				return Code(MissingParams);
 			}
-			if (MyGame(call.Int("InstanceID"), user, out game) != Ok)
+			int code = MyGame(call.Int("InstanceID"), user, out game);
+			if (code != Ok)
 			{
-				return Code(MyGame(call.Int("InstanceID"), user, out game));
+				return Code(code);
 			}
 			return Encoding.UTF8.GetString(game.GameData);
 		}

@@ -35,7 +35,7 @@ namespace UnityEngine
 			{
 				if (pair.Key is MonoBehaviour)
 				{
-					CopyFields(pair.Key, pair.Value, pair.Key.GetType(), typeof(MonoBehaviour), map, 0);
+					CopyFields(pair.Key, pair.Value, map);
 				}
 				else if (pair.Value is UI.Button)
 				{
@@ -108,9 +108,10 @@ namespace UnityEngine
 			return typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, null);
 		}
 
-		static void CopyFields(object from, object to, Type type, Type stop, Dictionary<Object, Object> map, int depth)
+		// The serialized fields of a project behaviour, down to MonoBehaviour.
+		static void CopyFields(Object from, Object to, Dictionary<Object, Object> map)
 		{
-			for (Type t = type; t != null && t != stop && t != typeof(object); t = t.BaseType)
+			for (Type t = from.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
@@ -118,7 +119,7 @@ namespace UnityEngine
 					{
 						continue;
 					}
-					f.SetValue(to, CopyValue(f.GetValue(from), map, depth));
+					f.SetValue(to, CopyValue(f.GetValue(from), map, 0));
 				}
 			}
 		}
@@ -159,7 +160,7 @@ namespace UnityEngine
 				return map.TryGetValue(o, out mapped) ? mapped : o;
 			}
 			Type t = v.GetType();
-			if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType)
+			if (v is string || t.IsValueType)
 			{
 				return v;
 			}

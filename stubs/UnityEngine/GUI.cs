@@ -213,7 +213,6 @@ namespace UnityEngine
 		public static void Label(Rect position, string text) { Record("Label", position, Content(text), false); }
 		public static void Label(Rect position, string text, GUIStyle style) { Record("Label", position, Content(text), false); }
 		public static void Label(Rect position, GUIContent content) { Record("Label", position, content, false); }
-		public static void Label(Rect position, GUIContent content, GUIStyle style) { Record("Label", position, content, false); }
 
 		public static void Box(Rect position, string text) { Record("Box", position, Content(text), false); }
 		public static void Box(Rect position, string text, GUIStyle style) { Record("Box", position, Content(text), false); }
@@ -311,13 +310,11 @@ namespace UnityEngine
 			return i < count ? i : -1;
 		}
 
-		public static string TextField(Rect position, string text) { return Field("TextField", position, text, -1); }
 		public static string TextField(Rect position, string text, GUIStyle style) { return Field("TextField", position, text, -1); }
 		public static string TextField(Rect position, string text, int maxLength) { return Field("TextField", position, text, maxLength); }
 		public static string TextField(Rect position, string text, int maxLength, GUIStyle style) { return Field("TextField", position, text, maxLength); }
 		public static string TextArea(Rect position, string text, int maxLength) { return Field("TextArea", position, text, maxLength); }
 		public static string TextArea(Rect position, string text, int maxLength, GUIStyle style) { return Field("TextArea", position, text, maxLength); }
-		public static string PasswordField(Rect position, string password, char maskChar) { return Field("PasswordField", position, password, -1, maskChar); }
 		public static string PasswordField(Rect position, string password, char maskChar, GUIStyle style) { return Field("PasswordField", position, password, -1, maskChar); }
 
 		static string Field(string kind, Rect position, string text, int maxLength, char mask = '\0')
@@ -471,9 +468,7 @@ namespace UnityEngine
 
 	public enum ScaleMode
 	{
-		StretchToFill,
-		ScaleAndCrop,
-		ScaleToFit
+		StretchToFill
 	}
 
 	public enum TextAnchor
@@ -483,18 +478,12 @@ namespace UnityEngine
 		UpperRight,
 		MiddleLeft,
 		MiddleCenter,
-		MiddleRight,
-		LowerLeft,
-		LowerCenter,
-		LowerRight
+		MiddleRight
 	}
 
 	public enum FontStyle
 	{
-		Normal,
-		Bold,
-		Italic,
-		BoldAndItalic
+		Normal
 	}
 
 	public class GUIContent
@@ -543,7 +532,6 @@ namespace UnityEngine
 		public TextAnchor alignment;
 		public Font font;
 		public int fontSize;
-		public FontStyle fontStyle;
 		public bool richText = true;
 		public bool wordWrap;
 		public float fixedWidth;
@@ -572,7 +560,6 @@ namespace UnityEngine
 			alignment = other.alignment;
 			font = other.font;
 			fontSize = other.fontSize;
-			fontStyle = other.fontStyle;
 			richText = other.richText;
 			wordWrap = other.wordWrap;
 			fixedWidth = other.fixedWidth;
@@ -635,16 +622,9 @@ namespace UnityEngine
 	{
 		public Font font;
 		public GUIStyle box = Named("box");
-		public GUIStyle button = Named("button");
-		public GUIStyle toggle = Named("toggle");
 		public GUIStyle label = Named("label");
-		public GUIStyle textField = Named("textfield");
-		public GUIStyle textArea = Named("textarea");
-		public GUIStyle window = Named("window");
-		public GUIStyle horizontalSlider = Named("horizontalslider");
 		public GUIStyle horizontalScrollbar = Named("horizontalscrollbar");
 		public GUIStyle verticalScrollbar = Named("verticalscrollbar");
-		public GUIStyle[] customStyles = new GUIStyle[0];
 
 		public GUISkin()
 		{
@@ -662,14 +642,7 @@ namespace UnityEngine
 
 		internal GUIStyle Find(string styleName)
 		{
-			foreach (GUIStyle s in new[] { box, button, toggle, label, textField, textArea, window, horizontalSlider, horizontalScrollbar, verticalScrollbar })
-			{
-				if (s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase))
-				{
-					return s;
-				}
-			}
-			foreach (GUIStyle s in customStyles ?? new GUIStyle[0])
+			foreach (GUIStyle s in new[] { box, label, horizontalScrollbar, verticalScrollbar })
 			{
 				if (s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase))
 				{
@@ -717,11 +690,7 @@ namespace UnityEngine
 		MouseDrag = 3,
 		KeyDown = 4,
 		KeyUp = 5,
-		ScrollWheel = 6,
-		Repaint = 7,
-		Layout = 8,
-		Ignore = 11,
-		Used = 12
+		Repaint = 7
 	}
 
 	// The frame's pending input as the GUI sees it.

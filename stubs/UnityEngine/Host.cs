@@ -683,7 +683,6 @@ namespace UnityEngine
 			}
 			Unload();
 			activeScene = name;
-			Time.levelStart = Time.time;
 			building = true;
 			try
 			{
@@ -734,6 +733,12 @@ namespace UnityEngine
 			{
 				components.Add(c);
 			}
+			WakeOrDefer(c);
+		}
+
+		// Awake now, or once the scene builder has returned.
+		static void WakeOrDefer(Component c)
+		{
 			if (building)
 			{
 				deferred.Add(c);
@@ -744,21 +749,21 @@ namespace UnityEngine
 			}
 		}
 
-		static void Tree(GameObject go, List<GameObject> list)
+		// The object and everything under it, in hierarchy order.
+		static List<GameObject> Tree(GameObject go)
 		{
-			list.Add(go);
+			List<GameObject> list = new List<GameObject> { go };
 			foreach (Transform child in go.tr.children)
 			{
-				Tree(child.gameObject, list);
+				list.AddRange(Tree(child.gameObject));
 			}
+			return list;
 		}
 
 		// A fresh clone: every object of it joins the scene, then Awake runs (or waits for the builder).
 		internal static void RegisterTree(GameObject root)
 		{
-			List<GameObject> tree = new List<GameObject>();
-			Tree(root, tree);
-			foreach (GameObject go in tree)
+			foreach (GameObject go in Tree(root))
 			{
 				RegisterObject(go);
 				foreach (Component c in go.components)
@@ -774,20 +779,11 @@ namespace UnityEngine
 
 		internal static void AwakeTree(GameObject root)
 		{
-			List<GameObject> tree = new List<GameObject>();
-			Tree(root, tree);
-			foreach (GameObject go in tree)
+			foreach (GameObject go in Tree(root))
 			{
 				foreach (Component c in go.components.ToArray())
 				{
-					if (building)
-					{
-						deferred.Add(c);
-					}
-					else
-					{
-						Wake(c);
-					}
+					WakeOrDefer(c);
 				}
 			}
 		}
@@ -795,9 +791,7 @@ namespace UnityEngine
 		// A live object parented to a template becomes part of the template.
 		internal static void MakePrefab(GameObject root)
 		{
-			List<GameObject> tree = new List<GameObject>();
-			Tree(root, tree);
-			foreach (GameObject go in tree)
+			foreach (GameObject go in Tree(root))
 			{
 				go.isPrefab = true;
 				go.live = false;
@@ -815,9 +809,7 @@ namespace UnityEngine
 			GameObject go = o as GameObject;
 			if (go != null)
 			{
-				List<GameObject> tree = new List<GameObject>();
-				Tree(go, tree);
-				foreach (GameObject g in tree)
+				foreach (GameObject g in Tree(go))
 				{
 					g.dying = true;
 				}
@@ -839,9 +831,7 @@ namespace UnityEngine
 					{
 						go.tr.parentTransform.children.Remove(go.tr);
 					}
-					List<GameObject> tree = new List<GameObject>();
-					Tree(go, tree);
-					foreach (GameObject g in tree)
+					foreach (GameObject g in Tree(go))
 					{
 						g.destroyed = true;
 						g.live = false;

@@ -46,11 +46,6 @@ namespace UnityEngine
 			return !(a == b);
 		}
 
-		public static implicit operator bool(Object o)
-		{
-			return !IsNull(o);
-		}
-
 		public override bool Equals(object other)
 		{
 			return ReferenceEquals(this, other);
@@ -87,11 +82,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			return (T)Cloner.Instantiate(original, null, false, Vector3.zero);
-		}
-
 		public static T Instantiate<T>(T original, Transform parent) where T : Object
 		{
 			return (T)Cloner.Instantiate(original, parent, false, Vector3.zero);
@@ -100,11 +90,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return (T)Cloner.Instantiate(original, null, true, position);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Cloner.Instantiate(original, null, true, position);
 		}
 	}
 
@@ -120,10 +105,6 @@ namespace UnityEngine
 		internal bool dying;
 		internal bool active = true;
 		string tagName = "Untagged";
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name) : this(name, false)
 		{
@@ -150,7 +131,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return tr; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
 
 		public bool activeInHierarchy
@@ -303,7 +283,6 @@ namespace UnityEngine
 			go.name = value;
 		}
 
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
@@ -318,7 +297,6 @@ namespace UnityEngine
 	public class Behaviour : Component
 	{
 		public bool enabled = true;
-
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -334,7 +312,6 @@ namespace UnityEngine
 		internal Transform parentTransform;
 		internal List<Transform> children = new List<Transform>();
 		internal Vector3 localPos;
-		internal Quaternion localRot = Quaternion.identity;
 		internal Vector3 localScl = Vector3.one;
 
 		// World position: the parent's position plus the local offset (no rotation or scale is applied).
@@ -342,18 +319,6 @@ namespace UnityEngine
 		{
 			get { return parentTransform == null ? localPos : parentTransform.position + localPos; }
 			set { localPos = parentTransform == null ? value : value - parentTransform.position; }
-		}
-
-		public Vector3 localPosition
-		{
-			get { return localPos; }
-			set { localPos = value; }
-		}
-
-		public Quaternion rotation
-		{
-			get { return localRot; }
-			set { localRot = value; }
 		}
 
 		public Vector3 localScale
@@ -366,18 +331,6 @@ namespace UnityEngine
 		{
 			get { return parentTransform; }
 			set { SetParent(value, true); }
-		}
-
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index)
-		{
-			return children[index];
-		}
-
-		public void SetParent(Transform p)
-		{
-			SetParent(p, true);
 		}
 
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -432,22 +385,16 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public class HeaderAttribute : Attribute
 	{
-		public readonly string header;
-
 		public HeaderAttribute(string header)
 		{
-			this.header = header;
 		}
 	}
 
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class SpaceAttribute : Attribute
 	{
-		public readonly float height;
-
 		public SpaceAttribute(float height)
 		{
-			this.height = height;
 		}
 	}
 

@@ -11,8 +11,7 @@ namespace UnityEngine
 	public enum FilterMode
 	{
 		Point,
-		Bilinear,
-		Trilinear
+		Bilinear
 	}
 
 	public enum TextureWrapMode
@@ -23,9 +22,7 @@ namespace UnityEngine
 
 	public enum TextureFormat
 	{
-		RGB24 = 3,
-		RGBA32 = 4,
-		ARGB32 = 5
+		RGBA32 = 4
 	}
 
 	public class Texture : Object
@@ -39,12 +36,12 @@ namespace UnityEngine
 		public TextureWrapMode wrapMode;
 	}
 
-	// Pixels are kept as 32-bit ARGB, row 0 at the bottom as the engine counts them; a texture made
-	// with a fill colour allocates them only when first read or written.
+	// Pixels are kept as 32-bit ARGB, row 0 at the bottom as the engine counts them; a new texture is
+	// the engine's grey, allocated only when first read or written.
 	public class Texture2D : Texture
 	{
 		int[] argb;
-		Color fill = new Color(0.804f, 0.804f, 0.804f, 1f);
+		static readonly Color Fill = new Color(0.804f, 0.804f, 0.804f, 1f);
 
 		public Texture2D(int width, int height)
 		{
@@ -56,18 +53,12 @@ namespace UnityEngine
 		{
 		}
 
-		// Stand-in only: a placeholder of the given size and colour, for the scene builder.
-		public Texture2D(int width, int height, Color color) : this(width, height)
-		{
-			fill = color;
-		}
-
 		int[] Pixels()
 		{
 			if (argb == null)
 			{
 				argb = new int[w * h];
-				int c = ToArgb(fill);
+				int c = ToArgb(Fill);
 				for (int i = 0; i < argb.Length; i++)
 				{
 					argb[i] = c;
@@ -135,11 +126,6 @@ namespace UnityEngine
 			return result;
 		}
 
-		public Color[] GetPixels()
-		{
-			return GetPixels(0, 0, w, h);
-		}
-
 		// Decodes PNG or JPG data and takes its size; false when the data is no image.
 		public bool LoadImage(byte[] data)
 		{
@@ -200,21 +186,12 @@ namespace UnityEngine
 		}
 	}
 
+	// Nothing reads a sprite's image back: it holds none.
 	public class Sprite : Object
 	{
-		internal Texture2D texture;
-		internal Rect rect;
-		internal Vector2 pivot;
-		internal float pixelsPerUnit;
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
 		{
-			Sprite s = new Sprite();
-			s.texture = texture;
-			s.rect = rect;
-			s.pivot = pivot;
-			s.pixelsPerUnit = pixelsPerUnit;
-			return s;
+			return new Sprite();
 		}
 	}
 

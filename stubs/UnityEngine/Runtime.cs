@@ -11,15 +11,12 @@ namespace UnityEngine
 	public static class Time
 	{
 		internal static int frames;
-		internal static float levelStart;
 		internal static float fixedDue;
 		static float fixedStep = 0.02f;
 		static readonly Stopwatch watch = Stopwatch.StartNew();
 
 		public static float deltaTime { get { return 1f / 60f; } }
 		public static float time { get { return (float)(frames / 60.0); } }
-		public static float timeSinceLevelLoad { get { return time - levelStart; } }
-		public static int frameCount { get { return frames; } }
 		public static float realtimeSinceStartup { get { return (float)watch.Elapsed.TotalSeconds; } }
 
 		public static float fixedDeltaTime
@@ -31,7 +28,6 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			frames = 0;
-			levelStart = 0f;
 			fixedDue = 0f;
 			fixedStep = 0.02f;
 		}

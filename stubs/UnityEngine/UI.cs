@@ -13,16 +13,9 @@ namespace UnityEngine.Events
 
 	public class UnityEvent
 	{
-		readonly List<UnityAction> listeners = new List<UnityAction>();
-
 		// The calls wired in the scene file: Instantiate copies them, with a target or argument inside
-		// the copied hierarchy remapped to the clone's (listeners added at run time are not copied).
+		// the copied hierarchy remapped to the clone's.
 		List<KeyValuePair<Delegate, object>> calls = new List<KeyValuePair<Delegate, object>>();
-
-		public void AddListener(UnityAction call)
-		{
-			listeners.Add(call);
-		}
 
 		// Stand-in only: a call as the scene file holds it, for the start's scene builder.
 		public void AddPersistentListener(UnityAction call)
@@ -53,10 +46,6 @@ namespace UnityEngine.Events
 			foreach (KeyValuePair<Delegate, object> c in calls.ToArray())
 			{
 				c.Key.DynamicInvoke(c.Key.Method.GetParameters().Length == 0 ? new object[0] : new[] { c.Value });
-			}
-			foreach (UnityAction a in listeners.ToArray())
-			{
-				a();
 			}
 		}
 	}
