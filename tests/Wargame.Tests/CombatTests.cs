@@ -57,11 +57,6 @@ public class CombatTests
 		return Game.M.map[at[0], at[1]];
 	}
 
-	static void NoErrors()
-	{
-		Assert.DoesNotContain("Exception", GameRun.Log);
-	}
-
 	[Fact]
 	public void LandAttackShowsOddsThenDamagePopupsReportAndLog()
 	{
@@ -77,7 +72,7 @@ public class CombatTests
 		Assert.Contains("\"Land Combat\"", report);
 		Assert.Contains("Corps\\n<b>Losses:</b>", report);
 		Assert.Equal("7, 4 Land Combat", LastLog());
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Theory]
@@ -104,7 +99,7 @@ public class CombatTests
 			Press("Lock Shift key for combat");
 			Assert.False(GameMenu.ShiftKey);
 		}
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Theory]
@@ -128,7 +123,7 @@ public class CombatTests
 		Assert.Equal(marker, Odds(new[] { x, y }));
 		Assert.Contains("\"" + report + "\"", Attack(new[] { x, y }));
 		Assert.Equal(x + ", " + y + " " + log, LastLog());
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Fact]
@@ -159,7 +154,7 @@ public class CombatTests
 		// The battle report opened by B above stays open.
 		Assert.Contains("AIR RESUPPLY - SUCCESS", Play.Commands("wait 5", "screen"));
 		Assert.Equal("5, 4 Air Resupply", LastLog());
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Fact]
@@ -215,7 +210,7 @@ public class CombatTests
 		Click(TestCampaign.AxisPara, "left");
 		Press("Garrison Status, set to Active");
 		Assert.False(para.IsGarrisonStatus());
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Fact]
@@ -256,7 +251,7 @@ public class CombatTests
 		Press("Bomb Airfield <b>3</b>");
 		Assert.Equal(2, At(TestCampaign.AxisCarrier).naval.mission);
 		Assert.Equal((int)Paths.Attack, At(TestCampaign.AlliedFighter).movePath);
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Theory]
@@ -286,7 +281,7 @@ public class CombatTests
 		{
 			Assert.Equal(x + ", " + y + " Invasion", LastLog());
 		}
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Fact]
@@ -299,7 +294,7 @@ public class CombatTests
 		Assert.Equal(2, line.positionCount);
 		Assert.StartsWith("10, 1 ", LastLog());
 		Assert.Contains(Game.M.battleReportsCurrent.Last().title, new[] { "Surface Interdiction", "Enemy Fleet Spotted" });
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Fact]
@@ -320,7 +315,7 @@ public class CombatTests
 		At(TestCampaign.AxisCorps).land.supplies = 0;
 		Click(TestCampaign.AxisCorps, "left");
 		Assert.Equal("", Odds(TestCampaign.AlliedCorps));
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Theory]
@@ -348,6 +343,6 @@ public class CombatTests
 		Assert.False(At(at).HasLand);
 		// The corps stands on another Allied hex; the division went to the force pool.
 		Assert.Equal(cutOff ? 1 : 2, Game.M.map.Cast<Map>().Count(m => m.HasLand && m.land.owner == TestCampaign.Allies));
-		NoErrors();
+		GameRun.NoErrors();
 	}
 }

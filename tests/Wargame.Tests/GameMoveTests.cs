@@ -21,11 +21,6 @@ public class GameMoveTests
 		return Game.M.map[x, y];
 	}
 
-	static void NoErrors()
-	{
-		Assert.DoesNotContain("Exception", GameRun.Log);
-	}
-
 	[Theory]
 	[InlineData("Axis")]
 	[InlineData("Allies")]
@@ -34,7 +29,7 @@ public class GameMoveTests
 	public void EveryModeEntersWithMapUnitsTopBarAndReport(string side)
 	{
 		string shown = GameRun.Start(side);
-		NoErrors();
+		GameRun.NoErrors();
 		Assert.NotEmpty(GameObject.FindGameObjectsWithTag("Map"));
 		Assert.NotNull(Object.FindObjectOfType<LandObj>());
 		Assert.NotNull(Object.FindObjectOfType<NavalObj>());
@@ -52,7 +47,7 @@ public class GameMoveTests
 		shown = Play.Commands(side == "Hotseat" ? "key Escape" : "click \"Close Panel\"", "screen");
 		Assert.Contains("tooltip \"End Turn\"", shown);
 		Assert.Contains("\"Build\" \"Convoys\"", shown);
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Fact]
@@ -82,7 +77,7 @@ public class GameMoveTests
 		Assert.False(At(11, 3).HasLand);
 		Assert.Equal(4, At(8, 4).land.moveLeft);
 		Assert.Contains("Undo move not available", shown);
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Fact]
@@ -115,7 +110,7 @@ public class GameMoveTests
 		Assert.True(Selector.OnNaval);
 		Click(14, 0, "right");
 		Assert.True(At(14, 0).HasNaval && !At(12, 1).HasNaval);
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Fact]
@@ -136,7 +131,7 @@ public class GameMoveTests
 		Assert.False(At(7, 4).HasLand);
 		Assert.Equal(3, At(6, 5).land.kind); // an army
 		Assert.Equal(health, At(6, 5).land.health);
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Fact]
@@ -166,7 +161,7 @@ public class GameMoveTests
 		// Hovering a friendly unit shows its name and strength.
 		string shown = Play.Commands("key Escape", "hover " + TestCampaign.Point(Corps[0], Corps[1]), "frames 10", "screen");
 		Assert.Contains("Corps</size>", shown);
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Fact]
@@ -183,7 +178,7 @@ public class GameMoveTests
 		Play.Commands("key RightBracket");
 		Assert.Equal(1.25f, Options.MatrixScaler);
 		Play.Commands("key LeftBracket");
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Fact]
@@ -206,7 +201,7 @@ public class GameMoveTests
 		Assert.True(At(11, 3).HasLand);
 		Assert.Equal(1, At(11, 3).land.moveLeft);
 		Assert.False(At(8, 4).HasLand);
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Fact]
@@ -234,6 +229,6 @@ public class GameMoveTests
 			Assert.True(At(8, 4).HasLand);
 		}
 		Assert.True(At(8, 1).IsWater() && !At(8, 1).IsLand());
-		NoErrors();
+		GameRun.NoErrors();
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Xunit;
 
 /// <summary>
 /// Enters a game as a user does: the test campaign, New Game behind the expiry check, a side, Start,
@@ -14,6 +15,12 @@ public static class GameRun
 
 	/// <summary>The error log (exceptions the stand-in caught) since the last NewGame or Load.</summary>
 	public static string Log { get { return log.ToString(); } }
+
+	/// <summary>No exception was logged since the game started.</summary>
+	public static void NoErrors()
+	{
+		Assert.DoesNotContain("Exception", Log);
+	}
 
 	/// <summary>
 	/// side: "Axis", "Allies" or "Hotseat" (the menu's side grid), or "Test" (F8, the computer on
@@ -45,12 +52,7 @@ public static class GameRun
 			c.Add("click " + side);
 		}
 		c.AddRange(new[] { "click Start", "frames 20" });
-		log = new StringWriter();
-		Console.SetError(log);
-		// A game left during the computer's turn, or with its end panel open (only a test can leave
-		// it so), keeps watch mode and the panel on.
-		Game.WatchMode = false;
-		GameMenu.VictoryCalculate = false;
+		Fresh();
 		Play.MenuBehindCheck(c.ToArray());
 		// Against the computer as the Allies, its Axis turn runs first.
 		for (int i = 0; i < 600 && side == "Allies" && Game.IsAITurn(); i++)
@@ -63,11 +65,20 @@ public static class GameRun
 	/// <summary>Load Game: starts the saved game of that name (from the menu) and closes the report.</summary>
 	public static string Load(string name, params string[] then)
 	{
+		Fresh();
+		Play.MenuBehindCheck("click \"Load Game\"", "frames 2", "click " + name, "click Start", "frames 20", "click \"Close Panel\"");
+		return Play.Commands(then);
+	}
+
+	/// <summary>
+	/// A new log for the game about to start. A game left during the computer's turn, or with its end
+	/// panel open (only a test can leave it so), keeps watch mode and the panel on.
+	/// </summary>
+	static void Fresh()
+	{
 		log = new StringWriter();
 		Console.SetError(log);
 		Game.WatchMode = false;
 		GameMenu.VictoryCalculate = false;
-		Play.MenuBehindCheck("click \"Load Game\"", "frames 2", "click " + name, "click Start", "frames 20", "click \"Close Panel\"");
-		return Play.Commands(then);
 	}
 }

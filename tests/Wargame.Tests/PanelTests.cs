@@ -38,11 +38,6 @@ public class PanelTests : IDisposable
 		return Play.Commands(TestCampaign.Click(new[] { x, y }, button));
 	}
 
-	static void NoErrors()
-	{
-		Assert.DoesNotContain("Exception", GameRun.Log);
-	}
-
 	// The panel buttons drawn as arrows or images without a text, by their place on the screen.
 	const string ReinforceUp = "clickat 492 297", TradePPUp = "clickat 337 179", EscortUp = "clickat 712 310", EscortDown = "clickat 687 310";
 	const string DeployButton = "clickat 337 692", InfantryUp = "clickat 299 252", InfantryDown = "clickat 274 252", ArtilleryUp = "clickat 299 277";
@@ -65,7 +60,7 @@ public class PanelTests : IDisposable
 		Play.Commands("click Navy", "click Purchase", "click \"Air Force\"", "click Purchase", "click Support", "click Purchase");
 		Assert.Equal(new[] { "Submarine", "Fighter", "Transport" }, Game.M.buildQueue[Germany].Select(u => u.name));
 		Assert.True(Of(Germany).PPSaved < stock);
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Fact]
@@ -107,7 +102,7 @@ public class PanelTests : IDisposable
 		Assert.Equal(1, At(13, 5).aa);
 		Assert.Empty(Game.M.buildQueue[Germany]);
 		Assert.Contains("No Units to Deploy", Play.Commands("screen"));
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Fact]
@@ -126,7 +121,7 @@ public class PanelTests : IDisposable
 
 		Play.Commands("click Convoys", "click \"Cancel trade\"");
 		Assert.DoesNotContain(Game.M.trade, t => t.IsAgreement);
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Fact]
@@ -146,7 +141,7 @@ public class PanelTests : IDisposable
 
 		Assert.Contains("off tooltip \"Convoy holding\"", Play.Commands("click \"Convoy active\"", "screen"));
 		Assert.False(Of(Germany).IsRouteOn(0));
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Fact]
@@ -175,7 +170,7 @@ public class PanelTests : IDisposable
 		Play.Commands("click Reset");
 		Assert.Equal(2, research.centers);
 		Assert.Equal(0, research.field[1, Research.Investment]);
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Fact]
@@ -194,7 +189,7 @@ public class PanelTests : IDisposable
 		Assert.Contains("\"Germany declares war on Belgium\"", shown);
 		Assert.True(Of(Belgium).politics.atWar[Germany]);
 		Assert.Equal(Politics.Allies, Of(Belgium).politics.alliance);
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Fact]
@@ -209,7 +204,7 @@ public class PanelTests : IDisposable
 		Assert.Contains("\"France accepts surrender conditions.\"", shown);
 		Assert.True(Of(France).politics.surrendered);
 		Assert.False(At(TestCampaign.AlliedCorps[0], TestCampaign.AlliedCorps[1]).HasLand);
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Fact]
@@ -229,7 +224,7 @@ public class PanelTests : IDisposable
 		Assert.True(shown.IndexOf("\"Armor\"") < shown.IndexOf("\"Corps\""));
 		Assert.Contains("\"Tenacity\"", Play.Commands("click Headquarters", "screen"));
 		Assert.Contains("*\"Game Notes\"", Play.Commands("click \"Game Notes\"", "screen"));
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Fact]
@@ -250,7 +245,7 @@ public class PanelTests : IDisposable
 		shown = Play.Commands("screen");
 		Assert.Contains("*\"Last\"", shown);
 		Assert.Contains("Axis Attacking", shown);
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Fact]
@@ -262,7 +257,7 @@ public class PanelTests : IDisposable
 		Play.Commands("frames 1", "click \"Unit is out of supply\"");
 		Assert.True(Selector.OnLand && Selector.X == 8 && Selector.Y == 4);
 		Assert.Empty(Game.M.sideInfo);
-		NoErrors();
+		GameRun.NoErrors();
 	}
 
 	[Fact]
@@ -278,6 +273,6 @@ public class PanelTests : IDisposable
 		// Renderers follow the toggle at the fixed step (0.1 s).
 		Play.Commands("key A", "frames 10");
 		Assert.False(move.GetComponent<Renderer>().enabled);
-		NoErrors();
+		GameRun.NoErrors();
 	}
 }
