@@ -81,14 +81,12 @@ public partial class EditorMenu : MonoBehaviour
                 Destroy(go);
             }
 
-            // The current move order is held while editing and the live value is zeroed. At save
-            // time the held value picks which side's supply runs and is then restored.
-            moveOrderHolder = Game.M.moveOrderTurn;
-            Game.M.moveOrderTurn = 0;
-
             activeMaps = true;
 
             Game.CreateDataStructure(newMapWidth, newMapHeight);
+            // The open campaign's move order stays held while editing and the new live value is
+            // zeroed. At save time the held value picks which side's supply runs and is then restored.
+            Game.M.moveOrderTurn = 0;
 
             MapManager.CreateMaps(maps, Game.M.mapWidth, Game.M.mapHeight);
         }

@@ -4,7 +4,8 @@ using UnityEngine;
 /// A small playable campaign, made with the calls the editor's jobs use and saved by the editor's
 /// File/Quit "Save" (its checks, map update and supply pass) into ~/My Games/.../Campaigns.
 /// The map is 16 x 8: rows 0-1 ocean, rows 2-7 land; France (Allies) holds columns 0-7, Germany
-/// (Axis) columns 8-15, so the front runs between columns 7 and 8. Axis moves first.
+/// (Axis) columns 8-15, so the front runs between columns 7 and 8. The move order is a new map's
+/// (Axis first).
 /// </summary>
 public static class TestCampaign
 {
@@ -80,7 +81,6 @@ public static class TestCampaign
 		}
 		Game.M.gameStartDate = Game.M.gameNowDate = new System.DateTime(1939, 9, 1);
 		Game.M.gameEndDate = Game.M.gameStartDate.AddDays(7 * Turns);
-		Game.M.moveOrderTurn = 1;
 		Game.M.originalCampaignName = string.Empty;
 
 		// The editor's own save: File/Quit, type the name, Save.
