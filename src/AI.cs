@@ -489,9 +489,9 @@ public class AI : MonoBehaviour
 
     public static float EnemyIMRatio(int x, int y)
     {
-        // Math.Min caps the divisor at 1, so a friendly influence above 1 does not reduce the
-        // ratio.
-        return enemyIM[x, y] / Math.Min(1f, friendlyIM[x, y]);
+        // Math.Max floors the divisor at 1, so a hex with no friendly influence does not divide by
+        // zero.
+        return enemyIM[x, y] / Math.Max(1f, friendlyIM[x, y]);
     }
 
     public static float EnemyIMRatio(int x, int y, float uniteGround)
@@ -3422,8 +3422,8 @@ public class AI : MonoBehaviour
     }
 
     /// <summary>
-    /// Attack objectives are removed at zero demand. Otherwise the changed copy is appended, and
-    /// the original entry also stays in the list.
+    /// Attack objectives are removed at zero demand. Otherwise the changed copy replaces the
+    /// original entry.
     /// </summary>
     public static void UpdateObjAttack(int index)
     {
@@ -3435,6 +3435,7 @@ public class AI : MonoBehaviour
         }
         else
         {
+            objAttack.RemoveAt(index);
             objAttack.Add(saved);
             objAttack = objAttack.OrderByDescending(i => i.g).ToList();
         }
@@ -3510,9 +3511,9 @@ public class AI : MonoBehaviour
 
     private static void AIResearch()
     {
-        int check = 0;
         foreach (int player in GameCycle.ActionListMajor)
         {
+            int check = 0;
             while (Game.M.research[player].centers > 0 && check < 200)
             {
                 check++;
@@ -3905,6 +3906,11 @@ public class AI : MonoBehaviour
                                             .naval.group[0].kind);
                                         Game.M.replay.AddMoveNaval(item.x, item.y, endGather.x, endGather.y,
                                             unitList[0].owner);
+                                    }
+                                    else
+                                    {
+                                        Game.M.map[item.x, item.y].naval.group.AddRange(unitList);
+                                        Game.M.map[item.x, item.y].UpdateUnits();
                                     }
                                 }
                             }
