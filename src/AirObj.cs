@@ -95,6 +95,7 @@ public class AirObj : MonoBehaviour
             if (Game.M.map[Mouse.X, Mouse.Y].IsValidAirField())
             {
                 path = Hex.AStarLandRail(xPos, yPos, Mouse.X, Mouse.Y);
+                pathC = 0;
                 // Rail use is charged by current health at order time.
                 Game.M.country[owner].railUsed += Game.M.map[xPos, yPos].air.health;
                 SoundManager.NoRepeat.PlayRail();
@@ -214,7 +215,7 @@ public class AirObj : MonoBehaviour
         // without refunds.
         if (Game.M.map[xPos, yPos].air.owner != owner)
         {
-            RemoveObject();
+            RemoveCounter();
             return;
         }
 
