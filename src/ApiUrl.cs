@@ -52,7 +52,7 @@ public class ApiUrl
 
     public ApiUrl AddParam(string key, float value)
     {
-        return AddParam(key, value.ToString());
+        return AddParam(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
     }
 
     public override string ToString()
