@@ -533,9 +533,10 @@ public class Campaign {
         if_LandUnitInRadius.y = GUIX.ButtonIncDec(if_LandUnitInRadius.y, x + 100f, y + ys * 11f, true, 0, Game.M.mapHeight);
         if_LandUnitInRadius.g = GUIX.ButtonIncDec(if_LandUnitInRadius.g, x + 200f, y + ys * 11f, true, -20, 20);
         if_radius = GUIX.ButtonIncDec(if_radius, x + 300f, y + ys * 11f, true, 0, 30);
-        if_radius_alliance = GUIX.ButtonIncDec(if_radius_alliance, x + 200f, y + ys * 11f, true, 0, 2);
+        if_radius_alliance = GUIX.ButtonIncDec(if_radius_alliance, x + 400f, y + ys * 11f, true, 0, 2);
 
         if (if_XYControl.Count > 0) {
+            if (xyControlIndex >= if_XYControl.Count) { xyControlIndex = if_XYControl.Count - 1; }
             GUI.Box(new Rect(x + 50f, y + ys * 12f, 400f, 20f), "if_XYControl (" + xyControlIndex + ") - " + if_XYControl[xyControlIndex].x + ", " + if_XYControl[xyControlIndex].y + "  " + Game.M.allianceNames[if_XYControl[xyControlIndex].g]);
             Hex.MapXY mapxy = if_XYControl[xyControlIndex];
             xyControlIndex = GUIX.ButtonIncDec(xyControlIndex, x, y + ys * 12f, true, 0, if_XYControl.Count - 1);
@@ -566,6 +567,7 @@ public class Campaign {
         }
         if (xyArea.Count > 0) {
             string temp = "   AI Order = N/A";
+            if (xyAreaIndex >= xyArea.Count) { xyAreaIndex = xyArea.Count - 1; }
             if (xyArea[xyAreaIndex].g == -3) { temp = "   Obj = trueAxis"; }
             if (xyArea[xyAreaIndex].g == -1) { temp = "   Obj = falseAxis"; }
             if (xyArea[xyAreaIndex].g == -4) { temp = "   Obj = trueAllies"; }
