@@ -324,7 +324,7 @@ public class Country {
 
   public bool MayTrade{
     get {
-      return tankersUsed > 0;
+      return tankersUsed < 2;
     }
   }
 
