@@ -1085,6 +1085,7 @@ Damage
             ReportManager.CombatLogAddText("  " + boat.name);
         ReportManager.CombatLogAddText("");
 
+        statsE = FleetStats.EffectivenessNavalCombat(defender);
         statsE.eAntiAir = (float)(resourceAA + statsE.eAntiAir) * dLuck;
 
         tempLossD = DamageFleetCVAir(ref attacker, AAFire((int)statsE.eAntiAir));
@@ -1128,6 +1129,7 @@ Damage
             ReportManager.CombatLogAddText("  " + boat.name);
         ReportManager.CombatLogAddText("");
 
+        statsE = FleetStats.EffectivenessNavalCombat(defender);
         statsE.eAntiAir = (float)(resourceAA + statsE.eAntiAir) * dLuck;
 
         tempLossD = DamageFleetCVAir(ref attacker, AAFire((int)statsE.eAntiAir));
@@ -1235,7 +1237,7 @@ Damage
         int tempLossD = DamageFleetCVAir(ref attacker, AAFire((int)((float)resourceAA * dLuck)));
         FleetStats.Details stats = new FleetStats.Details();
         stats = FleetStats.EffectivenessNavalCombat(attacker);
-        stats.eTactical *= weatherModifier;
+        stats.eStrategic *= weatherModifier;
         if (stats.eStrategic < 1 && UnityEngine.Random.Range(0, 100) < stats.CVPlaneTotal)
             stats.eStrategic = 1f;
         int tempGross = (int)(stats.eStrategic * aLuck);
@@ -1319,7 +1321,7 @@ Damage
             tempLossD = (int)(stats.eAntiSub * aLuck);
             ANavalDamage += DamageFleetNaval(ref defender, tempLossD, false, portSize > 0, false, false);
             statsE = FleetStats.EffectivenessNavalCombat(defender);
-            tempLossSSA = SurfaceAndSubDamageModifier(statsE.eSurface + portMinDef * dLuck);
+            tempLossSSA = SurfaceAndSubDamageModifier((statsE.eSurface + portMinDef) * dLuck);
             DNavalDamage += DamageFleetNaval(ref attacker, tempLossSSA, false, false, true, false);
         }
         else
@@ -1328,7 +1330,7 @@ Damage
             statsE = FleetStats.EffectivenessNavalCombat(defender);
             tempLossD = SurfaceAndSubDamageModifier(stats.eSurface * aLuck);
             ANavalDamage += DamageFleetNaval(ref defender, tempLossD, false, portSize > 0, false, false);
-            tempLossSSA = SurfaceAndSubDamageModifier(statsE.eSurface + portMinDef * dLuck);
+            tempLossSSA = SurfaceAndSubDamageModifier((statsE.eSurface + portMinDef) * dLuck);
             DNavalDamage += DamageFleetNaval(ref attacker, tempLossSSA, false, false, true, false);
         }
 
@@ -2063,7 +2065,7 @@ Damage
         if (UnityEngine.Random.Range(0f, 1f) < (strength - Math.Truncate(strength)))
             strength += 1f;
         int realDmg = (int)strength;
-        for (int i = 0; i < strength; i++)
+        for (int i = 0; i < (int)strength; i++)
         {
             if(UnityEngine.Random.Range(0f, 1f) > 0.25f)
                     realDmg--;
@@ -2082,7 +2084,7 @@ Damage
         if (UnityEngine.Random.Range(0f, 1f) < (strength - Math.Truncate(strength)))
             strength += 1f;
         int realDmg = (int)strength;
-        for (int i = 0; i < strength; i++)
+        for (int i = 0; i < (int)strength; i++)
         {
             if(UnityEngine.Random.Range(0f, 1f) > 0.5f)
                     realDmg--;
