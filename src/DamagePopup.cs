@@ -55,6 +55,7 @@ public class DamagePopup : MonoBehaviour {
             // No squares to explode on, then just kill this Damage Popup.
             if (location.Count == 0) {
                 Destroy(transform.gameObject);
+                return;
             }
 
             // Hide map while these popups are shown - Player should not see their damage sitrep.
