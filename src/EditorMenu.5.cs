@@ -231,6 +231,7 @@ public partial class EditorMenu : MonoBehaviour
                             if (Game.M.map[Game.M.country[ix].Capitol.x, Game.M.country[ix].Capitol.y].owner != ix && Game.M.country[ix].active == true)
                             {
                                 Game.M.country[ix].active = false;
+                                continue;
                             }
                         }
 
@@ -432,10 +433,17 @@ public partial class EditorMenu : MonoBehaviour
                         if (oneLine.Length > 0 && oneLine.Substring(0,1) != "/")
                         {
                             string[] coordinates = oneLine.Split(',');
-                            Hex.MapXY coord01 = Hex.ConvertMapXY(System.Convert.ToInt32(coordinates[0]), System.Convert.ToInt32(coordinates[1]));
-                            Hex.MapXY coord02 = Hex.ConvertMapXY(System.Convert.ToInt32(coordinates[2]), System.Convert.ToInt32(coordinates[3]));
-                            int terrain = System.Convert.ToInt32(coordinates[4]);
-                            Game.M.loop.Create(coord01, coord02, terrain);
+                            try
+                            {
+                                Hex.MapXY coord01 = Hex.ConvertMapXY(System.Convert.ToInt32(coordinates[0]), System.Convert.ToInt32(coordinates[1]));
+                                Hex.MapXY coord02 = Hex.ConvertMapXY(System.Convert.ToInt32(coordinates[2]), System.Convert.ToInt32(coordinates[3]));
+                                int terrain = System.Convert.ToInt32(coordinates[4]);
+                                Game.M.loop.Create(coord01, coord02, terrain);
+                            }
+                            catch
+                            {
+                                mess02 += "\nLoop line: " + oneLine + " is improperly formatted";
+                            }
                         }
                     }
 
