@@ -221,9 +221,9 @@ public partial class EditorMenu : MonoBehaviour {
               if (!Game.M.map[mapDrawCoordinates[i].x, mapDrawCoordinates[i].y].IsOpenSea())
               {
                 Game.M.map[mapDrawCoordinates[i].x, mapDrawCoordinates[i].y].owner = playerSelected;   //owner
-                // This refreshes the hex under the mouse on every pass, not each painted hex; the
-                // brushed hexes' owner display relies on that call.
-                MapManager.ChangeSingle(1, Mouse.X, Mouse.Y);
+                // This refreshes each painted hex, so the brushed hexes' owner display is updated
+                // by that call.
+                MapManager.ChangeSingle(1, mapDrawCoordinates[i].x, mapDrawCoordinates[i].y);
 
                 if (changeBorders)
                 {
