@@ -81,8 +81,8 @@ public class FileManager{
 		// whatever row is selected then. If nothing is selected, the request is dropped.
 		if(deleteFile){
 			if(fileSelected>-1){
-				// Files whose name contains "scn" are never deleted. The flag stays set, so the
-				// message repeats each call while that row stays selected.
+				// Files whose name contains "scn" are never deleted. The flag is cleared, so a
+				// new Delete press is needed for the next selection.
 				if(!fileList[fileSelected].Contains("scn")){
 					File.Delete(dirLocation+fileList[fileSelected]);
 					// The list is reloaded right after deleting, so indices stay aligned with the
@@ -93,6 +93,7 @@ public class FileManager{
 					fileName=string.Empty;
 				}else{
 					MessageManager.SendGUIMessage("Can't delete scenarios from game.\nDelete from game folder."); 
+					deleteFile=false;
 				}
 			}else{
 				deleteFile=false;
@@ -225,6 +226,7 @@ public class FileManager{
 					fileName=string.Empty;
 				}else{
 					MessageManager.SendGUIMessage("Can't delete scenarios from game.\nDelete from game folder."); 
+					deleteFile=false;
 				}
 			}else{
 				deleteFile=false;
@@ -303,8 +305,8 @@ public class FileManager{
 	/////challenge
 	public void SelectFromDirectoryCreateChallenge(float x,float y,ref int fileSelected,string textLabel, GUIStyle dirStyle){
 		
-		// Without a loaded directory, any name left over from earlier use is cleared.
-		if(dirLocation.Length==0){ fileName=string.Empty; }
+		// Without a loaded directory, any name left over from earlier use is cleared and nothing is drawn.
+		if(dirLocation.Length==0){ fileName=string.Empty; return; }
 			
 		float sizeScroller=300;
 		float heightScroller=300;
