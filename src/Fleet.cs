@@ -519,10 +519,10 @@ public class Fleet {
 			suppression += unit.suppression;
 		}
 		// The empty check comes after the sums so that the division below never divides by zero.
-		if(Count == 0) return true;
+		if(Count == 0 || currHealth == 0) return true;
 		suppression /= Count;
 		// Integer division: a fleet at 40 of 100 health gives 100/40 = 2, which is not weak, while
-		// 33 of 100 gives 3, which is weak. A fleet with zero current health throws here.
+		// 33 of 100 gives 3, which is weak. A fleet with zero current health is weak above.
 		return suppression > 33 || maxHealth / currHealth > 2;
 	}
 	
@@ -1054,10 +1054,9 @@ public class Fleet {
         havePatrol = true;
         if(numOfGroups==0) break;
       }
-      // The front pointer only moves forward when it selects a ship. It also checks the health of
-      // the back ship rather than the front one, and may select a ship the back scan has already
-      // picked.
-      if(frontGuard<back && group[frontGuard].IsSurface() && IsNotWeak(back)){
+      // The front pointer only moves forward when it selects a ship. It checks the health of the
+      // front ship and skips a ship the back scan has already picked.
+      if(frontGuard<back && !IsSelect(frontGuard) && group[frontGuard].IsSurface() && IsNotWeak(frontGuard)){
         Select(frontGuard);
         frontGuard++;
         numOfGroups--;
