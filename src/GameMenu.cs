@@ -879,8 +879,8 @@ public class GameMenu : MonoBehaviour
             }
 
             // On a menu switch, per-panel state is cleared: country selection, scroll, help
-            // toggles and the shared methodInt scratch index. Without this, an index left by one
-            // panel could point past the lists of the next.
+            // toggles, the shared confirm toggle and the shared methodInt scratch index. Without
+            // this, an index left by one panel could point past the lists of the next.
             if (gameControllerLast != gameController)
             {
                 buildAreaSelect = 0;
@@ -907,6 +907,7 @@ public class GameMenu : MonoBehaviour
                 Selector.NullUpdate();
 
                 methodInt = 0;
+                yesNoToggle = false;
             }
 
             Game.M.toggleControlMap[Game.M.moveOrderTurn] = GUI.Toggle(new Rect(650, 6, 45, 40), Game.M.toggleControlMap[Game.M.moveOrderTurn], Ctoggle);
@@ -1793,6 +1794,11 @@ public class GameMenu : MonoBehaviour
         // then resets the year toolbar to the newest level.
         methodInt = selectedUnit;// For Checking if techLevelSelected should be reset
         selectedUnit = GUI.SelectionGrid(new Rect(indent, currentY, topColumnWidth, dummyUnitKinds.Length * itemHeight), selectedUnit, dummyNames, 1, SuperStyle.TextList);
+
+        if (selectedUnit >= dummyUnitKinds.Length)
+        {
+            selectedUnit = 0;
+        }
         // selectedUnit indexes dummyUnitKinds, which holds only the available kinds. It must stay
         // below that count, or this lookup fails.
         undoUnitFactory = UnitFactory.Info(dummyUnitKinds[selectedUnit], selectedCountry, Game.M.kind.TechCategory(dummyUnitKinds[selectedUnit], techSelected), techLevelSelected, 0);
@@ -2129,7 +2135,7 @@ public class GameMenu : MonoBehaviour
             {
                 if (Game.M.country[selectedCountry].MayTradeFull
                     || (Game.M.country[selectedCountry].MayTradeMinors
-                        && !Game.M.country[selectedCountryAllied].IsMajorPower() && Game.M.country[selectedCountryAllied].Controller == selectedCountry))
+                        && (selectedCountryAllied < 0 || !Game.M.country[selectedCountryAllied].IsMajorPower() && Game.M.country[selectedCountryAllied].Controller == selectedCountry)))
                 {
                     if (selectedCountryAllied > -1)
                     {
@@ -3962,8 +3968,8 @@ public class GameMenu : MonoBehaviour
         {
             fmsg.SelectFromDirectory(100f, dataBoxY + 75f, ref saveGameSelected, "Current Saved Games", true, false, true, SuperStyle.TextList);
 
-            // yesNoToggle is shared with the War Panel confirm dialog. AllOn clears it when panels
-            // change.
+            // yesNoToggle is shared with the War Panel confirm dialog. The menu-switch reset in
+            // OnGUI and AllOn clear it when panels change.
             if (fmsg.FileChosen && !yesNoToggle)
             {
                 yesNoToggle = true;
