@@ -3290,28 +3290,22 @@ public class Hex
     public static float HexDistance(int sx, int sy, int ex, int ey)
     {
         int hexDX = Math.Abs(sx - ex);
-        int hexDY = Math.Abs(sy - ey);	
-        // Step distance on the offset grid. Each column step can also absorb half a row step. For
-        // example, from (0,0) to (3,4): dx = 3, dy = 4, giving 3 + max(0, 4 - 3/2) = 3 + 3 = 6.
-        // For (0,0) to (4,1): 4 + max(0, 1 - 2) = 4. The result is an int returned as float.
-        int distance =  hexDX + Math.Max(0, hexDY - hexDX / 2);
+        // Step distance on the offset grid. The row is shifted by half the column to give axial
+        // coordinates, and the distance is half the sum of the three axial differences. For
+        // example, from (0,0) to (3,4) this gives 6, and (0,0) to (4,1) gives 4. The result is an
+        // int returned as float.
+        int distance = (hexDX + Math.Abs((ey - ex / 2) - (sy - sx / 2)) + Math.Abs((ey - ex / 2) - (sy - sx / 2) + ex - sx)) / 2;
         return distance;
     }
 
     public static float HexDistance(int sx, int sy, Hex.MapXY e)
     {
-        int hexDX = Math.Abs(sx - e.x);
-        int hexDY = Math.Abs(sy - e.y);
-        int distance = hexDX + Math.Max(0, hexDY - hexDX / 2);
-        return distance;
+        return HexDistance(sx, sy, e.x, e.y);
     }
 
     public static float HexDistance(Hex.MapXY s, Hex.MapXY e)
     {
-        int hexDX = Math.Abs(s.x - e.x);
-        int hexDY = Math.Abs(s.y - e.y);
-        int distance = hexDX + Math.Max(0, hexDY - hexDX / 2);
-        return distance;
+        return HexDistance(s.x, s.y, e.x, e.y);
     }
 
     public static float PathDistance(int sx, int sy, int ex, int ey)
@@ -3446,8 +3440,8 @@ public class Hex
 
                 if (Game.M.map[n.x, n.y].IsSameLandMass(x, y) &&
                     Game.M.map[n.x, n.y].owner == unit.owner &&
-                    Game.M.map[x, y].IsFriendlyControl(unit.owner)  &&
-                    Game.M.map[x, y].IsLand() &&
+                    Game.M.map[n.x, n.y].IsFriendlyControl(unit.owner)  &&
+                    Game.M.map[n.x, n.y].IsLand() &&
                     Game.M.map[n.x, n.y].HasEmptyLand)
                 {
                     return true;
@@ -3466,8 +3460,8 @@ public class Hex
                 if (Game.M.map[n.x, n.y].IsValidAirField() &&
                     Game.M.map[n.x, n.y].IsSameLandMass(x, y) &&
                     Game.M.map[n.x, n.y].owner == unit.owner &&
-                    Game.M.map[x, y].IsFriendlyControl(unit.owner) &&
-                    Game.M.map[x, y].IsLand() &&
+                    Game.M.map[n.x, n.y].IsFriendlyControl(unit.owner) &&
+                    Game.M.map[n.x, n.y].IsLand() &&
                     Game.M.map[n.x, n.y].HasEmptyAir)
                 {
                     return true;
