@@ -29,6 +29,9 @@ public class ImageScanner
         // load the image for what to look for in the terrain
         hexScan = LoadScanData(dataTypeLoadFile, ref imageLoadedWell);
 
+        if (!imageLoadedWell)
+            return null;
+
         // process the tile mask
         Color[] maskPixels = tileMask.GetPixels(0, 0, tileMask.width, tileMask.height);
         // The first pass only counts red mask pixels so the centre array can be sized. The second
