@@ -77,7 +77,7 @@ public class LandObj : MonoBehaviour
         {
             if (Game.M.map[Mouse.X, Mouse.Y].IsLand() && Game.M.map[xPos, yPos].supply.IsSupplied())
             {
-                if (Game.M.country[owner].politics.atWar[Game.M.map[Mouse.X, Mouse.Y].control] || Game.M.map[xPos, yPos].IsFriendlyControl(owner))
+                if (Game.M.country[owner].politics.atWar[Game.M.map[Mouse.X, Mouse.Y].control] || Game.M.map[Mouse.X, Mouse.Y].IsFriendlyControl(owner))
                 {
                     if (!Game.M.map[Mouse.X, Mouse.Y].supply.IsSupplied() &&
                         Game.M.map[Mouse.X, Mouse.Y].weather.ZoneInfo == 0 &&

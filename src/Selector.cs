@@ -318,7 +318,7 @@ public class Selector : MonoBehaviour
 			}
 			Map s = Game.M.map[X, Y], t = Game.M.map[Mouse.X, Mouse.Y];
 			int owner = s.land.owner;
-			return t.IsLand() && s.supply.IsSupplied() && (Game.M.country[owner].politics.atWar[t.control] || s.IsFriendlyControl(owner)) &&
+			return t.IsLand() && s.supply.IsSupplied() && (Game.M.country[owner].politics.atWar[t.control] || t.IsFriendlyControl(owner)) &&
 				!t.supply.IsSupplied() && t.weather.ZoneInfo == 0 && !s.land.HasMoved() && t.HasEmptyLand && t.movePath == 0 &&
 				s.IsValidAirField() && s.land.suppression <= 0 && !MapFind.NextToEnemyLand(X, Y, owner) &&
 				Game.M.country[owner].HasAvailableAirTransports && Hex.AstarNodeDistance(X, Y, Mouse.X, Mouse.Y) <= Game.M.airTransportRange;
