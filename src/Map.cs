@@ -463,7 +463,7 @@ public class Map
     }
     public bool IsFriendlyPortNeutralOrAtWar() { return (IsPort() && Game.M.country[control].IsItMyTurn()); }
     public bool IsFriendlyPortAtWar() { return (IsPort() && Game.M.country[control].IsItMyTurn() && !Game.M.country[control].IsNeutral()); }
-    public bool IsFriendlyPort(int player) { return (IsPort() && Game.M.country[control].IsAllied(player)) || control == player; }
+    public bool IsFriendlyPort(int player) { return IsPort() && (Game.M.country[control].IsAllied(player) || control == player); }
     public bool IsEnemyPort(int player) { return (IsPort() && Game.M.country[control].politics.atWar[player]); }
     public bool IsValidAirMoveHex(int player)
     {
