@@ -515,9 +515,10 @@ public class MapFind {
 		}
 		for (int i = 0; i < Game.M.mapWidth; i++) {
 			for (int j = 0; j < Game.M.mapHeight; j++) {   
-				// An interceptor counts only when allied to its own hex's controller, has moves
-				// left, suppression under 50, and more than a third of its max health.
-				if (Game.M.map [i, j].HasAirUnit () && !Selector.IsAtLocation(i, j) && Game.M.country [Game.M.map [i, j].air.owner].IsAllied (Game.M.map[i, j].control) && Game.M.map [i, j].air.IsAirSuperiority () && Hex.HexDistance (targetX, targetY, i, j) <= Game.M.map [i, j].air.range  && Game.M.map [i, j].air.CanAttackAI () && Game.M.map [i, j].weather.CanFlyAir () && Game.M.map [i, j].air.IsSupportMode && Game.M.map[i, j].air.moveLeft > 0 && Game.M.map[i, j].air.suppression < 50 && Game.M.map[i, j].air.health > Game.M.map[i,j].air.maxHealth / 3) {
+				// An interceptor counts only when allied to the target's controller and to its own
+				// hex's controller, has moves left, suppression under 50, and more than a third of
+				// its max health.
+				if (Game.M.map [i, j].HasAirUnit () && !Selector.IsAtLocation(i, j) && Game.M.country [Game.M.map [i, j].air.owner].IsAllied (Game.M.map [targetX, targetY].control) && Game.M.country [Game.M.map [i, j].air.owner].IsAllied (Game.M.map[i, j].control) && Game.M.map [i, j].air.IsAirSuperiority () && Hex.HexDistance (targetX, targetY, i, j) <= Game.M.map [i, j].air.range  && Game.M.map [i, j].air.CanAttackAI () && Game.M.map [i, j].weather.CanFlyAir () && Game.M.map [i, j].air.IsSupportMode && Game.M.map[i, j].air.moveLeft > 0 && Game.M.map[i, j].air.suppression < 50 && Game.M.map[i, j].air.health > Game.M.map[i,j].air.maxHealth / 3) {
 					return true;		
 				}				
 			}
