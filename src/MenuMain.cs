@@ -367,6 +367,11 @@ public class MenuMain : MonoBehaviour
          else
          {
             MessageManager.SendGUIMessage("Upload data file missing");
+            uploadPBEMGameInitialMessage = false;
+            UploadNextCheck = false;
+            UploadSaveCheck = false;
+            Game.M = new Data();
+            onOff = true;
          }
       }
       else
@@ -939,6 +944,7 @@ Beta Testers - Their time, dedication, and suggestions improved WarPlan signific
             MessageManager.SendGUIMessage("Error Code " + result.ErrorCode.ToString());
          }
          LoginRegisterOnOff = true;
+         onOff = true;
       }
    }
 
@@ -1374,6 +1380,7 @@ Beta Testers - Their time, dedication, and suggestions improved WarPlan signific
 
          pbemMultiPlayer.ListChallenges(ListChallengesOpen);
          pbemMultiPlayer.ListGames(ListMyGames);
+         onOff = true;
       }
 
       uploadGameId = 0;
