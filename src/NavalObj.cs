@@ -863,7 +863,7 @@ public class NavalObj : MonoBehaviour {
             List<Hex.MapXY> ring7 = Hex.Get7HexArea(xPos, yPos);
             foreach (Hex.MapXY m in ring7)
             {
-                if (!Game.M.map[xPos, yPos].IsOpenSea() && Game.M.map[m.x, m.y].HasEmptyLand)
+                if (!Game.M.map[m.x, m.y].IsOpenSea() && Game.M.map[m.x, m.y].HasEmptyLand)
                 {
                     invadeX = m.x;
                     invadeY = m.y;
@@ -895,7 +895,10 @@ public class NavalObj : MonoBehaviour {
                         blood.Invasion(ref invader, invadeX, invadeY);
                         Game.M.map[invadeX, invadeY].land = invader;
                         SoundManager.NoRepeat.PlayLandCombat();
-                        SetInvasionHexController(invadeX, invadeY, invader.owner);
+                        if (invader.health > 0)
+                        {
+                            SetInvasionHexController(invadeX, invadeY, invader.owner);
+                        }
                         MapManager.ChangeSingle(1, invadeX, invadeY);
                         Game.M.map[xPos, yPos].naval.group.RemoveAt(index);
                         ReportManager.ClearBattleShowAndAddTitle();
@@ -1679,7 +1682,7 @@ public class NavalObj : MonoBehaviour {
 				port = MapFind.AIRaidSupply (xPos, yPos);
                 if (Hex.IsValidMapXY(port))
                 {
-                    if (Game.M.map[xPos, yPos].IsSameWaterArea(GXY))
+                    if (Game.M.map[xPos, yPos].IsSameWaterArea(port))
                     {
                         port = MapFind.AINavalMoveHexToLocationMaxMove(xPos, yPos, port);
                     }
@@ -1708,11 +1711,11 @@ public class NavalObj : MonoBehaviour {
                     {
                         return;
                     }
-                    else
-                    {
-                        ReturnToBase();
-                        return;
-                    }
+                }
+                if (closeEnemyPorts.Count > 0)
+                {
+                    ReturnToBase();
+                    return;
                 }
             }
 			if (Game.M.map[xPos,yPos].IsPort()) {
@@ -1770,7 +1773,7 @@ public class NavalObj : MonoBehaviour {
                     Game.M.map[move.x, move.y].naval.SetFleetMode();                   
                     if (Game.M.map[move.x, move.y].naval.HasLandUnit())
                     {
-                        AIDisembarkLandWithin3Range(xPos, yPos);
+                        AIDisembarkLandWithin3Range(move.x, move.y);
                     }
                     if (Game.M.map[move.x, move.y].naval.HasAirUnit())
                     {
