@@ -92,7 +92,7 @@ public class NavalObjEditor : MonoBehaviour {
 						
 						Game.M.map[Mouse.X, Mouse.Y].UpdateUnits();
 					} 
-					else
+					else if (Mouse.X != xPos || Mouse.Y != yPos)
 					{
 						// Merging into an occupied hex moves every unit across; this marker is
 						// then removed without Destroy, so nothing is refunded.
@@ -182,7 +182,7 @@ public class NavalObjEditor : MonoBehaviour {
 		// A fleet left outside a shrunken map is removed rather than indexed out of range.
 		if (xPos >= Game.M.mapWidth || yPos >= Game.M.mapHeight)
 		{
-			Destroy();
+			Destroy(this.gameObject);
 			return;
 		}
 		
