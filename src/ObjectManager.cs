@@ -54,6 +54,7 @@ public class ObjectManager : MonoBehaviour
     /// markers stack in the order they were requested.
     /// </summary>
     static Queue<Hex.MapXY> UnitXYAndBranch = new Queue<Hex.MapXY>();   //	Just queue it the order that it needs to happen so correct Z order is preserved.
+    static Queue<bool> NavalCopyFlags = new Queue<bool>();   //	One entry per queued naval spawn, in the same order.
 
     /// <summary>
     /// The hex fields below are set just before each unit prefab is instantiated, so the new object
@@ -171,8 +172,8 @@ public class ObjectManager : MonoBehaviour
                 }
                 if (Game.M.map[x, y].naval.Count > 0)
                 {
-                    // Reset for each naval hex because InstantiateNavalUnit may have changed it
-                    // since Start.
+                    // Reset for each naval hex because CreateUnitObject may have left it set from
+                    // the last queued naval spawn.
                     KeepCurrentStatusOrResetFlags = !GameCycle.NewGame;
                     NavalXY = Hex.ConvertMapXY(x, y);
                     Instantiate(navalUnitPrefab, new Vector3(Game.M.hexMap[x, y].xPosition, Game.M.hexMap[x, y].yPosition, navalUnitPrefab.position.z), Quaternion.identity);
@@ -223,7 +224,8 @@ public class ObjectManager : MonoBehaviour
                 if (Game.M.map[x, y].mapLabel.IsOn())
                 {
                     MapLabelObjEditor.Set(x, y);
-                    Instantiate(mapLabelObject[Game.M.map[x, y].mapLabel.TextID - 1], new Vector3(Game.M.hexMap[x, y].xPosition, Game.M.hexMap[x, y].yPosition, mapLabelObject[Game.M.map[x, y].mapLabel.TextID - 1].position.z), Quaternion.identity);
+                    if (Game.M.map[x, y].mapLabel.TextID > 0)
+                        Instantiate(mapLabelObject[Game.M.map[x, y].mapLabel.TextID - 1], new Vector3(Game.M.hexMap[x, y].xPosition, Game.M.hexMap[x, y].yPosition, mapLabelObject[Game.M.map[x, y].mapLabel.TextID - 1].position.z), Quaternion.identity);
                 }
             }
         }
@@ -283,8 +285,8 @@ public class ObjectManager : MonoBehaviour
 
     public static void InstantiateNavalUnit(int x, int y, bool copyOrNew = false)
     {
-        // Applies to the next naval marker spawned.
-        KeepCurrentStatusOrResetFlags = copyOrNew;
+        // Applies to the naval marker queued by this call.
+        NavalCopyFlags.Enqueue(copyOrNew);
         performObjectFunction = true;
         createUnitObject = true;
         // Branch 1 marks naval.
@@ -411,6 +413,7 @@ public class ObjectManager : MonoBehaviour
             if (UnitXY.g == 1)
             {
                 NavalXY = UnitXY;
+                KeepCurrentStatusOrResetFlags = NavalCopyFlags.Dequeue();
                 Instantiate(navalUnitPrefab, new Vector3(Game.M.hexMap[NavalXY.x, NavalXY.y].xPosition, Game.M.hexMap[NavalXY.x, NavalXY.y].yPosition, navalUnitPrefab.position.z), Quaternion.identity);
             }
         }
