@@ -129,6 +129,8 @@ public class Options
 				CountryOrAlliance = reader.ReadBoolean();
 				ShowUnitSize = reader.ReadBoolean();
 				MatrixScaler = reader.ReadSingle();
+				if (reader.BaseStream.Position < reader.BaseStream.Length)
+					Centering = reader.ReadBoolean();
 			}
 		}
 		catch
@@ -173,6 +175,7 @@ public class Options
 			// New settings must be appended after this line in both Save and Load to keep existing
 			// values aligned.
 			writer.Write(MatrixScaler);
+			writer.Write(Centering);
 
 		}
 	}
