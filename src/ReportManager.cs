@@ -210,7 +210,7 @@ public class ReportManager
         // defenderDesc unchanged.
         if (attackKindType == 3)
         {
-            if (Game.M.map[ax, ay].HasAir)
+            if (Game.M.map[dx, dy].HasAir)
             {
                 // The unit is named only when it has enemy units next to its hex; otherwise a
                 // generic label is used.
