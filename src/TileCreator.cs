@@ -341,9 +341,9 @@ public class TileCreator : MonoBehaviour
                 //if 0 set all to 0
                 if (GUI.Button(new Rect(xPosition + 10, Screen.height - 50, 25, 25), "<size=20>□</size>"))
                 {
-                    // The clear and fill-all buttons touch indices 0 to 5, not the odd indices
+                    // The clear and fill-all buttons touch the odd indices 1 to 11
                     // used by this layer's edge toggles.
-                    for (int i = 0; i < 6; i++)
+                    for (int i = 1; i < 12; i += 2)
                     {
                         tileIDCurrent[i] = false;
                     }
@@ -351,7 +351,7 @@ public class TileCreator : MonoBehaviour
 
                 if (GUI.Button(new Rect(xPosition + 35, Screen.height - 50, 25, 25), "<size=20>■</size>"))
                 {
-                    for (int i = 0; i < 6; i++)
+                    for (int i = 1; i < 12; i += 2)
                     {
                         tileIDCurrent[i] = true;
                     }
