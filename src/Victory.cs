@@ -47,8 +47,8 @@ public class Victory
         {
             if (Game.M.country[i].active)
             {
-                // The tiers use strict comparisons. Points equal to major fall through to the
-                // minor test, and points exactly equal to minor drop to the worst tier.
+                // The upper tiers use strict comparisons. Points equal to major fall through to the
+                // minor test, and points exactly equal to minor count as a historical result.
                 if (Game.M.victory[i].victoryPoints > Game.M.victory[i].major)
                 {
                     box1 = Utility.String(box1, Game.M.country[i].name, "\n");
@@ -61,7 +61,7 @@ public class Victory
                     box2 = Utility.String(box2, Game.M.victory[i].victoryPoints.ToString(), "\n");
                     box3 = Utility.String(box3, "Individual Minor Victory\n");
                 }
-                else if (Game.M.victory[i].victoryPoints < Game.M.victory[i].minor && Game.M.victory[i].victoryPoints > Game.M.victory[i].minor * 0.9f)
+                else if (Game.M.victory[i].victoryPoints <= Game.M.victory[i].minor && Game.M.victory[i].victoryPoints > Game.M.victory[i].minor * 0.9f)
                 {
                     box1 = Utility.String(box1, Game.M.country[i].name, "\n");
                     box2 = Utility.String(box2, Game.M.victory[i].victoryPoints.ToString(), "\n");
