@@ -57,7 +57,7 @@ public class MapCreatorHexAndToggle : MonoBehaviour
         var rend = GetComponent<Renderer>();
         // hexToggle true means hidden, so Update enables the renderer on the next frame if the
         // flag is set.
-        hexToggle = !Game.M.toggleHexMap[Game.M.moveOrderTurn];
+        hexToggle = hexToggle || !Game.M.toggleHexMap[Game.M.moveOrderTurn];
 
         if (!Game.M.toggleHexMap[Game.M.moveOrderTurn]) rend.enabled = false;
     }
