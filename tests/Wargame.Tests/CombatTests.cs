@@ -131,6 +131,13 @@ public class CombatTests
 	{
 		StartAllArms();
 		Country germany = Game.M.country[TestCampaign.Axis];
+		// Not onto a hex of a country Germany is not at war with.
+		int control = Game.M.map[5, 4].control;
+		Game.M.map[5, 4].control = TestCampaign.Belgium;
+		Click(TestCampaign.AxisPara, "left");
+		Click(new[] { 5, 4 }, "right");
+		Assert.False(Game.M.map[5, 4].HasParatrooper());
+		Game.M.map[5, 4].control = control;
 		Click(TestCampaign.AxisPara, "left");
 		Click(new[] { 5, 4 }, "right");
 		Assert.True(Game.M.map[5, 4].HasParatrooper());

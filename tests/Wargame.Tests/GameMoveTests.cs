@@ -101,6 +101,8 @@ public class GameMoveTests
 		Assert.True(At(15, 4).HasLand);
 		Assert.Equal(10, germany.railUsed);
 
+		// A neighbour in the next column is one step away, from an odd column and from an even one.
+		Assert.Equal(new[] { 1f, 1f, 1f }, new[] { Hex.HexDistance(1, 0, 2, 1), Hex.HexDistance(2, 1, Hex.ConvertMapXY(1, 0)), Hex.HexDistance(Hex.ConvertMapXY(1, 0), Hex.ConvertMapXY(2, 1)) });
 		Click(11, 4, "left");
 		Assert.True(Selector.OnAir);
 		Click(13, 6, "right");

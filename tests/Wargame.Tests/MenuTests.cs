@@ -26,11 +26,14 @@ public class MenuTests
 	[Fact]
 	public void OptionsAreSavedAndKeptOnTheNextStart()
 	{
-		string shown = Play.MenuBehindCheck("click Options", "click \"Tooltips On\"", "click Save", "screen");
+		string shown = Play.MenuBehindCheck("click Options", "click \"Tooltips On\"", "click \"Centering Off\"", "click Save", "screen");
 		Assert.Contains("\"Tooltips Off\"", shown);
+		// A new start begins from the defaults before the file is read.
+		Options.Centering = false;
 		shown = Play.MenuBehindCheck("click Options", "screen");
 		Assert.Contains("\"Tooltips Off\"", shown);
-		Play.MenuBehindCheck("click Options", "click \"Tooltips Off\"", "click Save");
+		Assert.Contains("\"Centering On\"", shown);
+		Play.MenuBehindCheck("click Options", "click \"Tooltips Off\"", "click \"Centering On\"", "click Save");
 	}
 
 	[Fact]
@@ -68,8 +71,11 @@ public class MenuTests
 	{
 		GameRun.NewGame("Hotseat");
 		Game.SaveGame("menu-load");
-		string shown = Play.MenuBehindCheck("click \"Load Game\"", "frames 2", "screen");
+		Game.SaveGame("menu-scn");
+		// A refused delete (a name with "scn") is not carried over to the next selected row.
+		string shown = Play.MenuBehindCheck("click \"Load Game\"", "frames 2", "screen", "click menu-scn", "click Delete", "frames 2", "click menu-load", "frames 2");
 		Assert.Contains("\"menu-load\"", shown);
+		Assert.True(System.IO.File.Exists(Game.DefaultSaveGamePath + "menu-load" + Game.SaveGameExt));
 		Game.M = new Data();
 		GameRun.Load("menu-load");
 		Assert.Equal("game", SceneManager.GetActiveScene().name);

@@ -106,6 +106,21 @@ public class PanelTests : IDisposable
 	}
 
 	[Fact]
+	public void BuildOpensAfterALateEntryOfTheDeployQueueIsSelected()
+	{
+		GameRun.NewGame("Hotseat");
+		Of(Germany).PPSaved = 5000;
+		int kinds = Enumerable.Range(0, 11).Count(k => Game.M.kind.IsAvailable(Germany, k));
+		for (int i = 0; i <= kinds; i++)
+		{
+			Play.Commands("click Build", "click Purchase");
+		}
+		Game.M.buildQueue[Germany].ForEach(u => u.buildQueueTime = 0);
+		Play.Commands("click Deploy", "set GameMenu.selectedUnit " + kinds, "frames 1", "click Build", "frames 2");
+		GameRun.NoErrors();
+	}
+
+	[Fact]
 	public void ATradeIsCreatedShownOnTAndCancelled()
 	{
 		string shown = GameRun.NewGame("Hotseat", "click Convoys", TradePPUp, "click \"Create Trade\"", "frames 2", "screen");
@@ -176,8 +191,10 @@ public class PanelTests : IDisposable
 	[Fact]
 	public void WarPanelInfluencesIntimidatesAndDeclaresWar()
 	{
-		string shown = GameRun.NewGame("Hotseat", "click Options", "click \"Diplomacy Off\"", "click \"War Panel\"", "click \"Influence Belgium\"",
-			"click \"Intimidate Belgium\"", "frames 2", "screen");
+		// A save asked and left unanswered does not carry its confirmation into the War Panel.
+		string shown = GameRun.NewGame("Hotseat", "click Save", "frames 2", "field 1 panel", "click Save", "click Options", "click \"Diplomacy Off\"",
+			"click \"War Panel\"", "click \"Influence Belgium\"", "click \"Intimidate Belgium\"", "frames 2", "screen");
+		Assert.DoesNotContain("are you sure?", shown);
 		Assert.Contains("Germany's diplomat visits Belgium", shown);
 		Assert.Equal(0, Of(Germany).politics.diplomats);
 		Assert.Equal(2, Game.M.globalReports[1].Count(r => r.Contains("Belgium")));

@@ -146,6 +146,9 @@ public class TurnTests
 		int[] paris = TestCampaign.AlliedCapital;
 		Game.M.victoryObjective.Add(Hex.ConvertMapXY(paris[0], paris[1]));
 		Game.M.map[paris[0], paris[1]].control = TestCampaign.Axis;
+		// Points equal to the minor threshold are a historical result.
+		Game.M.victory[TestCampaign.Axis].minor = 1;
+		Game.M.victory[TestCampaign.Axis].major = 2;
 		Pass();
 		Assert.Null(Object.FindObjectOfType<AI>());
 		Assert.True(GameMenu.VictoryCalculate);
@@ -153,5 +156,6 @@ public class TurnTests
 		Assert.Equal(1, Game.M.victory[TestCampaign.Axis].victoryPoints);
 		Assert.Equal(0, Game.M.victory[TestCampaign.Allies].victoryPoints);
 		Assert.Contains("Scenario Victory Axis", end);
+		Assert.Contains("Individual Historical Result", end);
 	}
 }
