@@ -540,7 +540,7 @@ Damage
         // its general.
         if (landUnitsInAttack < 34 && landRetreat)
         {
-            tenacityHolds = defenderGen.SurrenderIfSurrounded();
+            tenacityHolds = defenderGen.HoldsIfSurrounded();
         }
 
         // A static counter caps tenacity holds at high odds. After 2 or 3 holds the next pass

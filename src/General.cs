@@ -91,7 +91,7 @@ public class General
 	}
 
 	// true when the general's tenacity keeps a surrounded force fighting
-	public bool SurrenderIfSurrounded()
+	public bool HoldsIfSurrounded()
 	{
 		return UnityEngine.Random.Range(0, 10) < tenacity;
 	}

@@ -1638,7 +1638,7 @@ public class LandObj : MonoBehaviour
         Hex.MapXY m = Hex.Null;
         Game.M.map[xPos, yPos].AIClearAction();
         int o = -1;
-        bool hex = false;
+        bool missedRail = false;
 
         // dissolve tiny units
         if (Game.M.strategy[owner].IsAttackWinmode &&
@@ -2316,7 +2316,7 @@ public class LandObj : MonoBehaviour
                 o = MapFind.ClosestEnemyObjective(xPos, yPos, AI.objOccupyPriority);
                 if (o > -1)
                 {
-                    m = Strategy.FrontLineAttack(xPos, yPos, AI.objOccupyPriority[o], ref hex);
+                    m = Strategy.FrontLineAttack(xPos, yPos, AI.objOccupyPriority[o], ref missedRail);
                     if (Hex.IsValidMapXY(m))
                     {
                         AI.UpdateObjOccupyPriority(o);
@@ -2325,7 +2325,7 @@ public class LandObj : MonoBehaviour
                     }
 
                     // missed railing
-                    if (hex)
+                    if (missedRail)
                     {
                         return;
                     }
@@ -2338,7 +2338,7 @@ public class LandObj : MonoBehaviour
                 o = MapFind.ClosestEnemyObjective(xPos, yPos, AI.objOccupy);
                 if (o > -1)
                 {
-                    m = Strategy.FrontLineAttack(xPos, yPos, AI.objOccupy[o], ref hex);
+                    m = Strategy.FrontLineAttack(xPos, yPos, AI.objOccupy[o], ref missedRail);
                     if (Hex.IsValidMapXY(m))
                     {
                         AI.UpdateObjOccupy(o);
@@ -2347,7 +2347,7 @@ public class LandObj : MonoBehaviour
                     }
 
                     // missed railing
-                    if (hex)
+                    if (missedRail)
                     {
                         return;
                     }
@@ -2360,7 +2360,7 @@ public class LandObj : MonoBehaviour
             o = MapFind.ClosestObjective(xPos, yPos, AI.objAttack);
             if (o > -1)
             {
-                m = Strategy.FrontLineAttack(xPos, yPos, AI.objAttack[o], ref hex);
+                m = Strategy.FrontLineAttack(xPos, yPos, AI.objAttack[o], ref missedRail);
                 if (Hex.IsValidMapXY(m))
                 {
                     AI.UpdateObjAttack(o);

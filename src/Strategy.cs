@@ -296,17 +296,17 @@ public class Strategy
 
 	/// <summary>
 	/// Offensive move toward target: by rail when it is beyond a short walk, else on foot to the
-	/// farthest hex of the route not more threatened than the offensive ratio allows. hex is set
-	/// when the unit waits on the rail because its country has no rail left for it this turn.
+	/// farthest hex of the route not more threatened than the offensive ratio allows. missedRail is
+	/// set when the unit waits on the rail because its country has no rail left for it this turn.
 	/// </summary>
-	public static MapXY FrontLineAttack(int x, int y, MapXY target, ref bool hex)
+	public static MapXY FrontLineAttack(int x, int y, MapXY target, ref bool missedRail)
 	{
 		Unit u = Land(x, y);
 		MapXY m = Hex.Null;
 		bool far = Hex.HexDistance(x, y, target) > AI.MaxShortRangeLandMoveWithoutRail;
 		RailMove = far && MayRailMove(x, y, target, ref m);
-		hex = far && !RailMove && !u.HasMoved() && Game.M.map[x, y].IsUndamagedRail() && !Game.M.country[u.owner].HasAvailableRail(u.health);
-		if (RailMove || hex)
+		missedRail = far && !RailMove && !u.HasMoved() && Game.M.map[x, y].IsUndamagedRail() && !Game.M.country[u.owner].HasAvailableRail(u.health);
+		if (RailMove || missedRail)
 		{
 			return m;
 		}
