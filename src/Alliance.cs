@@ -1,6 +1,6 @@
 // Values of politics.alliance and moveOrderTurn (0 is neutral).
 public enum Alliance
 {
-	Axis = Game.opponentAIAxis,
-	Allies = Game.opponentAIAllies
+	Axis = Politics.Axis,
+	Allies = Politics.Allies
 }

@@ -5,9 +5,9 @@ public static class CST
 	public enum FP
 	{
 		SUB = 15,
-		CA = Unit.FleetMarkerImage,
-		BB = Unit.FleetMarkerNightImage,
-		CV = Unit.LandDL1Image,
+		CA = UnitKind.Cruiser,
+		BB = UnitKind.Battleship,
+		CV = UnitKind.Carrier,
 		BC = -1,
 		HA = -1,
 		AIR = -1

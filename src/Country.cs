@@ -283,14 +283,14 @@ public class Country {
   public bool HasAvailableLogistics(int logCost) {
     // Succeeds when the cost is no more than what is available, so a cost exactly equal to the
     // available amount is accepted.
-    return AvailableLogistics - logCost > Constants.NegativeOne;
+    return AvailableLogistics - logCost > -1;
   }
 
   public bool ChanceToUpgradeUnitAutomatically {
     get {
       // Divides by logistics without a guard, so this must not be called while logistics is 0.
       // Higher usage lowers the chance.
-      return UnityEngine.Random.Range(Constants.Zero, Constants.OneHundred) < (Constants.OneHundred - Game.M.techUpgradeChance * logisticsUsed / logistics);
+      return UnityEngine.Random.Range(0, 100) < (100 - Game.M.techUpgradeChance * logisticsUsed / logistics);
     }
   }
 
@@ -520,7 +520,7 @@ public class Country {
 
   public bool CapitalExists() {
     // A negative x means there is no capital. This pairs with Hex.Null being set in RemoveCapitol.
-    return Capitol.x > Constants.NegativeOne;
+    return Capitol.x > -1;
   }
 
   public bool IsInExile() {
@@ -539,7 +539,7 @@ public class Country {
     case 2:
       // Land training fades linearly while manpower is below the low threshold and is full at or
       // above it. The +1 avoids dividing by zero.
-      float factor = Math.Min((float)manpower / ((1 + maxManpower) * ((float)Game.M.lowManpower / (float)Constants.OneHundred)), Constants.One);
+      float factor = Math.Min((float)manpower / ((1 + maxManpower) * ((float)Game.M.lowManpower / 100f)), 1);
       // Never falls below lowManpowerExperienceModifier.
       return (int)Math.Max(factor * (long)landTraining, Game.M.lowManpowerExperienceModifier);
     default:
@@ -551,9 +551,9 @@ public class Country {
   /// Clears the per-turn usage counters. Logistics, shipyard and tanker usage are not reset here.
   /// </summary>
   public void ResetPools() {
-    airTransportsUsed = Constants.Zero;
-    railUsed = Constants.Zero;
-    merchantMarineNeeded = Constants.Zero;
-    transportsUsed = Constants.Zero;
+    airTransportsUsed = 0;
+    railUsed = 0;
+    merchantMarineNeeded = 0;
+    transportsUsed = 0;
   }
 }

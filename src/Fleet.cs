@@ -186,9 +186,9 @@ public class Fleet {
 	}
 	public bool IsOnActiveMissionG{
 		get{
-			// Active mission codes lie strictly between MaxShips (100) and 150, so 101 to 108
-			// count as active and the return-to-base code 150 does not.
-			return gather.g < 150 && gather.g > MaxShips;
+			// Active mission codes lie strictly between 100 and 150, so 101 to 108 count as
+			// active and the return-to-base code 150 does not.
+			return gather.g < 150 && gather.g > 100;
 		}
 	}
 	public bool IsNavalMoveG{
@@ -566,13 +566,13 @@ public class Fleet {
 		if(group.Count == 0) return;
 		// Three separate rolls, each with IDBaseChance in 100, so one call can raise the level by
 		// up to three; the level is capped at 3.
-		if(UnityEngine.Random.Range(0, MaxShips) < Game.M.IDBaseChance) IDLevel++;
-		if(UnityEngine.Random.Range(0, MaxShips) < Game.M.IDBaseChance) IDLevel++;
-		if(UnityEngine.Random.Range(0, MaxShips) < Game.M.IDBaseChance) IDLevel++;
+		if(UnityEngine.Random.Range(0, 100) < Game.M.IDBaseChance) IDLevel++;
+		if(UnityEngine.Random.Range(0, 100) < Game.M.IDBaseChance) IDLevel++;
+		if(UnityEngine.Random.Range(0, 100) < Game.M.IDBaseChance) IDLevel++;
 		if(IDLevel > 3) IDLevel = 3;
 	}
 	public bool IncreaseIDLevelFromSearch(){ //keep
-		if(group.Count > 0 && UnityEngine.Random.Range(0, MaxShips) < Game.M.IDBaseChance){
+		if(group.Count > 0 && UnityEngine.Random.Range(0, 100) < Game.M.IDBaseChance){
 			IDLevel++;
 			if(IDLevel > 3) IDLevel = 3;
 			return true;
@@ -611,7 +611,7 @@ public class Fleet {
 	public string IDText(){
 		bool areSubs = true;
 		foreach(var unit in group){
-			if(unit.kind != UnitKind.Subgroup){
+			if(unit.kind != UnitKind.Submarine){
 				areSubs = false;
 				break;
 			}
@@ -638,7 +638,7 @@ public class Fleet {
 	public string CombatText(){ //keep
 		bool areSubs = true;
 		foreach(var unit in group){
-			if(unit.kind != UnitKind.Subgroup){
+			if(unit.kind != UnitKind.Submarine){
 				areSubs = false;
 				break;
 			}

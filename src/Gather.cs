@@ -41,8 +41,8 @@ public class Gather
 		return true;
 	}
 
-	// Gather codes above Fleet.MaxShips are naval missions.
-	public bool IsAnyNavalGatherType { get { return Kind > Fleet.MaxShips; } }
+	// Gather codes above 100 are naval missions.
+	public bool IsAnyNavalGatherType { get { return Kind > 100; } }
 	public bool HasZeroAssets { get { return CV + BG + SupportNaval <= 0; } }
 
 	public void RemoveCV() { CV--; }

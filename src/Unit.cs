@@ -312,7 +312,7 @@ public class Unit
         if (IsSub())
         {
             supplies += 2;
-            if (techField == Unit.SubGroupImage)
+            if (techField == Research.LRSub)
                 supplies += 3;
         }
     }
@@ -1075,23 +1075,22 @@ public class Unit
 
     public Boolean IsCarrier()
     {
-        // Kind ids are compared with the image constants, which share their numbers.
-        return kind == LandDL1Image || kind == AirDL1Image;
+        return kind == UnitKind.Carrier || kind == UnitKind.CarrierLight;
     }
 
     public Boolean IsBattleship()
     {
-        return kind == FleetMarkerNightImage;
+        return kind == UnitKind.Battleship;
     }
 
     public Boolean IsPatrol()
     {
-        return kind == SubGroupImage;
+        return kind == UnitKind.Destroyer;
     }
 
     public Boolean IsCruiserOrPatrol()
     {
-        return IsPatrol() || kind == FleetMarkerImage;
+        return IsPatrol() || kind == UnitKind.Cruiser;
     }
 
     public Boolean IsParaTrooper()

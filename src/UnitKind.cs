@@ -2,10 +2,10 @@
 // Compared with int kinds directly, so const ints rather than an enum.
 public static class UnitKind
 {
-	public const int Subgroup = 15;
-	public const int Destroyer = Unit.SubGroupImage;
-	public const int Cruiser = Unit.FleetMarkerImage;
-	public const int Battleship = Unit.FleetMarkerNightImage;
-	public const int Carrier = Unit.LandDL1Image;
-	public const int CarrierLight = Unit.AirDL1Image;
+	public const int Submarine = 15;
+	public const int Destroyer = 16;
+	public const int Cruiser = 17;
+	public const int Battleship = 18;
+	public const int Carrier = 19;
+	public const int CarrierLight = 20;
 }
