@@ -276,7 +276,7 @@ public partial class EditorMenu : MonoBehaviour {
 	}
 	void AddRailOrConvoy()
 	{
-		bool[] width = new bool[6];
+		bool[] linkedSides = new bool[6];
 		uint tempValue = 0;
 		Hex.MapXY tempMapXY;
 		// Nothing happens while the mouse is over the editor cursor hex, so clicking the selected
@@ -285,13 +285,13 @@ public partial class EditorMenu : MonoBehaviour {
 		{
 			if (Game.M.map[Mouse.X, Mouse.Y].IsLand())
 			{
-				// side runs from 1 to 6, and width uses side - 1 as its index.
+				// side runs from 1 to 6, and linkedSides uses side - 1 as its index.
 				for (int side = 1; side < 7; side++)
 				{
 					tempMapXY = Hex.AdjacentNodeFinder(side, Mouse.X, Mouse.Y);
 					if (Game.M.map[tempMapXY.x, tempMapXY.y].IsRail())
 					{
-						width[side - 1] = true;
+						linkedSides[side - 1] = true;
 						// The neighbour also gains the bit for the side that faces back, so the
 						// link shows from both hexes.
 						tempValue = Game.M.logisticsID[Game.M.map[tempMapXY.x, tempMapXY.y].logistics];
@@ -304,7 +304,7 @@ public partial class EditorMenu : MonoBehaviour {
 				}
 				// The clicked hex connects to every railed neighbour found above. If no neighbour
 				// has rail, the hex gets index 0.
-				Game.M.map[Mouse.X, Mouse.Y].logistics = Mathf.Max(System.Array.IndexOf<uint>(Game.M.logisticsID, Utility.BitsToUInt(width)), 0);
+				Game.M.map[Mouse.X, Mouse.Y].logistics = Mathf.Max(System.Array.IndexOf<uint>(Game.M.logisticsID, Utility.BitsToUInt(linkedSides)), 0);
 				MapManager.ChangeSingle((int)MapChange.Logistics, Mouse.X, Mouse.Y);
 			}
 			else
@@ -317,7 +317,7 @@ public partial class EditorMenu : MonoBehaviour {
 					tempMapXY = Hex.AdjacentNodeFinder(side, Mouse.X, Mouse.Y);
 					if (Game.M.map[tempMapXY.x, tempMapXY.y].IsConvoy())
 					{
-						width[side - 1] = true;
+						linkedSides[side - 1] = true;
 						tempValue = Game.M.logisticsID[Game.M.map[tempMapXY.x, tempMapXY.y].logistics];
 						Utility.TurnBitOnUint(ref tempValue, (int)oppositeSide[side - 1]);
 						Game.M.map[tempMapXY.x, tempMapXY.y].logistics = Mathf.Max(0, System.Array.IndexOf<uint>(Game.M.logisticsID, tempValue));
@@ -331,9 +331,9 @@ public partial class EditorMenu : MonoBehaviour {
 					// A port neighbour adds a link on this water hex, but the port's own logistics
 					// is left unchanged.
 					if (Game.M.map[tempMapXY.x, tempMapXY.y].IsPort())
-						width[side - 1] = true;
+						linkedSides[side - 1] = true;
 				}
-				Game.M.map[Mouse.X, Mouse.Y].logistics = Mathf.Max(System.Array.IndexOf<uint>(Game.M.logisticsID, Utility.BitsToUInt(width)), 0);
+				Game.M.map[Mouse.X, Mouse.Y].logistics = Mathf.Max(System.Array.IndexOf<uint>(Game.M.logisticsID, Utility.BitsToUInt(linkedSides)), 0);
 				if (Game.M.map[Mouse.X, Mouse.Y].logistics > 0)
 					Game.M.map[Mouse.X, Mouse.Y].logistics += 48;    // 48 = 16 (Convoy Node Base) * 3 (LTypes) 
 				MapManager.ChangeSingle((int)MapChange.Logistics, Mouse.X, Mouse.Y);

@@ -12,7 +12,7 @@ public partial class EditorMenu : MonoBehaviour
         bool activeAllies = false;
         bool activeAxis = false;
         bool validMinorsAllegiance = true;
-        bool lackCapitols = true;
+        bool allHaveCapitols = true;
 
         GUIBackgroundLarge("Load/Save");        
         
@@ -218,9 +218,9 @@ public partial class EditorMenu : MonoBehaviour
                     {
                         if (Game.M.country[ix].CapitalExists() == false)
                         {
-                            // lackCapitols is cleared when a capital is missing; false means at
+                            // allHaveCapitols is cleared when a capital is missing; false means at
                             // least one active country has none.
-                            lackCapitols = false;
+                            allHaveCapitols = false;
                             Debug.Log(Game.M.country[ix].name + " - no capital city.");
                         }
                         else
@@ -349,7 +349,7 @@ public partial class EditorMenu : MonoBehaviour
                     // The move order is zeroed again after the save, as it was during editing.
                     Game.M.moveOrderTurn = 0;
 
-                    if (lackCapitols == false)
+                    if (allHaveCapitols == false)
                     {
                         MessageManager.SendGUIMessage(GUIX.GoldColor("WARNING") + " Not all countries have Capitols" + "\nGame Saved as " + fmca.fileName);
                     }
@@ -454,7 +454,7 @@ public partial class EditorMenu : MonoBehaviour
                     mess02 += "\n" + Game.DefaultCampaignPath + Game.CampaignFileDirectory + "loops.txt ... missing";
                 }
 
-                string qq = string.Empty;
+                string victoryLineErrors = string.Empty;
                 if (System.IO.File.Exists(Game.DefaultCampaignPath + Game.CampaignFileDirectory + "victory.txt") == true)
                 {
                     // Existing victory hexes are cleared before loading, so the file replaces the
@@ -476,7 +476,7 @@ public partial class EditorMenu : MonoBehaviour
                             {
                                 // A line that fails to parse is reported by its zero-based index,
                                 // and loading goes on with the next line.
-                                qq = Utility.String(qq, "\nLine: ", i.ToString(), " is improperly formatted");
+                                victoryLineErrors = Utility.String(victoryLineErrors, "\nLine: ", i.ToString(), " is improperly formatted");
                             }                                                        
                         }
                     }

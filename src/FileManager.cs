@@ -6,7 +6,7 @@ public class FileManager{
 		
 	string[] fileList;
 	string[] fileNameListWOExt;
-	GUIContent[] fileNameListWIExtTimeStamp;
+	GUIContent[] fileNameListWOExtTimeStamp;
 	Vector2 scrollPosition;
 	string searchPattern;
 	
@@ -55,7 +55,7 @@ public class FileManager{
 			heightScroller=actualSize;
 		}
 		
-		if(fileNameListWIExtTimeStamp.Length>0){
+		if(fileNameListWOExtTimeStamp.Length>0){
 
 		GUI.Box(new Rect(x+5,y+2,width,height),textLabel);
 		
@@ -64,7 +64,7 @@ public class FileManager{
 											new Rect(0,0,width,heightScroller), false, shouldShowVert
 											);
 
-		if(showStamp){ fileSelected=GUI.SelectionGrid(new Rect(0,0,width,actualSize),fileSelected,fileNameListWIExtTimeStamp,1,dirStyle); }
+		if(showStamp){ fileSelected=GUI.SelectionGrid(new Rect(0,0,width,actualSize),fileSelected,fileNameListWOExtTimeStamp,1,dirStyle); }
 		else{ fileSelected=GUI.SelectionGrid(new Rect(0,0,width,actualSize),fileSelected,fileNameListWOExt,1,dirStyle); }
 		
 		GUIX.EndScrollView();
@@ -195,7 +195,7 @@ public class FileManager{
 			heightScroller=actualSize;
 		}		
 		
-		if(fileNameListWIExtTimeStamp.Length>0){
+		if(fileNameListWOExtTimeStamp.Length>0){
 		
 		GUI.Box(new Rect(x+5,y+2,width,height),textLabel);
 		
@@ -203,7 +203,7 @@ public class FileManager{
 											scrollPosition,
 											new Rect(0,0,width,heightScroller), false, shouldShowVert
 											);
-		if(showStamp)fileSelected=GUI.SelectionGrid(new Rect(0,0,width,actualSize),fileSelected,fileNameListWIExtTimeStamp,1,SuperStyle.TextList);
+		if(showStamp)fileSelected=GUI.SelectionGrid(new Rect(0,0,width,actualSize),fileSelected,fileNameListWOExtTimeStamp,1,SuperStyle.TextList);
 		else fileSelected=GUI.SelectionGrid(new Rect(0,0,width,actualSize),fileSelected,fileNameListWOExt,1,SuperStyle.TextList);
 		GUIX.EndScrollView();
 
@@ -388,9 +388,9 @@ public class FileManager{
 		
 		// fileList and fileNameListWOExt come from two separate GetFiles calls with the same
 		// arguments. The rest of the class assumes the same index names the same file in both, and
-		// in fileNameListWIExtTimeStamp.
+		// in fileNameListWOExtTimeStamp.
 		fileList=Directory.GetFiles(dirLocation,searchPattern);
-		fileNameListWIExtTimeStamp=new GUIContent[fileList.Length];
+		fileNameListWOExtTimeStamp=new GUIContent[fileList.Length];
 		fileNameListWOExt=Directory.GetFiles(dirLocation,searchPattern);
 		
 		// Turns full paths into bare names. Example: ".../save1.sav" becomes "save1.sav" in
@@ -400,7 +400,7 @@ public class FileManager{
 			fileNameListWOExt[i]=Path.GetFileNameWithoutExtension(fileNameListWOExt[i]);
 			System.DateTime theDate=System.IO.File.GetLastWriteTime(dirLocation+"\\"+fileList[i]);
 
-			fileNameListWIExtTimeStamp[i]=new GUIContent(fileNameListWOExt[i],Utility.String("[",theDate.ToLongDateString()," ",theDate.ToLongTimeString(),"]"));
+			fileNameListWOExtTimeStamp[i]=new GUIContent(fileNameListWOExt[i],Utility.String("[",theDate.ToLongDateString()," ",theDate.ToLongTimeString(),"]"));
 		}
 		
 

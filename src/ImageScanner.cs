@@ -147,11 +147,11 @@ public class ImageScanner
         if (!imageLoadedWell)
             return imageLoadedWell;
 
-        // The sprite sheet is cut into 90×76 px cells. tileMapHeight holds the number of cells
-        // across and tileMapWidth the number down. For example, a 900×760 sheet gives 10 by 10
+        // The sprite sheet is cut into 90×76 px cells. tilesAcross holds the number of cells
+        // across and tilesDown the number down. For example, a 900×760 sheet gives 10 by 10
         // cells.
-        int tileMapHeight = inputImage.width / 90;
-        int tileMapWidth = inputImage.height / 76;
+        int tilesAcross = inputImage.width / 90;
+        int tilesDown = inputImage.height / 76;
 
         // process the tile mask
         Color[] maskPixels = tileMask.GetPixels(0, 0, tileMask.width, tileMask.height);
@@ -180,9 +180,9 @@ public class ImageScanner
         uint scannedBinaryHex;
         bool[] binaryHex = new bool[scanTileCenter.Length];
 
-        for (int y = 0; y < tileMapWidth; y++)
+        for (int y = 0; y < tilesDown; y++)
         {
-            for (int x = 0; x < tileMapHeight; x++)
+            for (int x = 0; x < tilesAcross; x++)
             {
                 for (int i = 0; i < scanTileCenter.Length; i++)
                 {

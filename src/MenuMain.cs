@@ -40,7 +40,7 @@ public class MenuMain : MonoBehaviour
    bool validSerial = false;
    GUIContent anyGC;
 
-   const int PBEMselected = 0;
+   const int NewGameSelected = 0;
 
    GUIStyle finalSelection;
 
@@ -386,7 +386,7 @@ public class MenuMain : MonoBehaviour
 
    void Update()
    {
-      if (menuSelection == PBEMselected)
+      if (menuSelection == NewGameSelected)
       {
          if (Input.GetKeyUp(KeyCode.F8))
          {
