@@ -525,7 +525,7 @@ public class Politics
             else
             {
                 // Majors cannot switch loyalty this way; they are clamped to 0.
-                entryLevel = Neutral; // force minimum of zero for the major countries
+                entryLevel = 0; // force minimum of zero for the major countries
             }
         }
 
