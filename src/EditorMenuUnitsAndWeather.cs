@@ -19,9 +19,9 @@ public partial class EditorMenu : MonoBehaviour
         GUI.Box( new Rect( dataBoxXIndent + 315,            dataBoxYIndent,                     600, 25 ), 	                        "Logis. Cost");
         GUI.Box( new Rect( dataBoxXIndent + 415,            dataBoxYIndent,                     600, 25 ), 	                        "Unit Size" );
   
-        // The bound is hardcoded and must match the length of every per-kind array used in the
+        // The bound, Kind.Kinds, must match the length of every per-kind array used in the
         // loop.
-        for (int i = 0; i < 21; i++) //NOTE!!! - If you change the number of unit classes, you must change this int as well.
+        for (int i = 0; i < Kind.Kinds; i++) //NOTE!!! - If you change the number of unit classes, you must change this int as well.
         {
             Game.M.kind.Name[i] = GUIX.TextFieldWithEnter(new Rect(dataBoxXIndent, dataBoxYIndent + (i + 1) * boxSpacing, 125, 20), Game.M.kind.Name[i], 25, SuperStyle.TextList);
 

@@ -150,8 +150,8 @@ public class ImageScanner
         // The sprite sheet is cut into 90×76 px cells. tilesAcross holds the number of cells
         // across and tilesDown the number down. For example, a 900×760 sheet gives 10 by 10
         // cells.
-        int tilesAcross = inputImage.width / 90;
-        int tilesDown = inputImage.height / 76;
+        int tilesAcross = inputImage.width / MapManager.TileWidth;
+        int tilesDown = inputImage.height / MapManager.TileHeight;
 
         // process the tile mask
         Color[] maskPixels = tileMask.GetPixels(0, 0, tileMask.width, tileMask.height);
@@ -186,8 +186,8 @@ public class ImageScanner
             {
                 for (int i = 0; i < scanTileCenter.Length; i++)
                 {
-                    xCoord = x * 90 + scanTileCenter[i].x;
-                    yCoord = y * 76 + scanTileCenter[i].y;
+                    xCoord = x * MapManager.TileWidth + scanTileCenter[i].x;
+                    yCoord = y * MapManager.TileHeight + scanTileCenter[i].y;
                     colorScan = inputImage.GetPixel((int)xCoord, (int)yCoord);
                     if (colorScan != Color.blue)
                     {

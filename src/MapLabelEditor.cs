@@ -44,7 +44,7 @@ public class MapLabelEditor : UnityEngine.MonoBehaviour
 			else {
 				Game.M.map[EditorMenu.EditX, EditorMenu.EditY].movePath = 0;
 			}
-			MapManager.ChangeSingle(10, EditorMenu.EditX, EditorMenu.EditY); 
+			MapManager.ChangeSingle(MapManager.MovePathMap, EditorMenu.EditX, EditorMenu.EditY); 
 		}
 	}
 
@@ -123,7 +123,7 @@ public class MapLabelEditor : UnityEngine.MonoBehaviour
 				// are cleared too.
 				if(Game.M.map[x, y].movePath > 0) {
 					Game.M.map[x, y].movePath = 0;
-					MapManager.ChangeSingle(10, x, y);
+					MapManager.ChangeSingle(MapManager.MovePathMap, x, y);
 				}
 			}
 		}

@@ -222,7 +222,7 @@ public class Mouse : MonoBehaviour
 			float dragY = Options.ScrollSpeed * Options.ScrollSpeed * 4f * (0f - Input.GetAxis("Mouse Y"));
 			base.transform.Translate(dragX, dragY, 0f);
 		}
-		if (Input.GetKey(KeyCode.UpArrow) || (Options.MouseScreenScroll && Input.mousePosition.y >= (float)Screen.height - 2f && Input.mousePosition.y <= (float)Screen.height + 30f))
+		if (Input.GetKey(KeyCode.UpArrow) || (Options.MouseScreenScroll && Input.mousePosition.y >= (float)Screen.height - scrollBorder && Input.mousePosition.y <= (float)Screen.height + 30f))
 		{
 			// These pan checks use return, not a skip, so reaching one edge also cancels the
 			// remaining pans, zoom, a queued camera move and the onMenu refresh for this frame.
@@ -235,7 +235,7 @@ public class Mouse : MonoBehaviour
 		// Clicks at the bottom or left screen edge do not start an edge pan; the top and right
 		// edges are not gated this way.
 		bool flag = Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1);
-		if (Input.GetKey(KeyCode.DownArrow) || (Options.MouseScreenScroll && !flag && Input.mousePosition.y <= 2f && Input.mousePosition.y >= -30f))
+		if (Input.GetKey(KeyCode.DownArrow) || (Options.MouseScreenScroll && !flag && Input.mousePosition.y <= scrollBorder && Input.mousePosition.y >= -30f))
 		{
 			if (base.transform.position.y < Game.M.hexMap[0, 0].yPosition)
 			{
@@ -243,7 +243,7 @@ public class Mouse : MonoBehaviour
 			}
 			base.transform.Translate(0f, (0f - Time.deltaTime) * Options.ScrollSpeed * 100f, 0f);
 		}
-		if (Input.GetKey(KeyCode.LeftArrow) || (Options.MouseScreenScroll && !flag && Input.mousePosition.x <= 2f && Input.mousePosition.x >= -30f))
+		if (Input.GetKey(KeyCode.LeftArrow) || (Options.MouseScreenScroll && !flag && Input.mousePosition.x <= scrollBorder && Input.mousePosition.x >= -30f))
 		{
 			if (base.transform.position.x < Game.M.hexMap[0, 0].xPosition)
 			{
@@ -251,7 +251,7 @@ public class Mouse : MonoBehaviour
 			}
 			base.transform.Translate((0f - Time.deltaTime) * Options.ScrollSpeed * 100f, 0f, 0f);
 		}
-		if (Input.GetKey(KeyCode.RightArrow) || (Options.MouseScreenScroll && Input.mousePosition.x >= (float)Screen.width - 2f && Input.mousePosition.x <= (float)Screen.width + 30f))
+		if (Input.GetKey(KeyCode.RightArrow) || (Options.MouseScreenScroll && Input.mousePosition.x >= (float)Screen.width - scrollBorder && Input.mousePosition.x <= (float)Screen.width + 30f))
 		{
 			if (base.transform.position.x > Game.M.hexMap[Game.M.mapWidth - 1, 0].xPosition)
 			{
@@ -301,9 +301,8 @@ public class Mouse : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The count grows on each press and drops to 0 once 0.5 s pass with no new press, so a value
-	/// of 2 within that time means a double click. The delayLeft and delayRight constants are not
-	/// used; the literal 0.5 is.
+	/// The count grows on each press and drops to 0 once delayLeft (0.5 s) passes with no new
+	/// press, so a value of 2 within that time means a double click.
 	/// </summary>
 	public void ClicksLeft()
 	{
@@ -312,7 +311,7 @@ public class Mouse : MonoBehaviour
 			clicksLeft++;
 			mouseClickTimerLeft = Time.time;
 		}
-		if (Time.time - mouseClickTimerLeft > 0.5f)
+		if (Time.time - mouseClickTimerLeft > delayLeft)
 		{
 			clicksLeft = 0;
 		}
@@ -325,7 +324,7 @@ public class Mouse : MonoBehaviour
 			clicksRight++;
 			mouseClickTimerRight = Time.time;
 		}
-		if (Time.time - mouseClickTimerRight > 0.5f)
+		if (Time.time - mouseClickTimerRight > delayRight)
 		{
 			clicksRight = 0;
 		}

@@ -310,7 +310,7 @@ public class Politics
                         Game.M.map[i, j].control = controlsNation;
                     }
 
-                    MapManager.ChangeSingle(1, i, j);
+                    MapManager.ChangeSingle(MapManager.ControlMap, i, j);
 
                     // Counts down because matching groups are removed from the list while it is
                     // walked.
@@ -738,7 +738,7 @@ public class Politics
             {
                 if (Game.M.map[i, j].control == nation)
                 {
-                    MapManager.ChangeSingle(1, i, j, Game.M.map[i, j].controllerColor);
+                    MapManager.ChangeSingle(MapManager.ControlMap, i, j, Game.M.map[i, j].controllerColor);
                 }
             }
         }

@@ -55,36 +55,36 @@ public class Specialty
 			int num = UnityEngine.Random.Range(0, 100);
 			if (num < 33)
 			{
-				return 3;
+				return Elite;
 			}
 			if (num < 66)
 			{
-				return 5;
+				return Infiltrator;
 			}
 			if (!isDesert)
 			{
-				return 2;
+				return Engineer;
 			}
-			return 5;
+			return Infiltrator;
 		}
 		int num2 = UnityEngine.Random.Range(0, 100);
 		if (isDesert)
 		{
-			return 3;
+			return Elite;
 		}
 		if (num2 < 25)
 		{
-			return 2;
+			return Engineer;
 		}
 		if (num2 < 50)
 		{
-			return 4;
+			return HeavyArtillery;
 		}
 		if (num2 < 75)
 		{
-			return 3;
+			return Elite;
 		}
-		return 1;
+		return TankDestroyer;
 	}
 
 	public static int Count => name.Length;
@@ -148,6 +148,6 @@ public class Specialty
 	/// </summary>
 	public void UsePoints()
 	{
-		total -= 100;
+		total -= Cost;
 	}
 }

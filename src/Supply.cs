@@ -57,17 +57,17 @@ public class Supply
 
 	public bool IsPortSupplySource()
 	{
-		return source == 1;
+		return source == Port;
 	}
 
 	public bool IsMainSource()
 	{
-		return source == 2;
+		return source == Main;
 	}
 
 	public bool IsInPrimarySupplyAndLevelAbove0()
 	{
-		if (source == 2 && level > 0)
+		if (source == Main && level > 0)
 		{
 			return true;
 		}
@@ -92,7 +92,7 @@ public class Supply
 	public bool IsMaxSupplied()
 	{
 		// The level range runs from 0 up to MaxSupplyLevel 9.
-		return level == 9;
+		return level == MaxSupplyLevel;
 	}
 
 	public bool IsPartiallySupplied()
