@@ -295,7 +295,7 @@ public partial class EditorMenu : MonoBehaviour {
 						// The neighbour also gains the bit for the side that faces back, so the
 						// link shows from both hexes.
 						tempValue = Game.M.logisticsID[Game.M.map[tempMapXY.x, tempMapXY.y].logistics];
-						Utility.TurnBitOnUint(ref tempValue, (int)oppositeSide[side - 1]);
+						Utility.TurnBitOnUint(ref tempValue, oppositeSide[side - 1]);
 						// A bit pattern missing from logisticsID gives -1, and Mathf.Max turns
 						// that into 0.
 						Game.M.map[tempMapXY.x, tempMapXY.y].logistics = Mathf.Max(0, System.Array.IndexOf<uint>(Game.M.logisticsID, tempValue));
@@ -319,7 +319,7 @@ public partial class EditorMenu : MonoBehaviour {
 					{
 						linkedSides[side - 1] = true;
 						tempValue = Game.M.logisticsID[Game.M.map[tempMapXY.x, tempMapXY.y].logistics];
-						Utility.TurnBitOnUint(ref tempValue, (int)oppositeSide[side - 1]);
+						Utility.TurnBitOnUint(ref tempValue, oppositeSide[side - 1]);
 						Game.M.map[tempMapXY.x, tempMapXY.y].logistics = Mathf.Max(0, System.Array.IndexOf<uint>(Game.M.logisticsID, tempValue));
 						// Index 0 means no link, so the convoy offset is added only to a non-zero
 						// match. This keeps "none" at 0 and stops it landing inside the convoy

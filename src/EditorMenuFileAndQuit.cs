@@ -235,28 +235,28 @@ public partial class EditorMenu : MonoBehaviour
                             }
                         }
 
-                        if ((int)Game.M.country[ix].politics.alliance == (int)Alliance.Axis && Game.M.country[ix].IsMajorPower() == true)
+                        if (Game.M.country[ix].politics.alliance == (int)Alliance.Axis && Game.M.country[ix].IsMajorPower() == true)
                         {
                             activeAxis = true;
                         }
 
-                        if ((int)Game.M.country[ix].politics.alliance == (int)Alliance.Allies && Game.M.country[ix].IsMajorPower() == true)
+                        if (Game.M.country[ix].politics.alliance == (int)Alliance.Allies && Game.M.country[ix].IsMajorPower() == true)
                         {
                             activeAllies = true;
                         }
 
                         // A minor with any alliance must name a major controller of the same
                         // alliance. Both failures are logged and block the save.
-                        if ((int)Game.M.country[ix].politics.alliance > 0 && Game.M.country[ix].IsMajorPower() == false)
+                        if (Game.M.country[ix].politics.alliance > 0 && Game.M.country[ix].IsMajorPower() == false)
                         {
-                            if ((int)Game.M.country[ix].politics.majorControl == 0)
+                            if (Game.M.country[ix].politics.majorControl == 0)
                             {
                                 validMinorsAllegiance = false;
                                 Debug.Log(Game.M.country[ix].name + " - no major power controller.");
                             }
                             // The controller's alliance is looked up through majorControl, and
                             // this check runs even when the check above has already found 0.
-                            if ((int)Game.M.country[ix].politics.alliance != (int)Game.M.country[Game.M.country[ix].politics.majorControl].politics.alliance)
+                            if (Game.M.country[ix].politics.alliance != Game.M.country[Game.M.country[ix].politics.majorControl].politics.alliance)
                             {
                                 validMinorsAllegiance = false;
                                 Debug.Log(Game.M.country[ix].name + " - major power controller not of same alliance.");

@@ -141,8 +141,7 @@ public class MapLabelEditor : UnityEngine.MonoBehaviour
 			}
 		}
 
-		String[] myArray2 = myArray.ToArray();
-		File.WriteAllLines(Game.DefaultUserDataPath + "savedXY_locations.txt", myArray2);
+		File.WriteAllLines(Game.DefaultUserDataPath + "savedXY_locations.txt", myArray.ToArray());
 		MessageManager.SendGUIMessage(Game.DefaultUserDataPath + "savedXY_locations.txt.");
 	}
 

@@ -888,7 +888,7 @@ Beta Testers - Their time, dedication, and suggestions improved WarPlan signific
 
          Game.SetGameMode();
 
-         File.Delete(string.Format(@"{0}{1}{2}", @Game.DefaultSaveGamePath, @"pbemDownload", Game.SaveGameExt));
+         File.Delete(string.Format(@"{0}{1}{2}", Game.DefaultSaveGamePath, @"pbemDownload", Game.SaveGameExt));
 
          LoadGameScene();
       }
@@ -1301,8 +1301,7 @@ Beta Testers - Their time, dedication, and suggestions improved WarPlan signific
       PBEMGameFile pbemGameFile = new PBEMGameFile();
       pbemGameFile.Data = Game.ConvertBinarySavedGameFileToString(@"pbemUpload");
       pbemGameFile.GameName = Game.M.gameNamePBEM2;
-      DateTime localDate = DateTime.Now;
-      pbemGameFile.LastChangeDate = localDate.ToString();
+      pbemGameFile.LastChangeDate = DateTime.Now.ToString();
       pbemGameFile.InstanceID = uploadGameId;
       pbemGameFile.MiscData = pbemMessage;
       pbemGameFile.TurnNum = Game.M.numOfGameTurnsPassed;
@@ -1353,8 +1352,7 @@ Beta Testers - Their time, dedication, and suggestions improved WarPlan signific
       PBEMGameFile pbemGameFile = new PBEMGameFile();
       pbemGameFile.Data = Game.ConvertBinarySavedGameFileToString(@"pbemUpload");
       pbemGameFile.GameName = Game.M.gameNamePBEM2;
-      DateTime localDate = DateTime.Now;
-      pbemGameFile.LastChangeDate = localDate.ToString();
+      pbemGameFile.LastChangeDate = DateTime.Now.ToString();
       pbemGameFile.InstanceID = uploadGameId;
       pbemGameFile.MiscData = pbemMessage;
       pbemGameFile.TurnNum = Game.M.numOfGameTurnsPassed;
@@ -1408,8 +1406,7 @@ Beta Testers - Their time, dedication, and suggestions improved WarPlan signific
          pbemGameFile.Data = string.Empty;
          pbemGameFile.GameOver = true;
          pbemGameFile.GameName = myPBEM2Games[myGameIndex].GameName;
-         DateTime localDate = DateTime.Now;
-         pbemGameFile.LastChangeDate = localDate.ToString();
+         pbemGameFile.LastChangeDate = DateTime.Now.ToString();
          pbemGameFile.InstanceID = myPBEM2Games[myGameIndex].InstanceID;
          pbemGameFile.MiscData = "resigned";
 
@@ -1636,8 +1633,8 @@ Beta Testers - Their time, dedication, and suggestions improved WarPlan signific
          pbemMultiPlayer.ListChallenges(ListChallengesOpen);
          pbemMultiPlayer.ListGames(ListMyGames);
 
-         File.Delete(string.Format(@"{0}{1}{2}", @Game.DefaultSaveGamePath, @"pbemUpload", Game.SaveGameExt));
-         File.Delete(string.Format(@"{0}{1}{2}", @Game.DefaultSaveGamePath, @"pbemDownload", Game.SaveGameExt));
+         File.Delete(string.Format(@"{0}{1}{2}", Game.DefaultSaveGamePath, @"pbemUpload", Game.SaveGameExt));
+         File.Delete(string.Format(@"{0}{1}{2}", Game.DefaultSaveGamePath, @"pbemDownload", Game.SaveGameExt));
          onOff = true;
       }
       else
