@@ -11,7 +11,7 @@ public class AirRangeDisplay : MonoBehaviour {
     const int airSuperiority = 1;
     const int bombers = 2;
     
-    static int OffAll = off;
+    static int mode = off;
     int showWhich;
 
     static int X;
@@ -26,7 +26,7 @@ public class AirRangeDisplay : MonoBehaviour {
     /// X and Y must be set before this object is created, because Awake reads them straight away.
     /// </summary>
     void Awake () {
-        showWhich = OffAll;
+        showWhich = mode;
         line = gameObject.GetComponent<LineRenderer>();
         line.positionCount = segments + 1;
         line.useWorldSpace = false;
@@ -46,7 +46,7 @@ public class AirRangeDisplay : MonoBehaviour {
     void Update () {
         // showWhich holds the mode that was active at creation, so Next or Off makes every circle
         // already on the map remove itself.
-        if (OffAll != showWhich) {
+        if (mode != showWhich) {
             Destroy(gameObject);
         }
     }
@@ -80,27 +80,27 @@ public class AirRangeDisplay : MonoBehaviour {
            /// </summary>
            public static void Next()
            {
-               OffAll += 1;
-               if (OffAll > bombers) {
-                   OffAll = off;
+               mode += 1;
+               if (mode > bombers) {
+                   mode = off;
                }
            }
            
            public static void Off() {
-               OffAll = off;
+               mode = off;
            }
            
            public static bool IsAirSuperiorityOn(){
-               return OffAll == airSuperiority;
+               return mode == airSuperiority;
            }
            
            public static bool IsBombersOn(){
-               return OffAll == bombers;
+               return mode == bombers;
            }
 
            public static bool IsOn()
            {
-               return (OffAll > off);
+               return (mode > off);
            }
 
 }

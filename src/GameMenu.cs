@@ -927,11 +927,11 @@ public class GameMenu : MonoBehaviour
                 ShowConvoys();
             }
 
-            bool propertyChange = VictoryToggle;
+            bool victoryToggleBefore = VictoryToggle;
             VictoryToggle = GUI.Toggle(victoryRect, VictoryToggle, victoryConditions);
 
             // Victory markers are created only on the off-to-on change, not every frame.
-            if (propertyChange != VictoryToggle && VictoryToggle == true)
+            if (victoryToggleBefore != VictoryToggle && VictoryToggle == true)
             {
                 foreach (Hex.MapXY t in Game.M.victoryObjective)
                 {
@@ -1256,13 +1256,13 @@ public class GameMenu : MonoBehaviour
             Options.MatrixScaler = 2.0f;
         }
 
-        bool propertyChange = VictoryToggle;
+        bool victoryToggleBefore = VictoryToggle;
         if (Input.GetKeyUp(KeyCode.V))
         {
             VictoryToggle = !VictoryToggle;
         }
 
-        if (propertyChange != VictoryToggle && VictoryToggle == true)
+        if (victoryToggleBefore != VictoryToggle && VictoryToggle == true)
         {
             foreach (Hex.MapXY t in Game.M.victoryObjective)
             {
@@ -1600,17 +1600,17 @@ public class GameMenu : MonoBehaviour
 
         GUI.Box(new Rect(535f, topRow, 120f, 80f), "Supply Trucks\nAir Transports\nTransports\nLanding Ships\nSupply Oilers\nEscorts\nMerchant Marine", GUIX.StyleAlignBoxRight(0));
 
-        string galaxyz = Utility.String(GUIX.YellowColor(Game.M.country[selectedCountry].lorries), "\n",
+        string supportPoolTop = Utility.String(GUIX.YellowColor(Game.M.country[selectedCountry].lorries), "\n",
             GUIX.AquaColor(Game.M.country[selectedCountry].airTransports), "\n",
             GUIX.NavalColor(Game.M.country[selectedCountry].transports), "\n");
 
-        string galaxy = Utility.String(
+        string supportPoolRest = Utility.String(
             GUIX.NavalColor(Game.M.country[selectedCountry].amphibs), "\n",
             GUIX.NavalColor(Game.M.country[selectedCountry].tankers), "\n",
             GUIX.NavalColor(escIn + escOut), "\n",
             Game.M.country[selectedCountry].MerchantText);
 
-        GUI.Box(new Rect(665, topRow, 100f, 90f), Utility.String(galaxyz, galaxy));
+        GUI.Box(new Rect(665, topRow, 100f, 90f), Utility.String(supportPoolTop, supportPoolRest));
         GUI.Box(new Rect(720f, topRow, 120f, 80f), Utility.String("\n\n", Game.M.country[selectedCountry].transportsUsed.ToString(), "\n\n\n", escIn.ToString(), "\n", Mathf.Max(0, Game.M.country[selectedCountry].merchantMarineNeeded).ToString()));
 
         buildAreaSelect = GUI.Toolbar(new Rect(50f, mainYIndent + 249f, 700f, 25f), buildAreaSelect, buildAreaText, productionStyle[Game.M.moveOrderTurn - 1]);
@@ -1850,8 +1850,8 @@ public class GameMenu : MonoBehaviour
         GUI.DrawTexture(new Rect(rightColumn - 5f, currentY + 21f, topSideColumnWidth + 15f, 1f), lightGrayFill1x1);
 
         // All this to get readable purchase cost
-        int costToBuildUnu = Game.M.kind.Specs(selectedCountry, undoUnitFactory.kind, 16) + (Game.M.kind.Specs(selectedCountry, undoUnitFactory.kind, 16) * Game.M.techUpgradeCost / 100 * techLevelSelected);
-        int oilToBuild = Game.M.kind.LogisticsCost[undoUnitFactory.kind] * undoUnitFactory.health;
+        int costToBuild = Game.M.kind.Specs(selectedCountry, undoUnitFactory.kind, 16) + (Game.M.kind.Specs(selectedCountry, undoUnitFactory.kind, 16) * Game.M.techUpgradeCost / 100 * techLevelSelected);
+        int logisticsToBuild = Game.M.kind.LogisticsCost[undoUnitFactory.kind] * undoUnitFactory.health;
         // Only branch 1 uses shipyard capacity. It costs the same as its logistics: LogisticsCost
         // times health.
         int shipyard = Game.M.kind.Branch[undoUnitFactory.kind] == 1 ? Game.M.kind.LogisticsCost[undoUnitFactory.kind] * undoUnitFactory.health : 0;
@@ -1871,9 +1871,9 @@ public class GameMenu : MonoBehaviour
 
         GUI.Box(new Rect(secondColumn - 10f, currentY2 + 144f, 100f, 65f), "Production\nLogistics\nManpower\nShipyard\nBuild Days\nExperience", GUIX.StyleAlignBoxRight(12));
         GUI.Box(new Rect(secondColumn + 100f, currentY2 + 144f, 100f, 65f),
-                Utility.String(GUIX.ProdColor(costToBuildUnu),
+                Utility.String(GUIX.ProdColor(costToBuild),
         "\n",
-        GUIX.LogisticsColor(oilToBuild),
+        GUIX.LogisticsColor(logisticsToBuild),
         "\n",
         GUIX.ManpowerColor(Game.M.kind.Specs(selectedCountry, undoUnitFactory.kind, 0)),
         "\n",
@@ -2306,12 +2306,12 @@ public class GameMenu : MonoBehaviour
             {
                 GUI.Box(new Rect(742f, mainYIndent + 213f + (u * rowHeight), merchantMarine.width, merchantMarine.height), anyGC);
             }
-            bool indPort = Game.M.country[selectedCountry].IsRouteOn(u);
+            bool routeOn = Game.M.country[selectedCountry].IsRouteOn(u);
 
-            GUIX.ToggleButton(new Rect(430f, mainYIndent + 219f + (u * rowHeight), merchantMarineOn.width, merchantMarineOn.height), ref indPort,
+            GUIX.ToggleButton(new Rect(430f, mainYIndent + 219f + (u * rowHeight), merchantMarineOn.width, merchantMarineOn.height), ref routeOn,
                               new GUIContent(merchantMarineOn, "Convoy active"), new GUIContent(merchantMarineOff, "Convoy holding"), SuperStyle.Invisible);
 
-            if (indPort)
+            if (routeOn)
             {
                 Game.M.country[selectedCountry].RouteOn((uint)u);
             }
@@ -2563,7 +2563,7 @@ public class GameMenu : MonoBehaviour
             }
         }
 
-        int techRate = 14;
+        int fontSize = 14;
 
         GUI.Box(new Rect((indentx + backgroundLeftSide[Game.M.moveOrderTurn].width) + 140, dataBoxY + 115f, 200f, 25f), Game.M.researchNames[researchSelected], GUIX.StyleAlignBoxCenter(0));
 
@@ -2573,7 +2573,7 @@ public class GameMenu : MonoBehaviour
             {
                 GUI.DrawTexture(new Rect(indentx + backgroundLeftSide[Game.M.moveOrderTurn].width - 3, dataBoxY + 175 + (i * advanceBoxUnit), 368f, 25), ListHighlight);
             }
-            GUI.Box(new Rect(indentx + backgroundLeftSide[Game.M.moveOrderTurn].width, dataBoxY + 175 + (i * advanceBoxUnit), 100f, 25f), Game.M.kind.statName[i + 1], GUIX.StyleAlignBoxLeft(techRate));
+            GUI.Box(new Rect(indentx + backgroundLeftSide[Game.M.moveOrderTurn].width, dataBoxY + 175 + (i * advanceBoxUnit), 100f, 25f), Game.M.kind.statName[i + 1], GUIX.StyleAlignBoxLeft(fontSize));
         }
 
         for (int i = 0; i < 7; i++)
@@ -2586,7 +2586,7 @@ public class GameMenu : MonoBehaviour
             {
                 tempString = (Game.M.researchStartYear + i).ToString();
             }
-            GUI.Box(new Rect((indentx + backgroundLeftSide[Game.M.moveOrderTurn].width + 85 + (i * 40f)), dataBoxY + 142, 50f, 25), tempString, GUIX.StyleAlignBoxLeft(techRate));
+            GUI.Box(new Rect((indentx + backgroundLeftSide[Game.M.moveOrderTurn].width + 85 + (i * 40f)), dataBoxY + 142, 50f, 25), tempString, GUIX.StyleAlignBoxLeft(fontSize));
 
             for (int x = 0; x < 14; x++)
             {
@@ -2598,7 +2598,7 @@ public class GameMenu : MonoBehaviour
                 {
                     tempString = Game.M.TLS[researchSelected, i, x].ToString();
                 }
-                GUI.Box(new Rect((indentx + backgroundLeftSide[Game.M.moveOrderTurn].width + 75 + (i * 40f)), dataBoxY + 175 + (x * 25), 50f, 25), tempString, GUIX.StyleAlignBoxCenter(techRate));
+                GUI.Box(new Rect((indentx + backgroundLeftSide[Game.M.moveOrderTurn].width + 75 + (i * 40f)), dataBoxY + 175 + (x * 25), 50f, 25), tempString, GUIX.StyleAlignBoxCenter(fontSize));
             }
         }
         GUI.Box(new Rect((indentx + backgroundLeftSide[Game.M.moveOrderTurn].width) + 10f, 650f, 350f, 75f), Research.Description(researchSelected));
@@ -2887,10 +2887,10 @@ public class GameMenu : MonoBehaviour
             GUI.Box(new Rect(360f, dataBoxYIndent + 30f, 50f, 20f), "Naval");
             GUI.Box(new Rect(420f, dataBoxYIndent + 30f, 60f, 20f), "Merch.");
             GUI.Box(new Rect(480f, dataBoxYIndent + 30f, 50f, 20f), "Escorts");
-            bool skip = GUIX.ScrollViewAutoSize(ref scrollHeight, 475f, rowHeight, GameCycle.ActiveList.Count);
+            bool vertScroll = GUIX.ScrollViewAutoSize(ref scrollHeight, 475f, rowHeight, GameCycle.ActiveList.Count);
             scrollPosition = GUIX.BeginScrollView(new Rect(20f, dataBoxYIndent + 60f, 770f, 475), scrollPosition,
                                                   new Rect(0f, 0f, 760, rowHeight * GameCycle.ActiveList.Count), false,
-                                                  skip);
+                                                  vertScroll);
 
             for (int i = 1; i < Game.M.maxCountries; i++)
             {
@@ -2918,14 +2918,14 @@ public class GameMenu : MonoBehaviour
                     GUI.Box(new Rect(280f, x, 50f, 20), Game.M.country[i].gameStats.airHealth.ToString());
                     GUI.Box(new Rect(340f, x, 50f, 20), Game.M.country[i].gameStats.navalHealth.ToString());
                     GUI.Box(new Rect(400f, x, 50f, 20), Game.M.country[i].merchantMarine.ToString());
-                    int galaxafterlife = 0;
+                    int escortTotal = 0;
 
                     foreach (EscortArea ea in Game.M.escortArea)
                     {
-                        galaxafterlife += ea.EscortCountryCount(i);
+                        escortTotal += ea.EscortCountryCount(i);
                     }
-                    galaxafterlife += Game.M.country[i].escorts;
-                    GUI.Box(new Rect(460f, x, 50f, 20), galaxafterlife.ToString());
+                    escortTotal += Game.M.country[i].escorts;
+                    GUI.Box(new Rect(460f, x, 50f, 20), escortTotal.ToString());
 
                     row++;
                 }
@@ -2999,10 +2999,10 @@ public class GameMenu : MonoBehaviour
             GUI.Box(new Rect(360f, dataBoxYIndent + 30f, 50f, 20f), "Naval");
             GUI.Box(new Rect(420f, dataBoxYIndent + 30f, 60f, 20f), "Merch.");
             GUI.Box(new Rect(480f, dataBoxYIndent + 30f, 50f, 20f), "Escorts");
-            bool skip = GUIX.ScrollViewAutoSize(ref scrollHeight, 475f, rowHeight, GameCycle.ActiveList.Count);
+            bool vertScroll = GUIX.ScrollViewAutoSize(ref scrollHeight, 475f, rowHeight, GameCycle.ActiveList.Count);
             scrollPosition = GUIX.BeginScrollView(new Rect(20f, dataBoxYIndent + 60f, 770f, 475), scrollPosition,
                                                   new Rect(0f, 0f, 760, rowHeight * GameCycle.ActiveList.Count), false,
-                                                  skip);
+                                                  vertScroll);
 
             for (int i = 1; i < Game.M.maxCountries; i++)
             {
@@ -3176,10 +3176,10 @@ public class GameMenu : MonoBehaviour
             GUI.Box(new Rect(430f, dataBoxYIndent + 30f, 100f, 20f), "Effect.");
             GUI.Box(new Rect(505f, dataBoxYIndent + 30f, 100f, 20f), "Exper.");
             GUI.Box(new Rect(595f, dataBoxYIndent + 30f, 150f, 20f), "Advancement");
-            bool skip = GUIX.ScrollViewAutoSize(ref scrollHeight, 475f, rowHeight, dummyMove.Count);
+            bool vertScroll = GUIX.ScrollViewAutoSize(ref scrollHeight, 475f, rowHeight, dummyMove.Count);
             scrollPosition = GUIX.BeginScrollView(new Rect(20f, dataBoxYIndent + 60f, 770f, 465f), scrollPosition,
                                                   new Rect(0f, 0f, 760, rowHeight * (float)dummyMove.Count), false,
-                                                  skip);
+                                                  vertScroll);
 
             foreach (UnitOrder um in dummyMove)
             {
@@ -3288,10 +3288,10 @@ public class GameMenu : MonoBehaviour
             GUI.Box(new Rect(585f, dataBoxYIndent + 30f, 100f, 20f), "Combat");
             GUI.Box(new Rect(645f, dataBoxYIndent + 30f, 100f, 20f), "Mobility");
             GUI.Box(new Rect(705f, dataBoxYIndent + 30f, 100f, 20f), "Tenacity");
-            bool skip = GUIX.ScrollViewAutoSize(ref scrollHeight, 475f, rowHeight, dummyMove.Count);
+            bool vertScroll = GUIX.ScrollViewAutoSize(ref scrollHeight, 475f, rowHeight, dummyMove.Count);
             scrollPosition = GUIX.BeginScrollView(new Rect(20f, dataBoxYIndent + 60f, 770f, 465f), scrollPosition,
                                                   new Rect(0f, 0f, 760, rowHeight * dummyMove.Count), false,
-                                                  skip);
+                                                  vertScroll);
 
             foreach (UnitOrder um in dummyMove)
             {
@@ -3341,7 +3341,7 @@ public class GameMenu : MonoBehaviour
         if (tempSelect == 5)
         {
             bool textVertScroll = true;
-            float textWidth = 500;
+            float contentHeight = 500;
             GUIStyle scrollStyle = GUI.skin.box;
             float scrollHeight2 = scrollStyle.CalcHeight(new GUIContent(scenarioNotes, String.Empty), 760);
 
@@ -3353,10 +3353,10 @@ public class GameMenu : MonoBehaviour
             }
             else
             {
-                textWidth = scrollHeight2;
+                contentHeight = scrollHeight2;
             }
             scrollPosition = GUIX.BeginScrollView(new Rect(20f, dataBoxYIndent + 60f, 770f, 470f), scrollPosition,
-                                                  new Rect(0f, 0f, 740, textWidth), false,
+                                                  new Rect(0f, 0f, 740, contentHeight), false,
                                                   textVertScroll);
             GUI.Box(new Rect(0f, 0f, 730f, scrollHeight2), scenarioNotes);
             GUIX.EndScrollView();
@@ -3437,10 +3437,10 @@ public class GameMenu : MonoBehaviour
                 {
                     battles[i] = Game.M.battleReportsCurrent[i].LogTitle();
                 }
-                bool skip = GUIX.ScrollViewAutoSize(ref scrollMeasure, 570f, rowHeight, Game.M.battleReportsCurrent.Count);
+                bool vertScroll = GUIX.ScrollViewAutoSize(ref scrollMeasure, 570f, rowHeight, Game.M.battleReportsCurrent.Count);
                 scrollPosition = GUIX.BeginScrollView(new Rect(menux + 5f, menuy + 45f, 185f, 550f), scrollPosition,
                                                   new Rect(0f, 0f, 175f, scrollMeasure), false,
-                                                  skip);
+                                                  vertScroll);
 
                 // A single entry can never fire GUI.changed, so it is prepared straight away.
                 if (battles.Length == 1)
@@ -3478,10 +3478,10 @@ public class GameMenu : MonoBehaviour
                 {
                     battles[i] = Game.M.battleReports[i].LogTitle();
                 }
-                bool skip = GUIX.ScrollViewAutoSize(ref scrollMeasure, 570f, rowHeight, Game.M.battleReports.Count);
+                bool vertScroll = GUIX.ScrollViewAutoSize(ref scrollMeasure, 570f, rowHeight, Game.M.battleReports.Count);
                 scrollPosition = GUIX.BeginScrollView(new Rect(menux + 5f, menuy + 45f, 185f, 550f), scrollPosition,
                                                       new Rect(0f, 0f, 175f, scrollMeasure), false,
-                                                      skip);
+                                                      vertScroll);
 
                 if (battles.Length == 1)
                 {
@@ -3505,10 +3505,10 @@ public class GameMenu : MonoBehaviour
         else if (optionSelected == 2)
         {
             GUI.Box(new Rect(menux - 1f, menuy + 38f, losses.width, losses.height), AnyGC(losses, "Land, air, and naval losses this turn"));
-            bool skip = GUIX.ScrollViewAutoSize(ref scrollMeasure, 520f, rowHeight, GameCycle.ActiveList.Count);
+            bool vertScroll = GUIX.ScrollViewAutoSize(ref scrollMeasure, 520f, rowHeight, GameCycle.ActiveList.Count);
             scrollPosition = GUIX.BeginScrollView(new Rect(menux - 1f, menuy + 63f, 520f + 8f - 320f,
                                                            520f), scrollPosition,
-                                                  new Rect(0f, 0f, (520f + 8f - 330f), scrollMeasure), false, skip);
+                                                  new Rect(0f, 0f, (520f + 8f - 330f), scrollMeasure), false, vertScroll);
 
             for (int i = 0; i < GameCycle.ActiveList.Count; i++)
             {

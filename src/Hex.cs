@@ -1230,7 +1230,7 @@ public class Hex
                                                  int maxMoveRange)
     {
         Hex.MapXY node = new Hex.MapXY();
-        List<Hex.MapXY> breadthWater = new List<Hex.MapXY>();
+        List<Hex.MapXY> breadthAir = new List<Hex.MapXY>();
         List<Hex.AstarInfo> found = new List<Hex.AstarInfo>();
         List<Hex.AstarInfo> unfound = new List<Hex.AstarInfo>();
         Hex.AstarInfo current = new Hex.AstarInfo();
@@ -1285,27 +1285,27 @@ public class Hex
         }
         if (current.position.x == startX && current.position.y == startY)
         {
-            return breadthWater;
+            return breadthAir;
         }
 
         for (int i = 0; i < found.Count; i++)
         {
-            breadthWater.Add(found[i].position);
+            breadthAir.Add(found[i].position);
         }
-        List<Hex.MapXY> legalWater = new List<Hex.MapXY>();
+        List<Hex.MapXY> legalAir = new List<Hex.MapXY>();
 
-        for (int i = 0; i < breadthWater.Count; i++)
+        for (int i = 0; i < breadthAir.Count; i++)
         {
             // The air search crosses any non-blocked hex. Only the result is filtered down to
             // legal air destinations, so the path to a kept hex may pass over hexes that are not
             // legal destinations.
-            if (!Game.M.map[breadthWater[i].x, breadthWater[i].y].IsValidAirMoveHex(player))
+            if (!Game.M.map[breadthAir[i].x, breadthAir[i].y].IsValidAirMoveHex(player))
             {
                continue;
             }
-            legalWater.Add(breadthWater[i]);
+            legalAir.Add(breadthAir[i]);
         }
-        return legalWater;
+        return legalAir;
     }
 
     public static List<Hex.MapXY> BreadthAreaRailMove(int startX, int startY)

@@ -35,16 +35,16 @@ public class ScrollingPopup : MonoBehaviour {
         disappearTImer -= Time.deltaTime;
         if (disappearTImer < 0) {
             // Alpha drops by 1.5 per second, so the fade takes about two thirds of a second.
-            float fadeTime = 1.5f;
+            float fadeRate = 1.5f;
 
             textColor = textMesh.color;
-            textColor.a -= fadeTime * Time.deltaTime;
+            textColor.a -= fadeRate * Time.deltaTime;
             textMesh.color = textColor;
 
             // The shadow alpha is read from element 0, which is also the main TextMesh, and
             // written to element 1, so the two fade in step.
             textShadowColor = textMeshShadow[0].color;
-            textShadowColor.a -= fadeTime * Time.deltaTime;
+            textShadowColor.a -= fadeRate * Time.deltaTime;
             textMeshShadow[1].color = textShadowColor;
 
             if (textColor.a < 0) {

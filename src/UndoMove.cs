@@ -5,11 +5,11 @@ public class UndoMove
     private const int noMoveSaved = -1;
 
     /// <summary>
-    /// Only one move is ever held, since every Add method calls Clear first. currentUnit is a kind
+    /// Only one move is ever held, since every Add method calls Clear first. savedKind is a kind
     /// code: 0 means nothing saved, 1 naval, 2 land, 3 air, and 4 to 8 are the named constants
     /// below.
     /// </summary>
-    public static bool Available { get { return currentUnit > 0; } }
+    public static bool Available { get { return savedKind > 0; } }
 
     public UndoMove()
     {
@@ -28,7 +28,7 @@ public class UndoMove
     private static List<Map> mapArea = new List<Map>();
     private static List<Hex.MapXY> mapXY = new List<Hex.MapXY>();
     private static bool railMove = false;
-    private static int currentUnit = 0;
+    private static int savedKind = 0;
     private static int xf = -1;
     private static int yf = -1;
     private static int xt = -1;
@@ -47,7 +47,7 @@ public class UndoMove
         navalMode = Game.M.map[xFrom, yFrom].naval.mode;
 
         navalOperationPointFrom = Game.M.map[xFrom, yFrom].naval.operationPoints;
-        currentUnit = 1;
+        savedKind = 1;
         foreach (Unit unit in Game.M.map[xFrom, yFrom].naval.group)
         {
             Unit clone = Utility.Clone(unit);
@@ -83,7 +83,7 @@ public class UndoMove
         railMove = isRailMove;
         mapXY.AddRange(oldMapXY);
         mapArea.AddRange(oldMap);
-        currentUnit = 2;
+        savedKind = 2;
         unit1 = landClone;
     }
 
@@ -96,7 +96,7 @@ public class UndoMove
         yf = yFrom;
         xt = xTo;
         yt = yTo;
-        currentUnit = KindLandSwap;
+        savedKind = KindLandSwap;
         unit1 = landClone;
         unit2 = landCloneSwap;
     }
@@ -110,7 +110,7 @@ public class UndoMove
         xt = xTo;
         yt = yTo;
         railMove = isRailMove;
-        currentUnit = 3;
+        savedKind = 3;
         unit1 = airClone;
     }
 
@@ -126,7 +126,7 @@ public class UndoMove
         // For disembarking, the ship is at the origin hex, so its operation points are saved from
         // there.
         navalOperationPointFrom = Game.M.map[xFrom, yFrom].naval.operationPoints;
-        currentUnit = KindDisembarkLand;
+        savedKind = KindDisembarkLand;
         unit1 = landUnit;
     }
 
@@ -140,7 +140,7 @@ public class UndoMove
         yt = yTo;
         railMove = false;
         navalOperationPointFrom = Game.M.map[xFrom, yFrom].naval.operationPoints;
-        currentUnit = KindDisembarkAir;
+        savedKind = KindDisembarkAir;
         unit1 = airUnit;
     }
 
@@ -156,7 +156,7 @@ public class UndoMove
         // For embarking, the saved operation points come from the ship at the destination hex, not
         // the origin.
         navalOperationPointFrom = Game.M.map[xTo, yTo].naval.operationPoints;
-        currentUnit = KindEmbarkLand;
+        savedKind = KindEmbarkLand;
         unit1 = landUnit;
     }
 
@@ -170,7 +170,7 @@ public class UndoMove
         yt = yTo;
         railMove = false;
         navalOperationPointFrom = Game.M.map[xTo, yTo].naval.operationPoints;
-        currentUnit = KindEmbarkAir;
+        savedKind = KindEmbarkAir;
         unit1 = airUnit;
     }
 
@@ -179,7 +179,7 @@ public class UndoMove
     /// </summary>
     public static void RestoreCurrentMove()
     {
-        switch (currentUnit)
+        switch (savedKind)
         {
             case 1:
                 RestoreNavalMove();
@@ -429,7 +429,7 @@ public class UndoMove
         mapArea.Clear();
         mapXY.Clear();
         railMove = false;
-        currentUnit = 0;
+        savedKind = 0;
         xf = noMoveSaved;
         yf = noMoveSaved;
         xt = noMoveSaved;

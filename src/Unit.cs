@@ -1226,10 +1226,10 @@ public class Unit
         {
             // Removal takes a percentage of current suppression but at least one point; for
             // example 10 percent of 5 is 0.5, raised to 1.
-            float Red = (amount / 100.0f) * suppression;
-            if (Red < 1.0f)
-                Red = 1.0f;
-            suppression = (Int32)Math.Max(suppression - Red, 0.0f);
+            float reduction = (amount / 100.0f) * suppression;
+            if (reduction < 1.0f)
+                reduction = 1.0f;
+            suppression = (Int32)Math.Max(suppression - reduction, 0.0f);
         }
         else
             suppression /= 2;
@@ -1256,8 +1256,8 @@ public class Unit
         {
             // Beachhead recovery uses the base rate plus four supply levels of recovery as a
             // percentage of suppression.
-            float Red = ((Game.M.suppressionRecoveryBase + (4 * Game.M.suppressionRecoveryPerSupplyLevel)) / 100.0f) * suppression;
-            suppression = (Int32)Math.Max(suppression - Red, 0.0f);
+            float reduction = ((Game.M.suppressionRecoveryBase + (4 * Game.M.suppressionRecoveryPerSupplyLevel)) / 100.0f) * suppression;
+            suppression = (Int32)Math.Max(suppression - reduction, 0.0f);
         }
         else
             suppression /= 2;
