@@ -1676,7 +1676,7 @@ public class GameMenu : MonoBehaviour
                 string[] dummyName = temp.ToArray();
                 int[] dummyInt = tempa.ToArray();
 
-                selectedUnit = GUI.SelectionGrid(new Rect(indent, currentY, topColumn, (float)(dummyInt.Length * itemHeight)), selectedUnit, dummyName, 1, SuperStyle.TextList);
+                selectedUnit = GUI.SelectionGrid(new Rect(indent, currentY, topColumn, dummyInt.Length * itemHeight), selectedUnit, dummyName, 1, SuperStyle.TextList);
 
                 // Keeps the selection inside the 11 support types.
                 if (selectedUnit >= temp.Count)
@@ -2691,7 +2691,7 @@ public class GameMenu : MonoBehaviour
                 }
                 ShowFlagButton((x + 20f), (row * rowHeight) + 5, i);
 
-                if (GUI.Button(new Rect(x + 20f, row * rowHeight, 180f, (float)itemHeight), String.Empty, SuperStyle.Invisible))
+                if (GUI.Button(new Rect(x + 20f, row * rowHeight, 180f, itemHeight), String.Empty, SuperStyle.Invisible))
                 {
                     if (Game.M.country[i].CapitalExists())
                     {
@@ -2791,8 +2791,7 @@ public class GameMenu : MonoBehaviour
                         GUI.Button(new Rect((x + 690), (row * rowHeight) - 2, 50f, 25f), AnyGC(surrender, Utility.String("Negotiate Surrender with ", Game.M.country[i].name))))
                     {
                         Game.M.country[i].politics.surrendered = true;
-                        string updates = string.Empty;
-                        updates = Utility.String(updates, Game.M.country[i].politics.CheckSurrender(i, 0, true));
+                        Game.M.country[i].politics.CheckSurrender(i, 0, true);
                         Game.M.country[i].NegotiatedSurrenderOn();
                         MessageManager.SendGUIMessage(Game.M.country[i].name + " accepts surrender conditions.");
                     }
@@ -3394,7 +3393,7 @@ public class GameMenu : MonoBehaviour
 
     /// **
     /// <summary>
-    /// Combats the logs.
+    /// Draws the combat log panel.
     /// </summary>
     private void CombatLogs()
     {
@@ -4181,7 +4180,7 @@ public class GameMenu : MonoBehaviour
     /// **
     /// Turns the map and ui back on and other code is for resetting things between menu shifts.
     /// <summary>
-    /// Alls the on.
+    /// Closes any open panel, clears the selection and turns the map back on.
     /// </summary>
     private void AllOn()
     {
@@ -4204,7 +4203,7 @@ public class GameMenu : MonoBehaviour
 
     /// **
     /// <summary>
-    /// Activeses the country counter.
+    /// Counts the active countries into activeCountries.
     /// </summary>
     private void ActiveCountryCounter()
     {
@@ -4289,7 +4288,7 @@ public class GameMenu : MonoBehaviour
     /// **
     /// Map functions
     /// <summary>
-    /// Uies the off.
+    /// Turns the map and the menu off and puts the selector on hex 0,0.
     /// </summary>
     public static void UIOff()
     {
@@ -4301,7 +4300,7 @@ public class GameMenu : MonoBehaviour
 
     /// **
     /// <summary>
-    /// Uies the on.
+    /// Turns the map and the menu on.
     /// </summary>
     public static void UIOn()
     {
@@ -4311,7 +4310,7 @@ public class GameMenu : MonoBehaviour
 
     /// **
     /// <summary>
-    /// Maps the off.
+    /// Turns the map off; the menu is left as it is.
     /// </summary>
     public static void MapOff()
     {
@@ -4320,7 +4319,7 @@ public class GameMenu : MonoBehaviour
 
     /// **
     /// <summary>
-    /// Maps the on.
+    /// Turns the map on; the menu is left as it is.
     /// </summary>
     public static void MapOn()
     {

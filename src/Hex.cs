@@ -2431,8 +2431,7 @@ public class Hex
 
     public static void LandAndPortSupplyCalc(int startX, int startY, int maxSupplyLevel, int sideMoving)
     {
-        Supply[,] supplyWorking = new Supply[Game.M.mapWidth, Game.M.mapHeight];
-        supplyWorking = Utility.Create2DArray<Supply>(Game.M.mapWidth, Game.M.mapHeight);
+        Supply[,] supplyWorking = Utility.Create2DArray<Supply>(Game.M.mapWidth, Game.M.mapHeight);
         // Working grid created with Utility.Create2DArray, so every cell has a Supply to set.
         supplyWorking[startX, startY].level = maxSupplyLevel;
         
@@ -3208,14 +3207,13 @@ public class Hex
         }
         else
         {
-            // terrainMoveCost is cast to int, so a fractional cost is truncated.
-            return (int)Game.M.terrainMoveCost[Game.M.map[x, y].terrain] + Game.M.map[x, y].weather.MoveCost() + Game.M.map[x, y].ZoCCost();
+            return Game.M.terrainMoveCost[Game.M.map[x, y].terrain] + Game.M.map[x, y].weather.MoveCost() + Game.M.map[x, y].ZoCCost();
         }
     }
 
     public static int TerrainWeatherZoCMoveCalcNoRoad(int x, int y)
     {
-        return (int)Game.M.terrainMoveCost[Game.M.map[x, y].terrain] + Game.M.map[x, y].weather.MoveCost() + Game.M.map[x, y].ZoCCost();
+        return Game.M.terrainMoveCost[Game.M.map[x, y].terrain] + Game.M.map[x, y].weather.MoveCost() + Game.M.map[x, y].ZoCCost();
     }
     /// <summary>
     /// Variant without ZoC, used for supply spread. Road or rail ignores weather too and costs a
@@ -3229,7 +3227,7 @@ public class Hex
         }
         else
         {
-            return (int)Game.M.terrainMoveCost[Game.M.map[x, y].terrain] + Game.M.map[x, y].weather.MoveCost();
+            return Game.M.terrainMoveCost[Game.M.map[x, y].terrain] + Game.M.map[x, y].weather.MoveCost();
         }
     }
 
@@ -3294,8 +3292,7 @@ public class Hex
         // coordinates, and the distance is half the sum of the three axial differences. For
         // example, from (0,0) to (3,4) this gives 6, and (0,0) to (4,1) gives 4. The result is an
         // int returned as float.
-        int distance = (hexDX + Math.Abs((ey - ex / 2) - (sy - sx / 2)) + Math.Abs((ey - ex / 2) - (sy - sx / 2) + ex - sx)) / 2;
-        return distance;
+        return (hexDX + Math.Abs((ey - ex / 2) - (sy - sx / 2)) + Math.Abs((ey - ex / 2) - (sy - sx / 2) + ex - sx)) / 2;
     }
 
     public static float HexDistance(int sx, int sy, Hex.MapXY e)

@@ -1214,7 +1214,7 @@ public class Unit
         // Each suppression point cuts new air suppression by 2.5 percent, so at 40 suppression the
         // scaled gain is zero, and any positive amount still adds at least suppressionGain.
         float remainSuppressFraction = (100.0f - (suppression * 2.5f)) / 100.0f;
-        Int32 suppressGain = (Int32)(((Int32)amount) * Game.M.suppressionGain * remainSuppressFraction);
+        Int32 suppressGain = (Int32)(amount * Game.M.suppressionGain * remainSuppressFraction);
         if (amount > 0)
             suppressGain = Math.Max(suppressGain, Game.M.suppressionGain);
         Suppress(suppressGain);
