@@ -716,7 +716,7 @@ public class GameMenu : MonoBehaviour
         if (Game.IsPBEM() && Input.GetKeyUp(KeyCode.F4))
         {
             int opponent = Game.M.gameOpponent;
-            Game.M.gameOpponent = 4;
+            Game.M.gameOpponent = Game.opponentHotSeat;
             Game.SaveGameBetaTest("testData");
             Game.M.gameOpponent = opponent;
         }
@@ -1240,9 +1240,9 @@ public class GameMenu : MonoBehaviour
 
         // The UI scale is held to the range 0.75 to 2.0 in 0.25 steps. The clamps run every frame,
         // so a value set elsewhere is also corrected.
-        if (Options.MatrixScaler < 0.75f)
+        if (Options.MatrixScaler < Options.ScalerMin)
         {
-            Options.MatrixScaler = 0.75f;
+            Options.MatrixScaler = Options.ScalerMin;
         }
 
         if (Input.GetKeyUp(KeyCode.RightBracket))
@@ -1251,9 +1251,9 @@ public class GameMenu : MonoBehaviour
             GUIInfoGame.Reset();
         }
 
-        if (Options.MatrixScaler > 2.0f)
+        if (Options.MatrixScaler > Options.ScalerMax)
         {
-            Options.MatrixScaler = 2.0f;
+            Options.MatrixScaler = Options.ScalerMax;
         }
 
         bool victoryToggleBefore = VictoryToggle;
@@ -1808,7 +1808,7 @@ public class GameMenu : MonoBehaviour
             GUIX.DrawTextureWithTexCoords(new Rect(indent, (currentY + ((float)i * itemHeight)), 30f, itemHeight), ProductionUnitImage, dummyUnitKinds[i], 1, 30, 25);
         }
 
-        for (int i = 0; i < 17; i++)
+        for (int i = 0; i < Research.NumOfTech; i++)
         {
             if (Game.M.kind.HasTech(dummyUnitKinds[selectedUnit], i))
             {
@@ -1827,9 +1827,9 @@ public class GameMenu : MonoBehaviour
         // One toolbar entry per researched year, from level 0 to the current level inclusive, so
         // there are field[cat,0] + 1 entries. Labels are two-digit years: with a start year ending
         // in 39 and level 2, they read 39, 40 and 41.
-        string[] yearQuantities = new string[Game.M.research[Game.M.country[selectedCountry].Controller].field[Game.M.kind.TechCategory(undoUnitFactory.kind, techSelected), 0] + 1];
+        string[] yearQuantities = new string[Game.M.research[Game.M.country[selectedCountry].Controller].field[Game.M.kind.TechCategory(undoUnitFactory.kind, techSelected), Research.Level] + 1];
 
-        for (int i = 0; i < Game.M.research[Game.M.country[selectedCountry].Controller].field[Game.M.kind.TechCategory(undoUnitFactory.kind, techSelected), 0] + 1; i++)
+        for (int i = 0; i < Game.M.research[Game.M.country[selectedCountry].Controller].field[Game.M.kind.TechCategory(undoUnitFactory.kind, techSelected), Research.Level] + 1; i++)
         {
             yearQuantities[i] = ((Game.M.researchStartYear % 100) + i).ToString();
         }
@@ -2547,19 +2547,19 @@ public class GameMenu : MonoBehaviour
                 // uses its controller's pool.
                 Game.M.research[Game.M.country[selectedCountry].Controller].RemoveInvestment(i);
             }
-            GUI.Box(new Rect(indentx + 223f, indenty + topRow + (i * advanceBoxUnit), indentx + 25f, advanceBoxUnit), Game.M.research[Game.M.country[selectedCountry].Controller].field[i, 2].ToString());
+            GUI.Box(new Rect(indentx + 223f, indenty + topRow + (i * advanceBoxUnit), indentx + 25f, advanceBoxUnit), Game.M.research[Game.M.country[selectedCountry].Controller].field[i, Research.Investment].ToString());
 
             if (GUI.Button(new Rect(indentx + 277f, indenty + topRow + (i * advanceBoxUnit), 25f, 25f), arrowUp))
             {
                 Game.M.research[Game.M.country[selectedCountry].Controller].AddInvestment(i);
             }
 
-            if (Game.M.research[Game.M.country[selectedCountry].Controller].field[i, 2] > 0)
+            if (Game.M.research[Game.M.country[selectedCountry].Controller].field[i, Research.Investment] > 0)
             {
                 // Days left = researchTimeCost minus the progress in field[i,1]. This is shown
                 // only while something is invested.
                 GUI.Box(new Rect(indentx + 310f, indenty + topRow + (i * advanceBoxUnit), indentx + 75f, advanceBoxUnit),
-                        (Game.M.researchTimeCost - Game.M.research[Game.M.country[selectedCountry].Controller].field[i, 1]) + " days");
+                        (Game.M.researchTimeCost - Game.M.research[Game.M.country[selectedCountry].Controller].field[i, Research.Progress]) + " days");
             }
         }
 
@@ -2567,7 +2567,7 @@ public class GameMenu : MonoBehaviour
 
         GUI.Box(new Rect((indentx + backgroundLeftSide[Game.M.moveOrderTurn].width) + 140, dataBoxY + 115f, 200f, 25f), Game.M.researchNames[researchSelected], GUIX.StyleAlignBoxCenter(0));
 
-        for (int i = 0; i < 14; i++)
+        for (int i = 0; i < Research.NumOfStats; i++)
         {
             if (i % 2 == 1)
             {
@@ -2576,9 +2576,9 @@ public class GameMenu : MonoBehaviour
             GUI.Box(new Rect(indentx + backgroundLeftSide[Game.M.moveOrderTurn].width, dataBoxY + 175 + (i * advanceBoxUnit), 100f, 25f), Game.M.kind.statName[i + 1], GUIX.StyleAlignBoxLeft(fontSize));
         }
 
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < Research.MaxTechLevel; i++)
         {
-            if (Game.M.research[selectedCountry].field[researchSelected, 0] == i)
+            if (Game.M.research[selectedCountry].field[researchSelected, Research.Level] == i)
             {
                 tempString = Utility.String("<color=yellow>", (Game.M.researchStartYear + i).ToString(), "</color>");
             }
@@ -2588,9 +2588,9 @@ public class GameMenu : MonoBehaviour
             }
             GUI.Box(new Rect((indentx + backgroundLeftSide[Game.M.moveOrderTurn].width + 85 + (i * 40f)), dataBoxY + 142, 50f, 25), tempString, GUIX.StyleAlignBoxLeft(fontSize));
 
-            for (int x = 0; x < 14; x++)
+            for (int x = 0; x < Research.NumOfStats; x++)
             {
-                if (Game.M.research[selectedCountry].field[researchSelected, 0] == i)
+                if (Game.M.research[selectedCountry].field[researchSelected, Research.Level] == i)
                 {
                     tempString = Utility.String("<color=yellow>", Game.M.TLS[researchSelected, i, x].ToString(), "</color>");
                 }
@@ -2660,8 +2660,8 @@ public class GameMenu : MonoBehaviour
                 }
             }
             GUI.Box(new Rect(x + 325f, dataBoxY + 575f, 200f, 30f), "<b>Total Victory Points</b>");
-            GUI.Box(new Rect(x + 350f, dataBoxY + 594f, 100f, 30f), "  Axis - " + victoryPoints[1]);
-            GUI.Box(new Rect(x + 350f, dataBoxY + 613f, 100f, 30f), "Allies - " + victoryPoints[2]);
+            GUI.Box(new Rect(x + 350f, dataBoxY + 594f, 100f, 30f), "  Axis - " + victoryPoints[Politics.Axis]);
+            GUI.Box(new Rect(x + 350f, dataBoxY + 613f, 100f, 30f), "Allies - " + victoryPoints[Politics.Allies]);
         }
         ActionCountryAutoSelector(x + 10, dataBoxY + 75f);
         float tempIndent = y - 4f;
@@ -2716,7 +2716,7 @@ public class GameMenu : MonoBehaviour
                 }
 
                 // Alliance Word
-                if (Game.M.country[i].politics.alliance == 0)
+                if (Game.M.country[i].politics.alliance == Politics.Neutral)
                 {
                     GUI.Box(new Rect(x + 200f, row * rowHeight, 100f, rowHeight), Utility.String("<color=grey>", Game.M.country[i].politics.LoyaltyName(), "</color>"));
                     GUI.Box(new Rect((x + 280f), row * rowHeight, 100f, rowHeight), Utility.String(Game.M.country[i].politics.entryLevel.ToString(), "%"));
@@ -2935,8 +2935,8 @@ public class GameMenu : MonoBehaviour
             if (methodInt > 0)
             {
                 // 21 slots, one per unit kind id that can appear on the map.
-                int[] kindCounter = new int[21];
-                int[] kindCounter2 = new int[21];
+                int[] kindCounter = new int[Kind.Kinds];
+                int[] kindCounter2 = new int[Kind.Kinds];
 
                 for (int i = 0; i < Game.M.mapWidth; i++)
                 {
@@ -3384,7 +3384,7 @@ public class GameMenu : MonoBehaviour
     /// </summary>
     private void AddResourceAtMouse()
     {
-        MapManager.ChangeSingle(3, Mouse.X, Mouse.Y);
+        MapManager.ChangeSingle(MapManager.ResourceMap, Mouse.X, Mouse.Y);
         SoundManager.NoRepeat.PlayConstruction();
         Selector.NullUpdate();
         Game.M.buildQueue[selectedCountry].RemoveAt(selectedUnit);
@@ -3869,7 +3869,7 @@ public class GameMenu : MonoBehaviour
 
                     if (valid.Count > 0)
                     {
-                        MapManager.ChangeList(10, valid);
+                        MapManager.ChangeList(MapManager.MovePathMap, valid);
                         MovePathToggle.On();
                     }
                     else

@@ -242,7 +242,7 @@ public class Hex
 
         supplyLevel = Math.Max(Game.M.map[mapX, mapY].portSize, supplyLevel);
 
-        supplyLevel = Mathf.Min(9, supplyLevel);
+        supplyLevel = Mathf.Min(Supply.MaxSupplyLevel, supplyLevel);
 
         return supplyLevel;
     }
@@ -2513,7 +2513,7 @@ public class Hex
                             // must be land, and its controller's turn must match sideMoving.
                             if (supplyWorking[node.x, node.y].level > 0 ||
                                 (!Game.M.country[Game.M.map[node.x, node.y].control].IsMajorPower() &&
-                                 Game.M.country[Game.M.map[node.x, node.y].control].politics.alliance == 0))
+                                 Game.M.country[Game.M.map[node.x, node.y].control].politics.alliance == Politics.Neutral))
                             {
                                 validHex = false;
                             }
@@ -2575,7 +2575,7 @@ public class Hex
                 if (Game.M.country[Game.M.map[node.x, node.y].control].IsItMyTurn(moveTurn) &&
                     !Game.M.country[Game.M.map[node.x, node.y].control].IsNeutral() &&
                     hexInfo[node.x, node.y].listLookup == unknownP &&
-                    Game.M.map[node.x, node.y].supply.source == 0 &&
+                    Game.M.map[node.x, node.y].supply.source == Supply.None &&
                     Hex.AreTilesLandConnected(current.position, node) &&
                     !Game.M.map[node.x, node.y].IsImpassable()
                     )
@@ -2602,7 +2602,7 @@ public class Hex
         {
             // Only untagged hexes take this source, so whichever source is spread first keeps a
             // contested hex. The start hex is tagged too if it had no source.
-            if (Game.M.map[node2.position.x, node2.position.y].supply.source == 0)
+            if (Game.M.map[node2.position.x, node2.position.y].supply.source == Supply.None)
             {
                 Game.M.map[node2.position.x, node2.position.y].supply.source = supplySource;
             }
@@ -2644,7 +2644,7 @@ public class Hex
                 // The neutral version follows hexes controlled by the start hex's owner and
                 // ignores turn order.
                 if (hexInfo[node.x, node.y].listLookup == unknownP &&
-                    Game.M.map[node.x, node.y].supply.source == 0 &&
+                    Game.M.map[node.x, node.y].supply.source == Supply.None &&
                     Game.M.map[node.x, node.y].control == Game.M.map[startX,startY].owner &&
                     Hex.AreTilesLandConnected(current.position, node) &&
                     !Game.M.map[node.x, node.y].IsImpassable()
@@ -2670,7 +2670,7 @@ public class Hex
         }
         foreach (Hex.AstarInfo node2 in found)
         {
-            if (Game.M.map[node2.position.x, node2.position.y].supply.source == 0)
+            if (Game.M.map[node2.position.x, node2.position.y].supply.source == Supply.None)
             {
                 Game.M.map[node2.position.x, node2.position.y].supply.source = supplySource;
             }

@@ -1180,7 +1180,7 @@ public class Unit
 
     public Boolean MayUpgrade(Int32 x, Int32 y)
     {
-        if (health > 0 && techLevel < Game.M.research[Game.M.country[owner].Controller].field[techField, 0] && Game.M.map[x, y].supply.IsInSupplySourceRange() && ReplacementLevel)
+        if (health > 0 && techLevel < Game.M.research[Game.M.country[owner].Controller].field[techField, Research.Level] && Game.M.map[x, y].supply.IsInSupplySourceRange() && ReplacementLevel)
         {
             if (branch == 1)
                 return Game.M.map[x, y].IsMajorPort();
