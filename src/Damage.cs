@@ -287,7 +287,7 @@ Damage
         float shoreTotal = 0f;
         float shoreTotalD = 0f;
 
-        bool spaceforcesupport = false;
+        bool infiltratorSupport = false;
         string gAReport = string.Empty;
         string gDReport = string.Empty;
 
@@ -364,7 +364,7 @@ Damage
             if(attacker.SpecialtyIsHA && Game.M.map[defX, defY].land.entrechLevel > 0)
                 entrechAttacker = true;
             if(attacker.SpecialtyIsSF)
-                spaceforcesupport = true;
+                infiltratorSupport = true;
 
             if (Game.M.map[defX, defY].IsRugged())
                 totalAttack += attacker.eRuggedA * DefenderTerrainRiverResource(loc.x, loc.y, defX, defY) * 
@@ -402,11 +402,11 @@ Damage
             entrechAttacker = true;
         }
 
-        // Rugged terrain halves the retreat pressure, while space force support adds 5.
+        // Rugged terrain halves the retreat pressure, while an infiltrator adds 5.
         if (Game.M.map[defX, defY].IsRugged())
             landUnitsInAttack /= 2;
 
-        if (spaceforcesupport)
+        if (infiltratorSupport)
             landUnitsInAttack += 5;
         totalAttack += attackerSupportDamage; //sac airpts
         totalAttack *= aLuck;
@@ -1988,12 +1988,12 @@ Damage
                 damage = 0;
         }
 
-        bool whoops = false;
+        bool anyHit = false;
         for (int i = 0; i < hits.Length; i++)
         {
             if (hits[i] > 0)
             {
-                whoops = true;
+                anyHit = true;
                 if (targetFleet[i].health == 0)
                 {
                     // A ship sunk in port has a 40% chance to be bottomed instead, and is left at
@@ -2017,7 +2017,7 @@ Damage
                     ReportManager.CombatLogAddText("  " + targetFleet[i].name + ": <b>" + damageColor[hits[i] - 1] + hits[i] + "</color></b>");
             }
         }
-        if (!whoops)
+        if (!anyHit)
             ReportManager.CombatLogAddText("  No damaging hits were scored on enemy fleet");
         
         ReportManager.CombatLogAddText("\n");

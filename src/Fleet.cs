@@ -134,12 +134,12 @@ public class Fleet {
 		}
 	}
 	public int TotalMaxHealthOfNavalShipsOnly(){
-		var numMinus = 0;
+		var totalMaxHealth = 0;
 		foreach(var unit in group){
 			if(unit.IsLandBranch()) continue;
-			numMinus += unit.maxHealth;
+			totalMaxHealth += unit.maxHealth;
 		}
-		return numMinus;
+		return totalMaxHealth;
 	}
 	public int TotalCurrentHealthOfNavalShipsOnly(){
 		var currentHealth = 0;
@@ -894,15 +894,15 @@ public class Fleet {
 	}
 	public int RaiderValue(int distance){ //keep
 		int supply = 0;
-		float DistanceLost = Game.M.raiderSupplyDamageRange;
+		float damageRange = Game.M.raiderSupplyDamageRange;
 		// Chance falls off linearly with distance: with range 4, distance 1 gives 1.0, distance 4
 		// gives 0.25 and distance 5 or more gives none.
-		float distDelay = (DistanceLost + 1 - distance) / DistanceLost;
+		float distanceFactor = (damageRange + 1 - distance) / damageRange;
 		foreach(var unit in group){
 			// The integer Random.Range excludes its upper bound, so values run from 0 to maxHealth
 			// and the chance to deal damage is (health+1)/(maxHealth+1).
 			if(unit.IsNavalBranch() && UnityEngine.Random.Range(0,unit.maxHealth+1) <= unit.health
-				&& UnityEngine.Random.Range(0.0f, 1.0f) < distDelay){
+				&& UnityEngine.Random.Range(0.0f, 1.0f) < distanceFactor){
 				supply += Game.M.raiderSupplyDamage;
 			}
 		}
@@ -984,9 +984,9 @@ public class Fleet {
 				// Looks for the nearest sea hex with low detection inside the search plane range;
 				// only when there is none is the fleet sunk in place.
 				var list = Hex.BreadthAreaNaval(x, y, Game.M.map[x, y].naval.owner(), Game.M.searchPlaneFogOfWarRange);
-				int goState2 = MapFind.ClosestSeaWithLowDL(list);
+				int seaIndex = MapFind.ClosestSeaWithLowDL(list);
 				Game.M.map[x, y].UpdateNavalOn();
-				if(goState2 > -1) return list[goState2];//return first match no land, ok dl
+				if(seaIndex > -1) return list[seaIndex];//return first match no land, ok dl
 				foreach(var sunkShip in Game.M.map[x, y].naval.group){
           Game.M.country[sunkShip.owner].gameStats.NavalLoss(sunkShip.health);
           sunkShip.health = 0;

@@ -727,24 +727,24 @@ public class GameCycle
 
 
         // Country 0 is never added to any list.
-        for (int author = 1; author < Game.M.country.Length; author++)
+        for (int country = 1; country < Game.M.country.Length; country++)
         {
-            if (Game.M.country[author].active == true)
+            if (Game.M.country[country].active == true)
             {
-                ActiveList.Add(author);
+                ActiveList.Add(country);
 
-                if (Game.M.country[author].politics.surrendered == false)
+                if (Game.M.country[country].politics.surrendered == false)
                 {
                     // Majors act by loyalty and minors by alliance. Surrendered countries are
                     // active but never act.
-                    if (Game.M.country[author].IsMajorPower() && Game.M.country[author].politics.loyalty == Game.M.moveOrderTurn)
+                    if (Game.M.country[country].IsMajorPower() && Game.M.country[country].politics.loyalty == Game.M.moveOrderTurn)
                     {
-                        ActionList.Add(author);
-                        ActionListMajor.Add(author);
+                        ActionList.Add(country);
+                        ActionListMajor.Add(country);
                     }
-                    if (Game.M.country[author].IsMajorPower() == false && Game.M.country[author].politics.alliance == Game.M.moveOrderTurn)
+                    if (Game.M.country[country].IsMajorPower() == false && Game.M.country[country].politics.alliance == Game.M.moveOrderTurn)
                     {
-                        ActionList.Add(author);
+                        ActionList.Add(country);
                     }
                 }
             }
@@ -783,73 +783,73 @@ public class GameCycle
     {
         for (int i = 0; i < ActionList.Count; i++)
         {
-            int author = ActionList[i];
-            if (Game.M.country[author].IsItMyTurn())
+            int country = ActionList[i];
+            if (Game.M.country[country].IsItMyTurn())
             {
                 // The loop runs backwards so RemoveAt does not skip the next entry.
-                for (int j = Game.M.buildQueue[author].Count - 1; j > -1; j--)
+                for (int j = Game.M.buildQueue[country].Count - 1; j > -1; j--)
                 {
                     // Only finished construction items, with queue time below 1, are turned into
                     // pool assets. Non-construction items and unfinished ones stay queued.
-                    if (Game.M.buildQueue[author][j].buildQueueTime < 1 && Game.M.kind.IsUnitConstruction(Game.M.buildQueue[author][j]))
+                    if (Game.M.buildQueue[country][j].buildQueueTime < 1 && Game.M.kind.IsUnitConstruction(Game.M.buildQueue[country][j]))
                     {
                         bool returnFlag = false;
 
-                        if (Game.M.buildQueue[author][j].kind == (int)Unit.ConstructionKind.Transport)
+                        if (Game.M.buildQueue[country][j].kind == (int)Unit.ConstructionKind.Transport)
                         {
                             returnFlag = true;
                             // Transports, amphibious craft, merchant marine and escorts go to the
                             // controlling country. Tankers, lorries, air transports and shipyards
                             // stay with the builder.
-                            Game.M.country[Game.M.country[author].Controller].transports += 10;
+                            Game.M.country[Game.M.country[country].Controller].transports += 10;
                             // Shipyard capacity is released only for ship types. Lorries, air
                             // transports and shipyards never held any.
-                            Game.M.country[author].shipyardUsed -= Game.M.kind.ConstructionShipyardCost((int)Unit.ConstructionKind.Transport);
+                            Game.M.country[country].shipyardUsed -= Game.M.kind.ConstructionShipyardCost((int)Unit.ConstructionKind.Transport);
                         }
-                        if (Game.M.buildQueue[author][j].kind == (int)Unit.ConstructionKind.Amphibious)
+                        if (Game.M.buildQueue[country][j].kind == (int)Unit.ConstructionKind.Amphibious)
                         {
                             returnFlag = true;
-                            Game.M.country[Game.M.country[author].Controller].amphibs += 10;
-                            Game.M.country[author].shipyardUsed -= Game.M.kind.ConstructionShipyardCost((int)Unit.ConstructionKind.Amphibious);
+                            Game.M.country[Game.M.country[country].Controller].amphibs += 10;
+                            Game.M.country[country].shipyardUsed -= Game.M.kind.ConstructionShipyardCost((int)Unit.ConstructionKind.Amphibious);
                         }
-                        if (Game.M.buildQueue[author][j].kind == (int)Unit.ConstructionKind.Tanker)
+                        if (Game.M.buildQueue[country][j].kind == (int)Unit.ConstructionKind.Tanker)
                         {
                             returnFlag = true;
-                            Game.M.country[author].tankers++;
-                            Game.M.country[author].shipyardUsed -= Game.M.kind.ConstructionShipyardCost((int)Unit.ConstructionKind.Tanker);
+                            Game.M.country[country].tankers++;
+                            Game.M.country[country].shipyardUsed -= Game.M.kind.ConstructionShipyardCost((int)Unit.ConstructionKind.Tanker);
                         }
-                        if (Game.M.buildQueue[author][j].kind == (int)Unit.ConstructionKind.Lorry)
+                        if (Game.M.buildQueue[country][j].kind == (int)Unit.ConstructionKind.Lorry)
                         {
                             returnFlag = true;
-                            Game.M.country[author].lorries += 10;
+                            Game.M.country[country].lorries += 10;
                         }
-                        if (Game.M.buildQueue[author][j].kind == (int)Unit.ConstructionKind.AirTransport)
+                        if (Game.M.buildQueue[country][j].kind == (int)Unit.ConstructionKind.AirTransport)
                         {
                             returnFlag = true;
-                            Game.M.country[author].airTransports++;
+                            Game.M.country[country].airTransports++;
                         }
-                        if (Game.M.buildQueue[author][j].kind == (int)Unit.ConstructionKind.Shipyard)
+                        if (Game.M.buildQueue[country][j].kind == (int)Unit.ConstructionKind.Shipyard)
                         {
                             returnFlag = true;
-                            Game.M.country[author].shipyard++;
+                            Game.M.country[country].shipyard++;
                         }
-                        if (Game.M.buildQueue[author][j].kind == (int)Unit.ConstructionKind.MerchantMarine)
+                        if (Game.M.buildQueue[country][j].kind == (int)Unit.ConstructionKind.MerchantMarine)
                         {
                             returnFlag = true;
-                            Game.M.country[Game.M.country[author].Controller].merchantMarine += 10;
-                            Game.M.country[author].shipyardUsed -= Game.M.kind.ConstructionShipyardCost((int)Unit.ConstructionKind.MerchantMarine);
+                            Game.M.country[Game.M.country[country].Controller].merchantMarine += 10;
+                            Game.M.country[country].shipyardUsed -= Game.M.kind.ConstructionShipyardCost((int)Unit.ConstructionKind.MerchantMarine);
                         }
-                        if (Game.M.buildQueue[author][j].kind == (int)Unit.ConstructionKind.Escort)
+                        if (Game.M.buildQueue[country][j].kind == (int)Unit.ConstructionKind.Escort)
                         {
                             returnFlag = true;
-                            Game.M.country[Game.M.country[author].Controller].escorts++;
-                            Game.M.country[author].shipyardUsed -= Game.M.kind.ConstructionShipyardCost((int)Unit.ConstructionKind.Escort);
+                            Game.M.country[Game.M.country[country].Controller].escorts++;
+                            Game.M.country[country].shipyardUsed -= Game.M.kind.ConstructionShipyardCost((int)Unit.ConstructionKind.Escort);
                         }
 
                         if (returnFlag)
                         {
-                            ReportManager.GlobalAddMoveTurn(Game.M.country[Game.M.buildQueue[author][j].owner].name + "'s " + Game.M.kind.constructionName[Game.M.buildQueue[author][j].kind] + " added to availability pool", Game.M.moveOrderTurn);
-                            Game.M.buildQueue[author].RemoveAt(j);
+                            ReportManager.GlobalAddMoveTurn(Game.M.country[Game.M.buildQueue[country][j].owner].name + "'s " + Game.M.kind.constructionName[Game.M.buildQueue[country][j].kind] + " added to availability pool", Game.M.moveOrderTurn);
+                            Game.M.buildQueue[country].RemoveAt(j);
                         }
                     }
                 }               
@@ -1779,15 +1779,15 @@ public class GameCycle
     {
         // This covers all active countries, not only acting ones. The display totals are then
         // rebuilt in ProductionCalc.
-        foreach (int author in ActiveList)
+        foreach (int country in ActiveList)
         {
-            Game.M.country[author].production = 0;
-            Game.M.country[author].productionDamaged = 0;
-            Game.M.country[author].shippedProd = 0;
-            Game.M.country[author].strategicResource = 0;
-            Game.M.country[author].oil = 0;
-            Game.M.country[author].oilDamaged = 0;
-            Game.M.country[author].shippedOil = 0;
+            Game.M.country[country].production = 0;
+            Game.M.country[country].productionDamaged = 0;
+            Game.M.country[country].shippedProd = 0;
+            Game.M.country[country].strategicResource = 0;
+            Game.M.country[country].oil = 0;
+            Game.M.country[country].oilDamaged = 0;
+            Game.M.country[country].shippedOil = 0;
         }
     }
 
@@ -1847,29 +1847,29 @@ public class GameCycle
 
 
         // Each acting country's own hexes are scanned once. Only hexes it controls contribute.
-        for (int array = 0; array < ActionList.Count; array++)
+        for (int i = 0; i < ActionList.Count; i++)
         {
             // Negative merchant and transport counts are lifted to 0 before any convoy maths reads
             // them.
-            Game.M.country[ActionList[array]].merchantMarine = Math.Max(Game.M.country[ActionList[array]].merchantMarine, 0);
-            Game.M.country[ActionList[array]].transports = Math.Max(Game.M.country[ActionList[array]].transports, 0);
-            int author = ActionList[array];
+            Game.M.country[ActionList[i]].merchantMarine = Math.Max(Game.M.country[ActionList[i]].merchantMarine, 0);
+            Game.M.country[ActionList[i]].transports = Math.Max(Game.M.country[ActionList[i]].transports, 0);
+            int country = ActionList[i];
 
             // Tweaked manpower attrition
-            Game.M.country[author].manpower += Game.M.country[author].manpowerProduction 
-                                                * Game.M.country[author].politics.moral 
-                                                / Math.Max(1, Game.M.country[author].politics.maxMoral);
-            Game.M.country[author].manpower = Math.Min(Game.M.country[author].manpower, Game.M.country[author].maxManpower);
+            Game.M.country[country].manpower += Game.M.country[country].manpowerProduction 
+                                                * Game.M.country[country].politics.moral 
+                                                / Math.Max(1, Game.M.country[country].politics.maxMoral);
+            Game.M.country[country].manpower = Math.Min(Game.M.country[country].manpower, Game.M.country[country].maxManpower);
 
             for (int x = 0; x < Game.M.mapWidth; x++)
             {
                 for (int y = 0; y < Game.M.mapHeight; y++)
                 {
-                    if (Game.M.map[x, y].control == author)
+                    if (Game.M.map[x, y].control == country)
                     {
                         if (Game.M.map[x, y].IsStrategicResource() && Game.M.map[x, y].supply.IsInSupplySourceRange())
                         {
-                            if (Game.M.country[author].IsMajorPower())
+                            if (Game.M.country[country].IsMajorPower())
                             {
                                 Game.M.country[Game.M.map[x, y].control].strategicResource++;
                             }
@@ -1883,56 +1883,56 @@ public class GameCycle
 
                         if (Game.M.map[x, y].HasResources())
                         {
-                            if (Game.M.country[author].IsMajorPower())
+                            if (Game.M.country[country].IsMajorPower())
                             {
                                 // Majors take primary-supplied output directly. Output from
                                 // port-supplied hexes must find a land/sea path to the capital.
                                 if (Game.M.map[x, y].supply.IsInPrimarySupplyAndLevelAbove0())
                                 {
-                                    production[author] += Game.M.map[x, y].ProductionOperational;
-                                    Game.M.country[author].OPSaved += Game.M.map[x, y].OilOperational;
+                                    production[country] += Game.M.map[x, y].ProductionOperational;
+                                    Game.M.country[country].OPSaved += Game.M.map[x, y].OilOperational;
 
                                     if (Game.M.map[x, y].ProductionUseValue > 0)
                                     {
-                                        Game.M.country[author].productionDamaged += Game.M.map[x, y].productionDamaged;
+                                        Game.M.country[country].productionDamaged += Game.M.map[x, y].productionDamaged;
                                     }
-                                    Game.M.country[author].oil += Game.M.map[x, y].OilValue;
-                                    Game.M.country[author].oilDamaged += Game.M.map[x, y].oilDamaged;
+                                    Game.M.country[country].oil += Game.M.map[x, y].OilValue;
+                                    Game.M.country[country].oilDamaged += Game.M.map[x, y].oilDamaged;
                                     Game.M.map[x, y].RepairResources();
                                 }
-                                else if (Game.M.map[x, y].supply.IsPortSupplySource() && Game.M.country[author].CapitalExists())
+                                else if (Game.M.map[x, y].supply.IsPortSupplySource() && Game.M.country[country].CapitalExists())
                                 {
-                                    resourceTrail = Hex.AStarProductionLandSea(x, y, Game.M.country[author].Capitol.x, Game.M.country[author].Capitol.y);
+                                    resourceTrail = Hex.AStarProductionLandSea(x, y, Game.M.country[country].Capitol.x, Game.M.country[country].Capitol.y);
                                     if (resourceTrail.Count > 0)
                                     {
                                         if (Game.M.map[x, y].ProductionUseValue > 0)
                                         {
-                                            Game.M.country[author].productionDamaged += Game.M.map[x, y].productionDamaged;
+                                            Game.M.country[country].productionDamaged += Game.M.map[x, y].productionDamaged;
                                         }
-                                        Game.M.country[author].oil += Game.M.map[x, y].OilValue;
-                                        Game.M.country[author].oilDamaged += Game.M.map[x, y].oilDamaged;
+                                        Game.M.country[country].oil += Game.M.map[x, y].OilValue;
+                                        Game.M.country[country].oilDamaged += Game.M.map[x, y].oilDamaged;
 
                                         // Shipped production and oil are each capped by the
                                         // merchant marine available, and both add to
                                         // merchantMarineNeeded.
                                         if (Hex.IsConvoyRouteOnCheck)
                                         {
-                                            int production_1 = Math.Min(Game.M.map[x, y].ProductionOperational, Game.M.country[author].MerchantMarineAvailable);
-                                            production_1 = Math.Max(0, production_1);
-                                            Game.M.country[author].merchantMarineNeeded += production_1;
-                                            int oil = Math.Min(Game.M.map[x, y].OilOperational, Game.M.country[author].MerchantMarineAvailable);
+                                            int prod = Math.Min(Game.M.map[x, y].ProductionOperational, Game.M.country[country].MerchantMarineAvailable);
+                                            prod = Math.Max(0, prod);
+                                            Game.M.country[country].merchantMarineNeeded += prod;
+                                            int oil = Math.Min(Game.M.map[x, y].OilOperational, Game.M.country[country].MerchantMarineAvailable);
                                             oil = Math.Max(0, oil);
-                                            Game.M.country[author].merchantMarineNeeded += oil;
+                                            Game.M.country[country].merchantMarineNeeded += oil;
 
 
-                                            shippedProd[author] += production_1;
-                                            shippedOil[author] += oil;
+                                            shippedProd[country] += prod;
+                                            shippedOil[country] += oil;
 
                                             trade = new Trade();
                                             trade.VerifyPath(resourceTrail);
-                                            trade.originOwner = author;
+                                            trade.originOwner = country;
 
-                                            if (Game.M.map[x, y].OwnAndControl(author))
+                                            if (Game.M.map[x, y].OwnAndControl(country))
                                             {
                                                 trade.kind = Trade.Own;
                                             }
@@ -1941,15 +1941,15 @@ public class GameCycle
                                                 trade.kind = Trade.Conquest;
                                             }
 
-                                            trade.destinationOwner = author;
+                                            trade.destinationOwner = country;
                                             for (int b = 0; b < resourceTrail.Count; b++)
                                             {
                                                 // The convoy load is marked on every route hex under
                                                 // the owner's majorControl index. The raid pass
                                                 // later reads it per acting country.
-                                                convoyBonus[Game.M.country[author].politics.majorControl, resourceTrail[b].x, resourceTrail[b].y] += production_1 + oil;
+                                                convoyBonus[Game.M.country[country].politics.majorControl, resourceTrail[b].x, resourceTrail[b].y] += prod + oil;
                                             }
-                                            trade.PP = production_1;
+                                            trade.PP = prod;
                                             trade.OP = oil;
                                             Game.M.trade.Add(trade);
                                         }
@@ -1963,13 +1963,13 @@ public class GameCycle
                                 {
                                     int prod = 0;
                                     int oil = 0;
-                                    if (Game.M.country[author].cooperate && Game.M.country[Game.M.country[author].Controller].CapitalExists())
+                                    if (Game.M.country[country].cooperate && Game.M.country[Game.M.country[country].Controller].CapitalExists())
                                     {
                                         // A cooperating minor sends half its production, rounded
                                         // down, to its controller. It sends oil only when its
                                         // stockpile exceeds its oil use.
                                         prod = Game.M.map[x, y].ProductionOperational / 2;
-                                        if (Game.M.country[author].OPSaved > Game.M.country[author].oilUsed)
+                                        if (Game.M.country[country].OPSaved > Game.M.country[country].oilUsed)
                                         {
                                             oil = Game.M.map[x, y].OilOperational;
                                         }
@@ -1979,44 +1979,44 @@ public class GameCycle
                                         // everything.
                                         if (prod + oil > 0)
                                         {
-                                            resourceTrail = Hex.AStarProductionLandSea(x, y, Game.M.country[author].CapitolOfController.x, Game.M.country[author].CapitolOfController.y);
+                                            resourceTrail = Hex.AStarProductionLandSea(x, y, Game.M.country[country].CapitolOfController.x, Game.M.country[country].CapitolOfController.y);
                                             if (resourceTrail.Count > 0)
                                             {
                                                 if (Hex.IsConvoyRouteOnCheck)
                                                 {
                                                     trade = new Trade();
                                                     trade.VerifyPath(resourceTrail);
-                                                    trade.originOwner = author;
+                                                    trade.originOwner = country;
                                                     trade.kind = Trade.Ally;
-                                                    trade.destinationOwner = Game.M.country[author].politics.majorControl;
+                                                    trade.destinationOwner = Game.M.country[country].politics.majorControl;
                                                     trade.PP = prod;
                                                     trade.OP = oil;
 
                                                     if (trade.convoy == true)
                                                     {
-                                                        int p_1 = Math.Min(prod, Game.M.country[Game.M.country[author].Controller].MerchantMarineAvailable);
-                                                        p_1 = Math.Max(0, p_1);
-                                                        prod = Math.Min(prod, p_1);
-                                                        Game.M.country[Game.M.country[author].Controller].merchantMarineNeeded += p_1;
-                                                        int o = Math.Min(oil, Game.M.country[Game.M.country[author].Controller].MerchantMarineAvailable);
+                                                        int p = Math.Min(prod, Game.M.country[Game.M.country[country].Controller].MerchantMarineAvailable);
+                                                        p = Math.Max(0, p);
+                                                        prod = Math.Min(prod, p);
+                                                        Game.M.country[Game.M.country[country].Controller].merchantMarineNeeded += p;
+                                                        int o = Math.Min(oil, Game.M.country[Game.M.country[country].Controller].MerchantMarineAvailable);
                                                         o = Math.Max(0, o);
                                                         oil = Math.Min(oil, o);
-                                                        Game.M.country[Game.M.country[author].Controller].merchantMarineNeeded += o;
+                                                        Game.M.country[Game.M.country[country].Controller].merchantMarineNeeded += o;
 
-                                                        shippedProd[Game.M.country[author].Controller] += prod;
-                                                        shippedOil[Game.M.country[author].Controller] += oil;
+                                                        shippedProd[Game.M.country[country].Controller] += prod;
+                                                        shippedOil[Game.M.country[country].Controller] += oil;
 
                                                         for (int b = 0; b < resourceTrail.Count; b++)
                                                         {
-                                                            convoyBonus[Game.M.country[author].politics.majorControl, resourceTrail[b].x, resourceTrail[b].y] += prod + oil;
+                                                            convoyBonus[Game.M.country[country].politics.majorControl, resourceTrail[b].x, resourceTrail[b].y] += prod + oil;
                                                         }
                                                     }
                                                     else
                                                     {
                                                         // Shipments without a convoy arrive in full and
                                                         // cannot be raided.
-                                                        convoyedProdToMajor[Game.M.country[author].Controller] += prod;
-                                                        convoyedOilToMajor[Game.M.country[author].Controller] += oil;
+                                                        convoyedProdToMajor[Game.M.country[country].Controller] += prod;
+                                                        convoyedOilToMajor[Game.M.country[country].Controller] += oil;
                                                     }
 
                                                     Game.M.trade.Add(trade);
@@ -2030,15 +2030,15 @@ public class GameCycle
                                         }
                                     }
                                     // The minor keeps whatever it did not send.
-                                    Game.M.country[author].OPSaved += Game.M.map[x, y].OilOperational - oil;
-                                    production[author] += Game.M.map[x, y].ProductionOperational - prod;
+                                    Game.M.country[country].OPSaved += Game.M.map[x, y].OilOperational - oil;
+                                    production[country] += Game.M.map[x, y].ProductionOperational - prod;
 
                                     if (Game.M.map[x, y].ProductionUseValue > 0)
                                     {
-                                        Game.M.country[author].productionDamaged += Game.M.map[x, y].productionDamaged;
+                                        Game.M.country[country].productionDamaged += Game.M.map[x, y].productionDamaged;
                                     }
-                                    Game.M.country[author].oil += Game.M.map[x, y].OilValue;
-                                    Game.M.country[author].oilDamaged += Game.M.map[x, y].oilDamaged;
+                                    Game.M.country[country].oil += Game.M.map[x, y].OilValue;
+                                    Game.M.country[country].oilDamaged += Game.M.map[x, y].oilDamaged;
                                     Game.M.map[x, y].RepairResources();
                                 }
                             }
@@ -2193,7 +2193,7 @@ public class GameCycle
 
 
         // Convoy loads are summed over acting countries only.
-        foreach (int author in ActionList)
+        foreach (int country in ActionList)
         {
 
             for (int i = 0; i < Game.M.mapWidth; i++)
@@ -2201,7 +2201,7 @@ public class GameCycle
                 for (int j = 0; j < Game.M.mapHeight; j++)
                 {
                     // Only the acting countries' convoy loads make it onto the shared convoy map.
-                    shippingConvoy[i, j] += convoyBonus[author, i, j];
+                    shippingConvoy[i, j] += convoyBonus[country, i, j];
                 }
             }
         }
@@ -2211,7 +2211,7 @@ public class GameCycle
 
         Research.NewResearchers = 0;
         // Researcher counts are reset once and then rebuilt from each acting major's production.
-        foreach (int author in ActionList)
+        foreach (int country in ActionList)
         {
             for (int i = 0; i < Game.M.mapWidth; i++)
             {
@@ -2220,17 +2220,17 @@ public class GameCycle
                     // Convoys are attacked only on hexes with an enemy fleet that has operation
                     // points, is supplied, and is not carrying units. The hex must also carry this
                     // country's load and not be marked invisible to logistics.
-                    if (Game.M.map[i, j].HasEnemyNaval(author))
+                    if (Game.M.map[i, j].HasEnemyNaval(country))
                     {
                         if (Game.M.map[i, j].naval.OperationPoints > 0)
                         {
-                            if (convoyBonus[author, i, j] > 0)
+                            if (convoyBonus[country, i, j] > 0)
                             {
                                 if (Game.M.map[i, j].IsInvisibleLogistics() == false)
                                 {
                                     if (Game.M.map[i, j].naval.IsFleetOutOfSupply() == false && Game.M.map[i, j].naval.IsNotTransportingUnits())
                                     {
-                                        Combat.ConvoyAttackNaval(i, j, author, convoyBonus[author, i, j], ref shippedProd[author], ref shippedOil[author], ref slots);
+                                        Combat.ConvoyAttackNaval(i, j, country, convoyBonus[country, i, j], ref shippedProd[country], ref shippedOil[country], ref slots);
                                     }
                                 }
                             }
@@ -2244,54 +2244,54 @@ public class GameCycle
 
             // Shipped and aided production is added before the modifier, so the modifier scales
             // all of it. The cast then truncates.
-            production[author] += shippedProd[author];
-            production[author] += convoyedProdToMajor[author];
-            production[author] *= Game.M.country[author].ProductionModifier;
+            production[country] += shippedProd[country];
+            production[country] += convoyedProdToMajor[country];
+            production[country] *= Game.M.country[country].ProductionModifier;
 
-            Game.M.country[author].production = (int)production[author];
+            Game.M.country[country].production = (int)production[country];
 
 
             // Neutrals can't just auto-convoy
-            if (Game.M.country[author].IsNeutral())
+            if (Game.M.country[country].IsNeutral())
             {
                 // A neutral receives only its entryFloat share of shipped oil. Example: 10 oil at
                 // 0.4 gives 4.
-                shippedOil[author] = (int)((float)shippedOil[author] * Game.M.country[author].politics.entryFloat);
-                convoyedOilToMajor[author] = (int)((float)convoyedOilToMajor[author] * Game.M.country[author].politics.entryFloat);
+                shippedOil[country] = (int)((float)shippedOil[country] * Game.M.country[country].politics.entryFloat);
+                convoyedOilToMajor[country] = (int)((float)convoyedOilToMajor[country] * Game.M.country[country].politics.entryFloat);
             }
 
 
-            Game.M.country[author].PPSaved += (int)production[author];
-            Game.M.country[author].OPSaved += shippedOil[author] + convoyedOilToMajor[author];
+            Game.M.country[country].PPSaved += (int)production[country];
+            Game.M.country[country].OPSaved += shippedOil[country] + convoyedOilToMajor[country];
 
 
 
 
             // A stockpile below three turns of use gives a low warning. Exactly 0 with any use
             // gives the no-oil warning.
-            if (Game.M.country[author].OPSaved < Game.M.country[author].oilUsed * 3 && Game.M.country[author].OPSaved > 0)
+            if (Game.M.country[country].OPSaved < Game.M.country[country].oilUsed * 3 && Game.M.country[country].OPSaved > 0)
             {
-                ReportManager.GlobalAddMoveTurn(Game.M.country[author].name + " <color=yellow>LOW</color> oil stockpiles", Game.M.moveOrderTurn);
-                SideInfo.AddOilLow(author);
+                ReportManager.GlobalAddMoveTurn(Game.M.country[country].name + " <color=yellow>LOW</color> oil stockpiles", Game.M.moveOrderTurn);
+                SideInfo.AddOilLow(country);
             }
-            else if (Game.M.country[author].OPSaved == 0 && Game.M.country[author].oilUsed > 0)
+            else if (Game.M.country[country].OPSaved == 0 && Game.M.country[country].oilUsed > 0)
             {
-                ReportManager.GlobalAddMoveTurn(Game.M.country[author].name + " <color=red>NO</color> oil stockpile", Game.M.moveOrderTurn);
-                SideInfo.AddOilNone(author);
+                ReportManager.GlobalAddMoveTurn(Game.M.country[country].name + " <color=red>NO</color> oil stockpile", Game.M.moveOrderTurn);
+                SideInfo.AddOilNone(country);
             }
 
 
-            Game.M.country[author].shippedProd = shippedProd[author] + convoyedProdToMajor[author];
-            Game.M.country[author].shippedOil = shippedOil[author] + convoyedOilToMajor[author];
+            Game.M.country[country].shippedProd = shippedProd[country] + convoyedProdToMajor[country];
+            Game.M.country[country].shippedOil = shippedOil[country] + convoyedOilToMajor[country];
 
-            if (Game.M.country[author].IsMajorPower())
+            if (Game.M.country[country].IsMajorPower())
             {
                 // Research gains new researchers from this turn's production after the modifier,
                 // and only for majors.
-                Game.M.research[author].NewResearcher(Game.M.country[author].production);
+                Game.M.research[country].NewResearcher(Game.M.country[country].production);
             }
             // The silo cap is applied last, after all income, so any excess oil is lost.
-            Game.M.country[author].OPSaved = Math.Min(Game.M.country[author].OPSaved, Game.M.country[author].OilSilos);
+            Game.M.country[country].OPSaved = Math.Min(Game.M.country[country].OPSaved, Game.M.country[country].OilSilos);
 
         }
 
@@ -2304,14 +2304,14 @@ public class GameCycle
         List<Hex.MapXY> candidates = new List<Hex.MapXY>();
         for (int i = 0; i < ActionList.Count; i++)
         {
-            int author = ActionList[i];
-            bool hadCapitol = Game.M.country[author].CapitalExists();
+            int country = ActionList[i];
+            bool hadCapitol = Game.M.country[country].CapitalExists();
 
-            if (Game.M.country[author].politics.surrendered == false)
+            if (Game.M.country[country].politics.surrendered == false)
             {
                 // A new capital is chosen when the old one is missing or no longer controlled by
                 // the country. Surrendered countries keep theirs.
-                if ((Game.M.country[author].CapitalExists() && Game.M.map[Game.M.country[author].Capitol.x, Game.M.country[author].Capitol.y].control != author) || Game.M.country[author].CapitalExists() == false)
+                if ((Game.M.country[country].CapitalExists() && Game.M.map[Game.M.country[country].Capitol.x, Game.M.country[country].Capitol.y].control != country) || Game.M.country[country].CapitalExists() == false)
                 {
                     candidates.Clear();
                     for (int x = 0; x < Game.M.mapWidth; x++)
@@ -2320,7 +2320,7 @@ public class GameCycle
                         {
                             // Candidates must be owned and controlled supply sources with
                             // non-negative production.
-                            if (Game.M.map[x, y].owner == author && Game.M.map[x, y].control == author && Game.M.map[x, y].ProductionUseValue >= 0 && Game.M.map[x, y].IsSupplySource())
+                            if (Game.M.map[x, y].owner == country && Game.M.map[x, y].control == country && Game.M.map[x, y].ProductionUseValue >= 0 && Game.M.map[x, y].IsSupplySource())
                             {
                                 int score = Game.M.map[x, y].ProductionUseValue;
                                 if (MapFind.NextToConvoy(Hex.ConvertMapXY(x, y)))
@@ -2331,7 +2331,7 @@ public class GameCycle
                                     // from the front scores 1530.
                                     score += 1000;
                                 }
-                                if (MapFind.NextToEnemyLand(x, y, author) == false)
+                                if (MapFind.NextToEnemyLand(x, y, country) == false)
                                 {
                                     score += 500;
                                 }
@@ -2344,39 +2344,39 @@ public class GameCycle
 
                     if (candidates.Count > 0)
                     {
-                        Game.M.country[author].Capitol = candidates[0];
+                        Game.M.country[country].Capitol = candidates[0];
                     }
                     else
                     {
                         // With no candidate, the capital becomes Hex.Null. This is reported as
                         // exile only if one existed before.
-                        Game.M.country[author].Capitol = Hex.Null;
+                        Game.M.country[country].Capitol = Hex.Null;
                     }
 
-                    if (Hex.IsValidMapXY(Game.M.country[author].Capitol))
+                    if (Hex.IsValidMapXY(Game.M.country[country].Capitol))
                     {
-                        Hex.MapXY capitol = Game.M.country[author].Capitol;
+                        Hex.MapXY capitol = Game.M.country[country].Capitol;
                         if (Game.M.map[capitol.x, capitol.y].mapLabel.text.Length > 0)
                         {
-                            ReportManager.GlobalAdd(Game.M.country[author].name + " moved its capitol to " + Game.M.map[capitol.x, capitol.y].mapLabel.text);
+                            ReportManager.GlobalAdd(Game.M.country[country].name + " moved its capitol to " + Game.M.map[capitol.x, capitol.y].mapLabel.text);
                         }
                         else
                         {
-                            ReportManager.GlobalAdd(Game.M.country[author].name + " moved its capitol to " + capitol.x + ", " + capitol.y);
+                            ReportManager.GlobalAdd(Game.M.country[country].name + " moved its capitol to " + capitol.x + ", " + capitol.y);
                         }
                     }
                     else if (hadCapitol)
                     {
-                        ReportManager.GlobalAdd(Game.M.country[author].name + "'s government is in exile");
+                        ReportManager.GlobalAdd(Game.M.country[country].name + "'s government is in exile");
                     }
                 }
             }
 
             // A minor whose controlling major is in exile is reassigned to the closest major
             // power.
-            if (Game.M.country[author].politics.majorOrMinor == false && Game.M.country[author].politics.surrendered == false && Game.M.country[Game.M.country[author].politics.majorControl].IsInExile())
+            if (Game.M.country[country].politics.majorOrMinor == false && Game.M.country[country].politics.surrendered == false && Game.M.country[Game.M.country[country].politics.majorControl].IsInExile())
             {
-                Game.M.country[author].politics.majorControl = MapFind.FindClosestMajorPowerController(author);
+                Game.M.country[country].politics.majorControl = MapFind.FindClosestMajorPowerController(country);
             }
         }
     }
@@ -2386,19 +2386,19 @@ public class GameCycle
     {
         string report = string.Empty;
         // Specialty points use the production value that was set in the previous production pass.
-        foreach (int author in ActiveList)
+        foreach (int country in ActiveList)
         {
-            if (Game.M.country[author].IsItMyTurn() && !Game.M.country[author].politics.surrendered)
+            if (Game.M.country[country].IsItMyTurn() && !Game.M.country[country].politics.surrendered)
             {
-                if (Game.M.country[author].IsMajorPower())
+                if (Game.M.country[country].IsMajorPower())
                 {
-                    report = Game.M.research[author].Advance();
+                    report = Game.M.research[country].Advance();
                     if (report.Length > 0)
                     {
-                        ReportManager.GlobalAddMoveTurn(Game.M.country[author].name + "\n" + report, Game.M.moveOrderTurn);
+                        ReportManager.GlobalAddMoveTurn(Game.M.country[country].name + "\n" + report, Game.M.moveOrderTurn);
                     }
                 }
-                Game.M.country[author].specialty.GainPoints(Game.M.country[author].production, Game.M.country[author].IsNeutral());
+                Game.M.country[country].specialty.GainPoints(Game.M.country[country].production, Game.M.country[country].IsNeutral());
             }
         }
     }
@@ -2410,18 +2410,18 @@ public class GameCycle
         List<Hex.MapXY> removeSupply = new List<Hex.MapXY>();
         UpdateMoral();
 
-        foreach (int author in ActiveList)
+        foreach (int country in ActiveList)
         {
             // A country not yet in an alliance joins its loyalty's alliance once entry passes 99,
             // and entry is pinned at 100.
-            if (Game.M.country[author].politics.entryLevel > 99 && Game.M.country[author].politics.alliance == 0)
+            if (Game.M.country[country].politics.entryLevel > 99 && Game.M.country[country].politics.alliance == 0)
             {
-                Game.M.country[author].politics.alliance = Game.M.country[author].politics.loyalty;
-                Game.M.country[author].politics.entryLevel = 100;
-                ReportManager.GlobalAdd(Game.M.country[author].name + " joins the " + Game.M.country[author].politics.AllianceName());
+                Game.M.country[country].politics.alliance = Game.M.country[country].politics.loyalty;
+                Game.M.country[country].politics.entryLevel = 100;
+                ReportManager.GlobalAdd(Game.M.country[country].name + " joins the " + Game.M.country[country].politics.AllianceName());
             }
             // Surrender messages from all countries are joined into one GUI message.
-            joins = Utility.String(joins, Game.M.country[author].politics.CheckSurrender(author, 100, false));
+            joins = Utility.String(joins, Game.M.country[country].politics.CheckSurrender(country, 100, false));
         }
 
         if (joins.Length > 0)
@@ -2429,9 +2429,9 @@ public class GameCycle
             MessageManager.SendGUIMessage(joins);
         }
 
-        foreach (int author in ActiveList)
+        foreach (int country in ActiveList)
         {
-            Game.M.country[author].NegotiatedSurrenderOff();
+            Game.M.country[country].NegotiatedSurrenderOff();
         }
 
         MapManager.ChangeList((int)Tilemap.Control, removeSupply);
@@ -2439,11 +2439,11 @@ public class GameCycle
 
     public static void UpdateMoral()
     {
-        foreach (int author in ActiveList)
+        foreach (int country in ActiveList)
         {
             // Morale is rebuilt from zero each turn from owned-and-controlled hexes, using each
             // hex resource's value.
-            Game.M.country[author].politics.moral = 0;
+            Game.M.country[country].politics.moral = 0;
         }
 
         for (int i = 0; i < Game.M.mapWidth; i++)
