@@ -119,13 +119,13 @@ Damage
         }
 
         // Odds from 1.5 up to (but not including) 2 show as "3 : 2", and values below 1 fall into
-        // fixed bands. The "1 : 4" band uses FighterBomberAir2AirValue (0.33) as its bound.
+        // fixed bands.
         // Anything else is truncated, so 2.7 shows "2 : 1", and exactly 1.5 shows "1 : 1".
         if (finalOdds < 2f && finalOdds > 1.5f)
             return Utility.String("3 : 2");
         else if (finalOdds < 0.25f)
             return Utility.String("0 : 1");
-        else if (finalOdds < FighterBomberAir2AirValue)
+        else if (finalOdds < 0.33f)
             return Utility.String("1 : 4");
         else if (finalOdds < 0.5f)
             return Utility.String("1 : 3");
@@ -520,7 +520,7 @@ Damage
         {
             if (UnityEngine.Random.Range(0f, 1f) < 0.66f)
                 DLandDamage++;
-            if (DLandDamage == 1 && UnityEngine.Random.Range(0f, 1f) < FighterBomberAir2AirValue)
+            if (DLandDamage == 1 && UnityEngine.Random.Range(0f, 1f) < 0.33f)
                 DLandDamage++;
         }
         // Above 2:1 odds, a zero damage roll still gets one 50% try per whole odds point.
