@@ -302,7 +302,7 @@ public class AirObj : MonoBehaviour
             if (Game.M.map[xPos, yPos].IsSpottingRange())
                 ChangeUV(Game.M.map[xPos, yPos].air.kind + 1, owner);
             else
-                ChangeUV(20, owner);
+                ChangeUV(Unit.AirDL1Image, owner);
 
             return;
         }
@@ -375,11 +375,11 @@ public class AirObj : MonoBehaviour
                 text[0].text = "\n\n\n-";
                 
                 if (Game.IsOpponentAI(Game.M.country[owner].politics.alliance) && Game.IsAITurn())
-                    ChangeUV(20, owner);
+                    ChangeUV(Unit.AirDL1Image, owner);
                 else if (Game.M.map[xPos, yPos].IsSpottingRange())
                     ChangeUV(Game.M.map[xPos, yPos].air.kind + 1, owner);
                 else
-                    ChangeUV(20, owner);
+                    ChangeUV(Unit.AirDL1Image, owner);
             }
         }
     }

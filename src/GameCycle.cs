@@ -877,7 +877,7 @@ public class GameCycle
                 {
                     // Land and air units use oil only if they are within a supply source's range
                     // and below level 9. Units at full level 9 or out of range consume none.
-                    if (Game.M.map[i, j].supply.IsInSupplySourceRange() && Game.M.country[Game.M.map[i, j].land.owner].IsItMyTurn(Game.M.moveOrderTurn) && Game.M.map[i, j].supply.level < 9)
+                    if (Game.M.map[i, j].supply.IsInSupplySourceRange() && Game.M.country[Game.M.map[i, j].land.owner].IsItMyTurn(Game.M.moveOrderTurn) && Game.M.map[i, j].supply.level < Supply.MaxSupplyLevel)
                     {
                         Game.M.country[Game.M.map[i, j].land.owner].oilUsed++;
                         // Integer division turns the unit count into oil needed. Example:
@@ -891,7 +891,7 @@ public class GameCycle
                 }
                 if (Game.M.map[i, j].HasAirUnit())
                 {
-                    if (Game.M.map[i, j].supply.IsInSupplySourceRange() && Game.M.country[Game.M.map[i, j].air.owner].IsItMyTurn(Game.M.moveOrderTurn) && Game.M.map[i, j].supply.level < 9)
+                    if (Game.M.map[i, j].supply.IsInSupplySourceRange() && Game.M.country[Game.M.map[i, j].air.owner].IsItMyTurn(Game.M.moveOrderTurn) && Game.M.map[i, j].supply.level < Supply.MaxSupplyLevel)
                     {
                         Game.M.country[Game.M.map[i, j].air.owner].oilUsed++;
                         if (Game.M.country[Game.M.map[i, j].air.owner].OPSaved < Game.M.country[Game.M.map[i, j].air.owner].oilUsed / Game.M.unitOilUpkeep)
@@ -1001,7 +1001,7 @@ public class GameCycle
                 if (IsSupplySourceHex(mapX, mapY, Game.M.map[mapX, mapY].control, moveTurn) == true)
                 {
                     // The starting level passed here is 9.
-                    Hex.LandAndPortSupplyCalc(mapX, mapY, 9, moveTurn);
+                    Hex.LandAndPortSupplyCalc(mapX, mapY, Supply.MaxSupplyLevel, moveTurn);
                 }
             }
         }
@@ -1048,7 +1048,7 @@ public class GameCycle
                 // flood. A port absorbed into primary supply is skipped.
                 if (IsPortSupplySourceHex(mapX, mapY, moveTurn) == true && Game.M.map[mapX, mapY].supply.source == (int)SupplyLine.SourceType.Port)
                 {
-                    Hex.LandAndPortSupplyCalc(mapX, mapY, 9, moveTurn);
+                    Hex.LandAndPortSupplyCalc(mapX, mapY, Supply.MaxSupplyLevel, moveTurn);
                 }
             }
         }
@@ -1275,7 +1275,7 @@ public class GameCycle
                             }
                             // Supply levels around the port are recomputed right after its
                             // stockpile changes, so hexes fed by this port see the raided amount.
-                            Hex.LandAndPortSupplyCalc(x, y, 9, moveTurn);
+                            Hex.LandAndPortSupplyCalc(x, y, Supply.MaxSupplyLevel, moveTurn);
                         }
 
                         // Everything below, including the report, sub counter-attack, replay mark
@@ -1441,7 +1441,7 @@ public class GameCycle
                 // other step, including HQ bonuses. They are always sent to the tilemap.
                 if (Game.M.map[i, j].IsImpassable() || Game.M.map[i, j].IsBlocked())
                 {
-                    Game.M.map[i, j].supply.source = 0;
+                    Game.M.map[i, j].supply.source = (int)SupplyLine.SourceType.None;
                     Game.M.map[i, j].supply.level = 0;
                     supplyChanges.Add(Hex.ConvertMapXY(i, j, 0));                    
                 }

@@ -87,7 +87,7 @@ public class NavalObjEditor : MonoBehaviour {
 							// Entering a port hands control of it to the fleet's owner and redraws
 							// that single hex.
 							Game.M.map[Mouse.X, Mouse.Y].control = owner;
-							MapManager.ChangeSingle(1, Mouse.X, Mouse.Y);
+							MapManager.ChangeSingle(MapManager.ControlMap, Mouse.X, Mouse.Y);
 						}
 						
 						Game.M.map[Mouse.X, Mouse.Y].UpdateUnits();
@@ -276,11 +276,11 @@ public class NavalObjEditor : MonoBehaviour {
 	
 	void UpdateImage()
 	{
-		int tile = 17;
+		int tile = Unit.FleetMarkerImage;
 		
 		if (Game.M.map[xPos, yPos].naval.IsSubFleet())
 		{
-			tile = 16;
+			tile = Unit.SubGroupImage;
 		}
 		// The fleet owner picks the atlas row and tile 16 or 17 picks the column, so allied and
 		// axis use different rows.

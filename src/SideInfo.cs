@@ -51,14 +51,14 @@ public class SideInfo : MonoBehaviour
 	private void Start()
 	{
 		infoContent = new GUIContent[9];
-		infoContent[1] = new GUIContent(SupplyNone, "Unit is out of supply");
-		infoContent[2] = new GUIContent(SupplyLow, "Unit has low supply");
-		infoContent[3] = new GUIContent(SupplyLow, "Unit has basic supply");
-		infoContent[4] = new GUIContent(SupplySourceNone, "Unit has no supply source");
-		infoContent[5] = new GUIContent(SupplyInterdiction, "Port supply interdiction");
-		infoContent[6] = new GUIContent(TransportsNone, "No supply transports");
-		infoContent[7] = new GUIContent(Partisan, "Partisan activity");
-		infoContent[8] = new GUIContent(DeadGeneral, "General Killed");
+		infoContent[supplyNone] = new GUIContent(SupplyNone, "Unit is out of supply");
+		infoContent[supplyLow] = new GUIContent(SupplyLow, "Unit has low supply");
+		infoContent[supplyBasic] = new GUIContent(SupplyLow, "Unit has basic supply");
+		infoContent[supplySourceNone] = new GUIContent(SupplySourceNone, "Unit has no supply source");
+		infoContent[supplyInterdiction] = new GUIContent(SupplyInterdiction, "Port supply interdiction");
+		infoContent[transportsNone] = new GUIContent(TransportsNone, "No supply transports");
+		infoContent[partisan] = new GUIContent(Partisan, "Partisan activity");
+		infoContent[deadGeneral] = new GUIContent(DeadGeneral, "General Killed");
 	}
 
 	/// <summary>
@@ -116,17 +116,17 @@ public class SideInfo : MonoBehaviour
 	/// </summary>
 	private GUIContent InfoContent(int index)
 	{
-		if (Game.M.sideInfo[index].g > 300)
+		if (Game.M.sideInfo[index].g > manpowerLow)
 		{
-			return new GUIContent(ManpowerLow, Utility.String(Game.M.country[Game.M.sideInfo[index].g - 300].name + " low manpower"));
+			return new GUIContent(ManpowerLow, Utility.String(Game.M.country[Game.M.sideInfo[index].g - manpowerLow].name + " low manpower"));
 		}
-		if (Game.M.sideInfo[index].g > 200)
+		if (Game.M.sideInfo[index].g > oilNone)
 		{
-			return new GUIContent(OilNoneImage, Utility.String(Game.M.country[Game.M.sideInfo[index].g - 200].name + " out of oil stockpile"));
+			return new GUIContent(OilNoneImage, Utility.String(Game.M.country[Game.M.sideInfo[index].g - oilNone].name + " out of oil stockpile"));
 		}
-		if (Game.M.sideInfo[index].g > 100)
+		if (Game.M.sideInfo[index].g > oilLow)
 		{
-			return new GUIContent(OilLowImage, Utility.String(Game.M.country[Game.M.sideInfo[index].g - 100].name + " low oil stockpile"));
+			return new GUIContent(OilLowImage, Utility.String(Game.M.country[Game.M.sideInfo[index].g - oilLow].name + " low oil stockpile"));
 		}
 		return infoContent[Game.M.sideInfo[index].g];
 	}
@@ -136,57 +136,57 @@ public class SideInfo : MonoBehaviour
 	/// </summary>
 	public static void AddOilNone(int country)
 	{
-		Game.M.sideInfo.Add(Hex.ConvertMapXY(Game.M.country[country].Capitol.x, Game.M.country[country].Capitol.y, 200 + country));
+		Game.M.sideInfo.Add(Hex.ConvertMapXY(Game.M.country[country].Capitol.x, Game.M.country[country].Capitol.y, oilNone + country));
 	}
 
 	public static void AddOilLow(int country)
 	{
-		Game.M.sideInfo.Add(Hex.ConvertMapXY(Game.M.country[country].Capitol.x, Game.M.country[country].Capitol.y, 100 + country));
+		Game.M.sideInfo.Add(Hex.ConvertMapXY(Game.M.country[country].Capitol.x, Game.M.country[country].Capitol.y, oilLow + country));
 	}
 
 	public static void AddManpowerLow(int country)
 	{
-		Game.M.sideInfo.Add(Hex.ConvertMapXY(Game.M.country[country].Capitol.x, Game.M.country[country].Capitol.y, 300 + country));
+		Game.M.sideInfo.Add(Hex.ConvertMapXY(Game.M.country[country].Capitol.x, Game.M.country[country].Capitol.y, manpowerLow + country));
 	}
 
 	public static void AddSupplyNone(int x, int y)
 	{
-		Game.M.sideInfo.Add(Hex.ConvertMapXY(x, y, 1));
+		Game.M.sideInfo.Add(Hex.ConvertMapXY(x, y, supplyNone));
 	}
 
 	public static void AddSupplyLow(int x, int y)
 	{
-		Game.M.sideInfo.Add(Hex.ConvertMapXY(x, y, 2));
+		Game.M.sideInfo.Add(Hex.ConvertMapXY(x, y, supplyLow));
 	}
 
 	public static void AddSupplyBasic(int x, int y)
 	{
-		Game.M.sideInfo.Add(Hex.ConvertMapXY(x, y, 3));
+		Game.M.sideInfo.Add(Hex.ConvertMapXY(x, y, supplyBasic));
 	}
 
 	public static void AddSupplySourceNone(int x, int y)
 	{
-		Game.M.sideInfo.Add(Hex.ConvertMapXY(x, y, 4));
+		Game.M.sideInfo.Add(Hex.ConvertMapXY(x, y, supplySourceNone));
 	}
 
 	public static void AddSupplyinterdiction(int x, int y)
 	{
-		Game.M.sideInfo.Add(Hex.ConvertMapXY(x, y, 5));
+		Game.M.sideInfo.Add(Hex.ConvertMapXY(x, y, supplyInterdiction));
 	}
 
 	public static void AddTransportsNone(int x, int y)
 	{
-		Game.M.sideInfo.Add(Hex.ConvertMapXY(x, y, 6));
+		Game.M.sideInfo.Add(Hex.ConvertMapXY(x, y, transportsNone));
 	}
 
 	public static void AddPartisan(int x, int y)
 	{
-		Game.M.sideInfo.Add(Hex.ConvertMapXY(x, y, 7));
+		Game.M.sideInfo.Add(Hex.ConvertMapXY(x, y, partisan));
 	}
 
 	public static void AddDeadGeneral(int x, int y)
 	{
-		Game.M.sideInfo.Add(Hex.ConvertMapXY(x, y, 8));
+		Game.M.sideInfo.Add(Hex.ConvertMapXY(x, y, deadGeneral));
 	}
 
 	/// <summary>

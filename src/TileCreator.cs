@@ -98,8 +98,8 @@ public class TileCreator : MonoBehaviour
 
         // The sprite sheet is read as a grid of 90x76 pixel cells, so any leftover width or height
         // past the last full cell is dropped by the integer division.
-        tileColumns = spriteMapDimX / 90  ; //hardcoded
-        tileRows = spriteMapDimY / 76; //hardcoded
+        tileColumns = spriteMapDimX / MapManager.TileWidth  ; //hardcoded
+        tileRows = spriteMapDimY / MapManager.TileHeight; //hardcoded
 
         //setup UV size for current sprite
         tileUVSizeVertical = 1 / (float)tileRows;
@@ -221,7 +221,7 @@ public class TileCreator : MonoBehaviour
             GUI.Box(new Rect(xPosition + 190, Screen.height - 45, 150, 25), "Sprite #: " + spriteNumber);
             GUI.Box(new Rect(xPosition + 190, Screen.height - 22, 150, 25), MapManager.GetMapValueName(mapNumber, spriteNumber)); 
 
-            if (mapNumber == 1)
+            if (mapNumber == MapManager.ControlMap)
             {
                 GUI.Box(new Rect(tileEditorTitleX, tileEditorTitleY, 250, 20), "<b>Control Tile Map</b>");
 
@@ -252,12 +252,12 @@ public class TileCreator : MonoBehaviour
                 }//end else
             }//end control map
 
-            if (mapNumber == 5)//weather map
+            if (mapNumber == MapManager.WeatherMap)//weather map
             {
                 GUI.Box(new Rect(tileEditorTitleX, tileEditorTitleY, 250, 20), "<b>Weather Zones</b>");
             }//end weather map
 
-            if (mapNumber == 6)//land/sea map
+            if (mapNumber == MapManager.TileMap)//land/sea map
             {
                 GUI.Box(new Rect(tileEditorTitleX, tileEditorTitleY, 250, 20), "<b>Land/Sea Tile Map</b>");
                 //auto-fill coastline with a tile
@@ -307,7 +307,7 @@ public class TileCreator : MonoBehaviour
                                 Game.M.map[i, j].tile = spriteNumber;
                                 // Each changed hex is redrawn on its own on layer 6; a large
                                 // replacement means one call per hex.
-                                MapManager.ChangeSingle(6, i, j);
+                                MapManager.ChangeSingle(MapManager.TileMap, i, j);
                             }
                         }
                     }
@@ -363,7 +363,7 @@ public class TileCreator : MonoBehaviour
                 Game.M.tileProp[spriteNumber] = Utility.BitsToUInt(tilePropCurrent);
             }//end land/sea map
 
-            if (mapNumber == 4)//river map
+            if (mapNumber == MapManager.RiverMap)//river map
             {
                 GUI.Box(new Rect(tileEditorTitleX, tileEditorTitleY, 250, 20), "<b>River Tile Map</b>");
 
@@ -405,7 +405,7 @@ public class TileCreator : MonoBehaviour
 
             }//end river map 
 
-            if (mapNumber == 7)//logistics map
+            if (mapNumber == MapManager.LogisticsMap)//logistics map
             {
                 GUI.Box(new Rect(tileEditorTitleX, tileEditorTitleY, 250, 20), "<b>Logistics Tile Map</b>");
                 //boolean thing
@@ -483,7 +483,7 @@ public class TileCreator : MonoBehaviour
                 Game.M.tileProp[spriteNumber] = Utility.BitsToUInt(tilePropCurrent);
             }//end Logistics tile map
 
-            if (mapNumber == 3)//resource map
+            if (mapNumber == MapManager.ResourceMap)//resource map
             {
                 GUI.Box(new Rect(tileEditorTitleX, tileEditorTitleY, 250, 20), "<b>Resources Tile Map</b>");
 
@@ -547,7 +547,7 @@ public class TileCreator : MonoBehaviour
                             if (Game.M.map[i, j].resource == tileToReplace)
                             {
                                 Game.M.map[i, j].resource = spriteNumber;
-                                MapManager.ChangeSingle(3, i, j);
+                                MapManager.ChangeSingle(MapManager.ResourceMap, i, j);
                             }
                         }
                     }
@@ -555,7 +555,7 @@ public class TileCreator : MonoBehaviour
 
             }//end resource map
 
-            if (mapNumber == 2)//terrain map
+            if (mapNumber == MapManager.TerrainMap)//terrain map
             {
                 GUI.Box(new Rect(tileEditorTitleX, tileEditorTitleY, 250, 20), "<b>Terrain Tile Map</b>");
 
@@ -648,7 +648,7 @@ public class TileCreator : MonoBehaviour
                                 if (Game.M.map[i, j].tile > 0)
                                 {
                                     Game.M.map[i, j].terrain = spriteNumber;
-                                    MapManager.ChangeSingle(2, i, j);
+                                    MapManager.ChangeSingle(MapManager.TerrainMap, i, j);
                                 }
                                 else
                                 {
@@ -663,7 +663,7 @@ public class TileCreator : MonoBehaviour
 
             }//end terrian map
 
-            if (mapNumber == 8)//tile fill map
+            if (mapNumber == MapManager.TileFillMap)//tile fill map
             {
                 GUI.Box(new Rect(tileEditorTitleX, tileEditorTitleY, 250, 20), "<b>Tile Fill Map</b>");
 
@@ -831,7 +831,7 @@ public class TileCreator : MonoBehaviour
         }//end x
 
         // All changed hexes are redrawn in one call on layer 6, the land/sea layer.
-        MapManager.ChangeList(6, changedHex);
+        MapManager.ChangeList(MapManager.TileMap, changedHex);
     }//end fill coast
 
     /// <summary>
@@ -900,7 +900,7 @@ public class TileCreator : MonoBehaviour
             }//end y
         }//end x
 
-        MapManager.ChangeList(6, changedHex);
+        MapManager.ChangeList(MapManager.TileMap, changedHex);
     }//end smooth coast
 
     void AddTerrainLine()//not used
@@ -968,7 +968,7 @@ public class TileCreator : MonoBehaviour
             }//end y
         }//end x
 
-        MapManager.ChangeList(2, changedHex);
+        MapManager.ChangeList(MapManager.TerrainMap, changedHex);
     }
 
     /// <summary>
@@ -1046,6 +1046,6 @@ public class TileCreator : MonoBehaviour
             }//end y
         }//end x
 
-        MapManager.ChangeList(8, changedHex);
+        MapManager.ChangeList(MapManager.TileFillMap, changedHex);
     }
 }//end tilecreator

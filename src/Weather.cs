@@ -53,7 +53,7 @@ public class Weather
     //-------------------------------------------------------
     // is the current weather Clear?
     //-------------------------------------------------------
-    public bool IsClear { get { return (Condition == 0); } }
+    public bool IsClear { get { return (Condition == Clear); } }
 
     //-------------------------------------------------------
     // short cut to the current weather zone type
@@ -67,7 +67,7 @@ public class Weather
     {
         // A zone that is clear in a month with any snow or blizzard chance shows as "Cold" instead
         // of the clear name.
-        if ((IsColdTurn) && (Game.M.weatherZone[zoneID, Game.M.gameNowDate.Month - 1].condition == 0)) return "Cold";
+        if ((IsColdTurn) && (Game.M.weatherZone[zoneID, Game.M.gameNowDate.Month - 1].condition == Clear)) return "Cold";
         return Game.M.weatherConditionNames[Game.M.weatherZone[zoneID, Game.M.gameNowDate.Month - 1].condition];
     }
 
@@ -114,7 +114,7 @@ public class Weather
                 // changed[] records a differing outcome from the previous turn's saved condition.
                 // SavePrevious must run before this for the comparison to mean anything.
                 if (previousTurn[i] != Rain) changed[i] = true;
-                Game.M.weatherZone[i, month].condition = 1;
+                Game.M.weatherZone[i, month].condition = Rain;
             }
             else
             {
@@ -123,7 +123,7 @@ public class Weather
                 if (UnityEngine.Random.Range(0, maxChance) < Game.M.weatherZone[i, month].heavyRainChance)
                 {
                     if (previousTurn[i] != HeavyRain) changed[i] = true;
-                    Game.M.weatherZone[i, month].condition = 2;
+                    Game.M.weatherZone[i, month].condition = HeavyRain;
                 }
                 else
                 {
@@ -132,7 +132,7 @@ public class Weather
                     if (UnityEngine.Random.Range(0, maxChance) < Game.M.weatherZone[i, month].snowChance)
                     {
                         if (previousTurn[i] != Snow) changed[i] = true;
-                        Game.M.weatherZone[i, month].condition = 3;
+                        Game.M.weatherZone[i, month].condition = Snow;
                     }
                     else
                     {
@@ -141,7 +141,7 @@ public class Weather
                         if (UnityEngine.Random.Range(0, maxChance) < Game.M.weatherZone[i, month].blizzardChance)
                         {
                             if (previousTurn[i] != Blizzard) changed[i] = true;
-                            Game.M.weatherZone[i, month].condition = 4;
+                            Game.M.weatherZone[i, month].condition = Blizzard;
                         }
                         else if (previousTurn[i] != Clear || IsColdTurnVar(i, month)) changed[i] = true;
                     }
@@ -166,19 +166,19 @@ public class Weather
                         if (Game.M.map[x, y].IsBlizzard())
                         {
                             flag = true;
-                            MapManager.ChangeSingle(5, x, y, 7); // replace with recent change
+                            MapManager.ChangeSingle(MapManager.WeatherMap, x, y, 7); // replace with recent change
                         }
                         if (Game.M.map[x, y].IsRain())
                         {
                             flag = true;
-                            MapManager.ChangeSingle(5, x, y, 5); // replace with recent change
+                            MapManager.ChangeSingle(MapManager.WeatherMap, x, y, 5); // replace with recent change
                         }
                         if (Game.M.map[x, y].IsHeavyRain())
                         {
                             flag = true;
-                            MapManager.ChangeSingle(5, x, y, 6); // replace with recent change
+                            MapManager.ChangeSingle(MapManager.WeatherMap, x, y, 6); // replace with recent change
                         }
-                        if (!flag) MapManager.ChangeSingle(5, x, y);
+                        if (!flag) MapManager.ChangeSingle(MapManager.WeatherMap, x, y);
                     }
                     else if (Game.M.map[x, y].IsWater())
                     {
@@ -190,24 +190,24 @@ public class Weather
                             {
                                 // A tile value greater than 1 separates the cold-rain or land-rain
                                 // overlays (9 or 1) from the sea-rain overlay (5).
-                                if (Game.M.map[x, y].tile > 1) MapManager.ChangeSingle(5, x, y, 9); // cold rain land
-                                else MapManager.ChangeSingle(5, x, y, 5); // replace with recent change
+                                if (Game.M.map[x, y].tile > 1) MapManager.ChangeSingle(MapManager.WeatherMap, x, y, 9); // cold rain land
+                                else MapManager.ChangeSingle(MapManager.WeatherMap, x, y, 5); // replace with recent change
                             }
-                            else if (Game.M.map[x, y].tile > 1) MapManager.ChangeSingle(5, x, y, 1); // replace with recent change
-                            else MapManager.ChangeSingle(5, x, y, 5); // replace with recent change
+                            else if (Game.M.map[x, y].tile > 1) MapManager.ChangeSingle(MapManager.WeatherMap, x, y, 1); // replace with recent change
+                            else MapManager.ChangeSingle(MapManager.WeatherMap, x, y, 5); // replace with recent change
                         }
                         if (Game.M.map[x, y].IsHeavyRain())
                         {
                             flag = true;
-                            MapManager.ChangeSingle(5, x, y, 6); // replace with recent change
+                            MapManager.ChangeSingle(MapManager.WeatherMap, x, y, 6); // replace with recent change
                         }
                         // cold sea, but not if storm or rain
                         if (Game.M.map[x, y].weather.IsColdTurn && Game.M.map[x, y].weather.IsClear && Game.M.map[x, y].tile > 1)
                         {
                             flag = true;
-                            MapManager.ChangeSingle(5, x, y, 8); // replace with cold
+                            MapManager.ChangeSingle(MapManager.WeatherMap, x, y, 8); // replace with cold
                         }
-                        if (!flag) MapManager.ChangeSingle(5, x, y);
+                        if (!flag) MapManager.ChangeSingle(MapManager.WeatherMap, x, y);
                     }
                     else
                     {
@@ -216,11 +216,11 @@ public class Weather
                         {
                             // In cold months, land shows cold when clear and cold rain when
                             // raining. Any other condition clears the overlay.
-                            if (Game.M.map[x, y].weather.IsClear) MapManager.ChangeSingle(5, x, y, 8);
-                            else if (Game.M.map[x, y].weather.Condition == Rain) MapManager.ChangeSingle(5, x, y, 9);
-                            else MapManager.ChangeSingle(5, x, y);
+                            if (Game.M.map[x, y].weather.IsClear) MapManager.ChangeSingle(MapManager.WeatherMap, x, y, 8);
+                            else if (Game.M.map[x, y].weather.Condition == Rain) MapManager.ChangeSingle(MapManager.WeatherMap, x, y, 9);
+                            else MapManager.ChangeSingle(MapManager.WeatherMap, x, y);
                         }
-                        else MapManager.ChangeSingle(5, x, y);
+                        else MapManager.ChangeSingle(MapManager.WeatherMap, x, y);
                     }
                 }
             }
@@ -244,19 +244,19 @@ public class Weather
                     if (Game.M.map[x, y].IsBlizzard())
                     {
                         flag = true;
-                        MapManager.ChangeSingle(5, x, y, 7); // replace with recent change
+                        MapManager.ChangeSingle(MapManager.WeatherMap, x, y, 7); // replace with recent change
                     }
                     if (Game.M.map[x, y].IsRain())
                     {
                         flag = true;
-                        MapManager.ChangeSingle(5, x, y, 5); // replace with recent change
+                        MapManager.ChangeSingle(MapManager.WeatherMap, x, y, 5); // replace with recent change
                     }
                     if (Game.M.map[x, y].IsHeavyRain())
                     {
                         flag = true;
-                        MapManager.ChangeSingle(5, x, y, 6); // replace with recent change
+                        MapManager.ChangeSingle(MapManager.WeatherMap, x, y, 6); // replace with recent change
                     }
-                    if (!flag) MapManager.ChangeSingle(5, x, y);
+                    if (!flag) MapManager.ChangeSingle(MapManager.WeatherMap, x, y);
                 }
                 else if (Game.M.map[x, y].IsWater())
                 {
@@ -264,26 +264,26 @@ public class Weather
                     if (Game.M.map[x, y].IsRain())
                     {
                         flag = true;
-                        MapManager.ChangeSingle(5, x, y, 5); // replace with recent change
+                        MapManager.ChangeSingle(MapManager.WeatherMap, x, y, 5); // replace with recent change
                     }
                     if (Game.M.map[x, y].IsHeavyRain())
                     {
                         flag = true;
-                        MapManager.ChangeSingle(5, x, y, 6); // replace with recent change
+                        MapManager.ChangeSingle(MapManager.WeatherMap, x, y, 6); // replace with recent change
                     }
                     // cold sea, but not if storm or rain
                     if (Game.M.map[x, y].weather.IsColdTurn && Game.M.map[x, y].weather.IsClear && Game.M.map[x, y].tile > 1)
                     {
                         flag = true;
-                        MapManager.ChangeSingle(5, x, y, 8); // replace with cold
+                        MapManager.ChangeSingle(MapManager.WeatherMap, x, y, 8); // replace with cold
                     }
-                    if (!flag) MapManager.ChangeSingle(5, x, y);
+                    if (!flag) MapManager.ChangeSingle(MapManager.WeatherMap, x, y);
                 }
                 else
                 {
                     // replace with cold
-                    if (Game.M.map[x, y].weather.IsColdTurn && Game.M.map[x, y].weather.IsClear && Game.M.map[x, y].tile > 1) MapManager.ChangeSingle(5, x, y, 8);
-                    else MapManager.ChangeSingle(5, x, y);
+                    if (Game.M.map[x, y].weather.IsColdTurn && Game.M.map[x, y].weather.IsClear && Game.M.map[x, y].tile > 1) MapManager.ChangeSingle(MapManager.WeatherMap, x, y, 8);
+                    else MapManager.ChangeSingle(MapManager.WeatherMap, x, y);
                 }
             }
         }

@@ -45,8 +45,8 @@ public class MapCreator : MonoBehaviour
 
         // Integer division drops partial tiles; for example a 900 by 760 sheet gives 10 columns
         // and 10 rows.
-        tileColumns = spriteMapDimX / 90;
-        tileRows = spriteMapDimY / 76;
+        tileColumns = spriteMapDimX / MapManager.TileWidth;
+        tileRows = spriteMapDimY / MapManager.TileHeight;
 
         tileUVSizeVertical = 1f / tileRows;
         tileUVSizeHorizontal = 1f / tileColumns;
@@ -117,7 +117,7 @@ public class MapCreator : MonoBehaviour
     public void BuildMap(int mapXfrom, int mapYfrom, int mapXto, int mapYto)
     {
         int w = GetComponent<Renderer>().material.mainTexture.width, h = GetComponent<Renderer>().material.mainTexture.height,
-            columns = w / 90, rows = h / 76, n = 0, uvRow, uvColumn;
+            columns = w / MapManager.TileWidth, rows = h / MapManager.TileHeight, n = 0, uvRow, uvColumn;
         float tileUVSizeVertical = 1f / (float)rows, tileUVSizeHorizontal = 1f / (float)columns;
         float hx = 0f, hy = 0f, angle = 0f, p1u, p2u, hu, hv;
 

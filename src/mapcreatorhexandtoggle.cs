@@ -34,8 +34,8 @@ public class MapCreatorHexAndToggle : MonoBehaviour
         spriteMapDimX = GetComponent<Renderer>().material.mainTexture.width;
         spriteMapDimY = GetComponent<Renderer>().material.mainTexture.height;
 
-        tileColumns = spriteMapDimX / 90;
-        tileRows = spriteMapDimY / 76;
+        tileColumns = spriteMapDimX / MapManager.TileWidth;
+        tileRows = spriteMapDimY / MapManager.TileHeight;
 
         tileUVSizeVertical = 1f / tileRows;
         tileUVSizeHorizontal = 1f / tileColumns;
@@ -84,7 +84,7 @@ public class MapCreatorHexAndToggle : MonoBehaviour
     public void BuildMap(int mapXfrom, int mapYfrom, int mapXto, int mapYto)
     {
         int w = GetComponent<Renderer>().material.mainTexture.width, h = GetComponent<Renderer>().material.mainTexture.height,
-            columns = w / 90, rows = h / 76, n = 0, uvRow, uvColumn;
+            columns = w / MapManager.TileWidth, rows = h / MapManager.TileHeight, n = 0, uvRow, uvColumn;
         float tileUVSizeVertical = 1f / (float)rows, tileUVSizeHorizontal = 1f / (float)columns;
         float hx = 0f, hy = 0f, angle = 0f, p1u, p2u, hu, hv;
 
