@@ -162,7 +162,7 @@ public class AirObj : MonoBehaviour
         if (SpecialOperations.StrategicRailMove)
         {
             Game.M.map[xPos, yPos].air.moveLeft = 0;
-            Game.M.map[xPos, yPos].air.Suppress((int)Game.M.kind.SuppressionLossMovement[Game.M.map[xPos, yPos].air.kind]);
+            Game.M.map[xPos, yPos].air.Suppress(Game.M.kind.SuppressionLossMovement[Game.M.map[xPos, yPos].air.kind]);
 
             // The flag is cleared only after the undo entry above has read it.
             SpecialOperations.StrategicRailMove = false;
@@ -178,7 +178,7 @@ public class AirObj : MonoBehaviour
 
             Game.M.map[xPos, yPos].air.UseOilToMoveLandAir();
             Game.M.map[xPos, yPos].air.UseMove(movement);
-            Game.M.map[xPos, yPos].air.Suppress((int)Game.M.kind.SuppressionLossMovement[Game.M.map[xPos, yPos].air.kind]);
+            Game.M.map[xPos, yPos].air.Suppress(Game.M.kind.SuppressionLossMovement[Game.M.map[xPos, yPos].air.kind]);
 
             Game.M.map[path[path.Count - 1].x, path[path.Count - 1].y].air = Game.M.map[xPos, yPos].air;
             Game.M.map[xPos, yPos].air = null;
@@ -398,7 +398,7 @@ public class AirObj : MonoBehaviour
         else
             Game.M.map[xPos, yPos].air.Use2OP();
 
-        Game.M.map[xPos, yPos].air.Suppress((int)Game.M.kind.SuppressionLossMovement[Game.M.map[xPos, yPos].air.kind]);
+        Game.M.map[xPos, yPos].air.Suppress(Game.M.kind.SuppressionLossMovement[Game.M.map[xPos, yPos].air.kind]);
 
         // Costs are applied before the unit leaves this hex, and the origin is refreshed after its
         // slot is cleared.
@@ -511,10 +511,7 @@ public class AirObj : MonoBehaviour
         // Unity's mesh and material properties give this renderer its own instance, so changing
         // UVs does not affect other counters.
         Mesh mesh = GetComponent<MeshFilter>().mesh;
-        Vector3[] vertices = mesh.vertices;
-        Vector2[] uv = new Vector2[vertices.Length];
-
-        uv = mesh.uv;
+        Vector2[] uv = mesh.uv;
 
         // Assumes a mesh of at least four vertices whose order matches these corners.
         uv[0] = new Vector2(startX, startY);

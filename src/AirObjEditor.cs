@@ -125,11 +125,7 @@ public class AirObjEditor : MonoBehaviour
 
     Mesh mesh = GetComponent<MeshFilter>().mesh;
 
-    Vector3[] vertices = mesh.vertices;
-
-    Vector2[] uvs = new Vector2[vertices.Length];
-
-    uvs = mesh.uv;
+    Vector2[] uvs = mesh.uv;
     uvs[0] = new Vector2(xPosStart, yPosStart);
     uvs[1] = new Vector2(xPosEnd, yPosEnd);
     uvs[2] = new Vector2(right, down);

@@ -392,7 +392,7 @@ Damage
             attacker.IncExperience();
             // landUnitsInAttack builds the defender's retreat chance in percent. It starts from
             // attacking tanks.
-            landUnitsInAttack += (int)((float)attacker.eTanks * Game.M.retreatModifier);
+            landUnitsInAttack += (int)(attacker.eTanks * Game.M.retreatModifier);
         }
 
         // Heavy artillery scales the whole attack by (1 + entrechBonus%) once.
@@ -662,8 +662,8 @@ Damage
 
         LuckRoll(1f);
 
-        tempLossA = DamageAir2Air(ref defender, (int)((float)attacker.eAirToAir * aLuck));
-        tempLossD = DamageAir2Air(ref attacker, (int)((float)defender.eAirToAir * dLuck));
+        tempLossA = DamageAir2Air(ref defender, (int)(attacker.eAirToAir * aLuck));
+        tempLossD = DamageAir2Air(ref attacker, (int)(defender.eAirToAir * dLuck));
 
         AAirDamage += tempLossA;
         DAirDamage += tempLossD;
@@ -691,8 +691,8 @@ Damage
 
         LuckRoll(1f);
 
-        tempLossA = DamageAir2Air(ref defender, (int)((float)attacker.eAirToAir * mod * aLuck));
-        tempLossD = DamageAir2Air(ref attacker, (int)((float)defender.eAirToAir * mod * dLuck));
+        tempLossA = DamageAir2Air(ref defender, (int)(attacker.eAirToAir * mod * aLuck));
+        tempLossD = DamageAir2Air(ref attacker, (int)(defender.eAirToAir * mod * dLuck));
 
         AAirDamage += tempLossA;
         DAirDamage += tempLossD;
@@ -722,8 +722,8 @@ Damage
         if (attacker.IsAirSuperiority())
             mod = FighterBomberAir2AirValue;
 
-        tempLossA = DamageAir2Air(ref defender, (int)((float)attacker.eAirToAir * mod * aLuck));
-        tempLossD = DamageAir2Air(ref attacker, (int)((float)defender.eAirToAir * dLuck));
+        tempLossA = DamageAir2Air(ref defender, (int)(attacker.eAirToAir * mod * aLuck));
+        tempLossD = DamageAir2Air(ref attacker, (int)(defender.eAirToAir * dLuck));
 
         AAirDamage += tempLossA;
         DAirDamage += tempLossD;
@@ -750,8 +750,8 @@ Damage
         if (defender.IsAirSuperiority())
             mod = FighterBomberAir2AirValue;
 
-        tempLossA = DamageAir2Air(ref defender, (int)((float)attacker.eAirToAir * aLuck));
-        tempLossD = DamageAir2Air(ref attacker, (int)((float)defender.eAirToAir * mod * dLuck));
+        tempLossA = DamageAir2Air(ref defender, (int)(attacker.eAirToAir * aLuck));
+        tempLossD = DamageAir2Air(ref attacker, (int)(defender.eAirToAir * mod * dLuck));
 
         AAirDamage += tempLossA;
         DAirDamage += tempLossD;
@@ -786,7 +786,7 @@ Damage
         Game.M.country[attacker.owner].gameStats.AirLoss(tempLossD);
         DAirDamage += tempLossD;
 
-        tempLossA = (int)((float)attacker.eStrategic * aLuck * modifier);
+        tempLossA = (int)(attacker.eStrategic * aLuck * modifier);
 
         int addSaved = tempLossA/2;
         tempLossA = tempLossA - addSaved;
@@ -829,14 +829,14 @@ Damage
  
         float effectiveness = 0f;
 
-        tempLossD = DamageAir2Air(ref attacker, AAFire((int)((float)(defender.eAntiAir + resourceAA) * dLuck * modifier)));
+        tempLossD = DamageAir2Air(ref attacker, AAFire((int)((defender.eAntiAir + resourceAA) * dLuck * modifier)));
 
         DAirDamage += tempLossD;
         Game.M.country[attacker.owner].gameStats.AirLoss(tempLossD);
 
         if (attacker.health > 0)
         {
-            effectiveness = (float)attacker.eGroundBombing * aLuck;
+            effectiveness = attacker.eGroundBombing * aLuck;
             EffDamageForScrolling = (int)effectiveness;
             // A strike too weak to land still has a health × 2 percent chance to count as 1.
             if ((int)effectiveness < 1 && UnityEngine.Random.Range(0, 100) < attacker.health * 2)
@@ -911,17 +911,17 @@ Damage
         stats = FleetStats.EffectivenessNavalCombat(targetFleet);
         if (stats.eAirToAir > 0)
         {
-            tempLossDuringAir = (int)((float)attacker.eAirToAir * aLuck);
-            tempLossDuringAAA = (int)((float)stats.eAirToAir * aLuck);
+            tempLossDuringAir = (int)(attacker.eAirToAir * aLuck);
+            tempLossDuringAAA = (int)(stats.eAirToAir * aLuck);
             tempLossDuringAAA = DamageAir2Land(ref attacker, tempLossDuringAAA);
             tempLossDuringAir += DamageFleetCVAir(ref targetFleet, tempLossDuringAir);
             DAirDamage += tempLossDuringAAA;
         }
-        tempLossAAA = DamageAir2Air(ref attacker, AAFire((int)((float)(resourceAA + stats.eAntiAir) * dLuck)));
+        tempLossAAA = DamageAir2Air(ref attacker, AAFire((int)((resourceAA + stats.eAntiAir) * dLuck)));
         DAirDamage += tempLossAAA;
         Game.M.country[attacker.owner].gameStats.AirLoss(DAirDamage);
-        tempLossAANA = (int)((float)attacker.eNavalAir * aLuck);
-        if ((int)((float)attacker.eNavalAir * aLuck) < 1 && UnityEngine.Random.Range(0, 100) < attacker.health * 2)
+        tempLossAANA = (int)(attacker.eNavalAir * aLuck);
+        if ((int)(attacker.eNavalAir * aLuck) < 1 && UnityEngine.Random.Range(0, 100) < attacker.health * 2)
             tempLossAANA = 1;
 
         ReportManager.CombatLogAddText("<b>Naval Air Strike</b>");
@@ -953,8 +953,8 @@ Damage
 
         FleetStats.Details stats = new FleetStats.Details();
         stats = FleetStats.EffectivenessNavalCombat(attacker);
-        tempLossNavalAir = (int)((float)stats.eAirToAir * aLuck);
-        tempLossAirNAAir = (int)((float)defender.eAirToAir * dLuck);
+        tempLossNavalAir = (int)(stats.eAirToAir * aLuck);
+        tempLossAirNAAir = (int)(defender.eAirToAir * dLuck);
         // A side whose fire would round to 0 still has a small chance of 1 hit: CVPlaneTotal
         // percent for the carriers, health × 2 percent for the air unit.
         if (tempLossNavalAir == 0 && UnityEngine.Random.Range(0, 100) < stats.CVPlaneTotal)
@@ -1086,7 +1086,7 @@ Damage
         ReportManager.CombatLogAddText("");
 
         statsE = FleetStats.EffectivenessNavalCombat(defender);
-        statsE.eAntiAir = (float)(resourceAA + statsE.eAntiAir) * dLuck;
+        statsE.eAntiAir = (resourceAA + statsE.eAntiAir) * dLuck;
 
         tempLossD = DamageFleetCVAir(ref attacker, AAFire((int)statsE.eAntiAir));
 
@@ -1130,7 +1130,7 @@ Damage
         ReportManager.CombatLogAddText("");
 
         statsE = FleetStats.EffectivenessNavalCombat(defender);
-        statsE.eAntiAir = (float)(resourceAA + statsE.eAntiAir) * dLuck;
+        statsE.eAntiAir = (resourceAA + statsE.eAntiAir) * dLuck;
 
         tempLossD = DamageFleetCVAir(ref attacker, AAFire((int)statsE.eAntiAir));
 
@@ -1161,7 +1161,7 @@ Damage
         LuckRoll(1f);
 
         FleetStats.Details stats = new FleetStats.Details();
-        int tempLossD = DamageFleetCVAir(ref attacker, AAFire((int)((float)(resourceAA + defender.eAntiAir) * dLuck)));
+        int tempLossD = DamageFleetCVAir(ref attacker, AAFire((int)((resourceAA + defender.eAntiAir) * dLuck)));
 
         stats = FleetStats.EffectivenessNavalCombat(attacker);
         stats.eTactical *= weatherModifier;
@@ -1194,7 +1194,7 @@ Damage
         LuckRoll(1f);
 
         FleetStats.Details stats = new FleetStats.Details();
-        int tempLossD = DamageFleetCVAir(ref attacker, AAFire((int)((float)(resourceAA + defender.eAntiAir) * dLuck)));
+        int tempLossD = DamageFleetCVAir(ref attacker, AAFire((int)((resourceAA + defender.eAntiAir) * dLuck)));
 
         stats = FleetStats.EffectivenessNavalCombat(attacker);
         stats.eTactical *= weatherModifier;

@@ -604,9 +604,8 @@ public class Fleet {
 		IDRandomNumOfShips = UnityEngine.Random.Range(-1,2);
 	}
 	public int IDCount(){
-		int num = group.Count;
 		// The spotted count is never below 1: a single ship with offset -1 is still shown as 1.
-		return Mathf.Max(1, num + IDRandomNumOfShips);
+		return Mathf.Max(1, group.Count + IDRandomNumOfShips);
 	}
 	public string IDText(){
 		bool areSubs = true;

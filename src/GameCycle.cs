@@ -1216,7 +1216,7 @@ public class GameCycle
                                                 // truncated). Any surviving raider adds at least 1.
                                                 if (Game.M.map[g.x, g.y].air.health > 0)
                                                 {
-                                                    raiders += (int)Math.Max((float)Game.M.map[g.x, g.y].air.eNavalAir / 2f, 1f);
+                                                    raiders += (int)Math.Max(Game.M.map[g.x, g.y].air.eNavalAir / 2f, 1f);
                                                     // The raider's moves are zeroed, so it cannot raid a
                                                     // second port later in this same scan.
                                                     Game.M.map[g.x, g.y].air.moveLeft = 0;
@@ -1238,7 +1238,7 @@ public class GameCycle
                                     // Friendly aircraft defend using A* distance to the port
                                     // against their range, with the same halve-and-floor-at-1 rule
                                     // used for raiders.
-                                    defenders += (int)Math.Max((float)Game.M.map[g.x, g.y].air.eNavalAir / 2f, 1f);
+                                    defenders += (int)Math.Max(Game.M.map[g.x, g.y].air.eNavalAir / 2f, 1f);
 
                                     for (int f = 0; f < Game.M.map[g.x, g.y].air.eAntiSub; f++)
                                     {
@@ -1470,8 +1470,7 @@ public class GameCycle
                 {
                     if (Game.M.map[i, j].IsDamagedRail() && Game.M.map[i, j].supply.level > 0)
                     {
-                        List<Hex.MapXY> list3 = Hex.Get7HexArea(i, j);
-                        foreach (Hex.MapXY i2 in list3)
+                        foreach (Hex.MapXY i2 in Hex.Get7HexArea(i, j))
                         {
                             if (Game.M.map[i2.x, i2.y].supply.level >= 4.5f && Game.M.map[i2.x, i2.y].IsUndamagedRail())
                             {
@@ -2520,13 +2519,13 @@ public class GameCycle
                         {
                             newSupply = Math.Min((int)(portNeededSupplies * 1.33), Game.M.map[item.x, item.y].portSupply10);
                             portNeededSupplies -= (int)(newSupply * 0.75f);
-                            Game.M.map[item.x, item.y].portSupply10 -= (int)newSupply;
+                            Game.M.map[item.x, item.y].portSupply10 -= newSupply;
                         }
                         else
                         {
                             newSupply = Math.Min((int)(portNeededSupplies * 2), Game.M.map[item.x, item.y].portSupply10);
                             portNeededSupplies -= newSupply / 2;
-                            Game.M.map[item.x, item.y].portSupply10 -= (int)newSupply;
+                            Game.M.map[item.x, item.y].portSupply10 -= newSupply;
                         }
                         // A need met to below 1 counts as full supply and stops drawing.
                         if (portNeededSupplies < 1)
@@ -2555,7 +2554,7 @@ public class GameCycle
 
             if (typeOfSupply == FULL_HQ_SUPPLIES || typeOfSupply == PARTIAL_HQ_SUPPLIES)
             {
-                supplyValue = (int)Game.M.suppressionRecoveryBase + (supplyLevel * Game.M.suppressionRecoveryPerSupplyLevel) + (int)HQEffectivenessBonus[x, y];
+                supplyValue = Game.M.suppressionRecoveryBase + (supplyLevel * Game.M.suppressionRecoveryPerSupplyLevel) + HQEffectivenessBonus[x, y];
                 // Each roll above the country's LogisticsRatio adds 1. With a ratio of 70, each of
                 // the two rolls succeeds 29% of the time.
                 if (UnityEngine.Random.Range(0, 100) > Game.M.country[Game.M.map[x, y].land.owner].LogisticsRatio)
@@ -2587,7 +2586,7 @@ public class GameCycle
 
             if (typeOfSupply == PARTIAL_PORT_SUPPLIES)
             {
-                supplyValue = (int)Game.M.suppressionRecoveryBase + (supplyLevel * Game.M.suppressionRecoveryPerSupplyLevel) + HQEffectivenessBonus[x, y];
+                supplyValue = Game.M.suppressionRecoveryBase + (supplyLevel * Game.M.suppressionRecoveryPerSupplyLevel) + HQEffectivenessBonus[x, y];
                 supplyValue += Strategy.EffectivenessBonus(Game.M.map[x, y].land.owner);
                 if (Game.M.country[Game.M.map[x, y].land.owner].winterized == false && !Game.M.map[x, y].land.SpecialtyIsWG)
                 {
@@ -2615,7 +2614,7 @@ public class GameCycle
                 Game.M.map[x, y].land.NoRepairedOn();
                 // Basic port supply recovers half of base plus strategy bonus, with no level or HQ
                 // term. The unit is barred from repair.
-                supplyValue = (Strategy.EffectivenessBonus(Game.M.map[x, y].land.owner) + (int)Game.M.suppressionRecoveryBase) / 2;
+                supplyValue = (Strategy.EffectivenessBonus(Game.M.map[x, y].land.owner) + Game.M.suppressionRecoveryBase) / 2;
                 if (Game.M.country[Game.M.map[x, y].land.owner].winterized == false && !Game.M.map[x, y].land.SpecialtyIsWG)
                 {
                     if (Game.M.map[x, y].IsBlizzard())
@@ -2754,7 +2753,7 @@ public class GameCycle
 
             if (typeOfSupply == FULL_HQ_SUPPLIES || typeOfSupply == PARTIAL_HQ_SUPPLIES)
             {
-                supplyValue = (int)Game.M.suppressionRecoveryBase + (supplyLevel * Game.M.suppressionRecoveryPerSupplyLevel) + HQEffectivenessBonus[x, y];
+                supplyValue = Game.M.suppressionRecoveryBase + (supplyLevel * Game.M.suppressionRecoveryPerSupplyLevel) + HQEffectivenessBonus[x, y];
                 if (UnityEngine.Random.Range(0, 100) > Game.M.country[Game.M.map[x, y].air.owner].LogisticsRatio)
                 {
                     supplyValue++;
@@ -2783,7 +2782,7 @@ public class GameCycle
 
             if (typeOfSupply == PARTIAL_PORT_SUPPLIES)
             {
-                supplyValue = (int)Game.M.suppressionRecoveryBase + (supplyLevel * Game.M.suppressionRecoveryPerSupplyLevel) + HQEffectivenessBonus[x, y];
+                supplyValue = Game.M.suppressionRecoveryBase + (supplyLevel * Game.M.suppressionRecoveryPerSupplyLevel) + HQEffectivenessBonus[x, y];
                 supplyValue += Strategy.EffectivenessBonus(Game.M.map[x, y].air.owner);
                 if (Game.M.country[Game.M.map[x, y].air.owner].winterized == false)
                 {
@@ -2808,7 +2807,7 @@ public class GameCycle
             if (typeOfSupply == FULL_PORT_SUPPLIES)
             {
                 Game.M.map[x, y].air.GiveUnitSupplies();
-                supplyValue = (Strategy.EffectivenessBonus(Game.M.map[x, y].air.owner) + (int)Game.M.suppressionRecoveryBase + HQEffectivenessBonus[x, y]) / 2;
+                supplyValue = (Strategy.EffectivenessBonus(Game.M.map[x, y].air.owner) + Game.M.suppressionRecoveryBase + HQEffectivenessBonus[x, y]) / 2;
                 if (Game.M.country[Game.M.map[x, y].air.owner].winterized == false)
                 {
                     if (Game.M.map[x, y].IsBlizzard())

@@ -30,8 +30,7 @@ public static class HashtableExtensions {
     /// </summary>
     public static bool GetBool( this Hashtable hash, string key )
     {
-        string str =  hash[key].ToString();
-        return str.ToLower() == "true";
+        return hash[key].ToString().ToLower() == "true";
 
     }
     /// <summary>

@@ -112,10 +112,7 @@ public class LandObjEditor : MonoBehaviour {
 		float minHeight2 = (float)(maxHeight - tileTypeY + 1) / maxHeight;
 
 		Mesh mesh = GetComponent<MeshFilter> ().mesh;
-		Vector3[] vertices = mesh.vertices;
-		Vector2[] uv = new Vector2[vertices.Length];
-		
-		uv = mesh.uv;
+		Vector2[] uv = mesh.uv;
 		uv [0] = new Vector2 (minWidth1, maxHeight1);
 		uv [1] = new Vector2 (minWidth2, maxHeight2);
 		uv [2] = new Vector2 (maxWidth3, minHeight1);

@@ -165,11 +165,9 @@ public class NavalObjEditor : MonoBehaviour {
 		float y4 = (float)(imageTilesY-tileTypeY+1)/imageTilesY;
 		
 		Mesh mesh = this.GetComponent<MeshFilter>().mesh;
-		Vector3[] vertices = mesh.vertices;
-		Vector2[] uvs = new Vector2[vertices.Length];
 		// Starts from the mesh's existing UVs, so only the first four vertices are rewritten; the
 		// mesh needs at least four.
-		uvs = mesh.uv;
+		Vector2[] uvs = mesh.uv;
 		uvs[0] = new Vector2(x1, y1);
 		uvs[1] = new Vector2(x2, y2);
 		uvs[2] = new Vector2(x3, y3);

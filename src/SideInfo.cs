@@ -82,8 +82,7 @@ public class SideInfo : MonoBehaviour
 				{
 					Mouse.MoveCameraTo(Game.M.sideInfo[num3].x, Game.M.sideInfo[num3].y);
 					Selector.NewUpdate(Game.M.sideInfo[num3].x, Game.M.sideInfo[num3].y);
-					SpriteRenderer component = GetComponent<SpriteRenderer>();
-					component.enabled = true;
+					GetComponent<SpriteRenderer>().enabled = true;
 					base.transform.position = new Vector3(Game.M.hexMap[Game.M.sideInfo[num3].x, Game.M.sideInfo[num3].y].xPosition, Game.M.hexMap[Game.M.sideInfo[num3].x, Game.M.sideInfo[num3].y].yPosition, -15f);
 					Game.M.sideInfo.RemoveAt(num3);
 				}
@@ -104,8 +103,7 @@ public class SideInfo : MonoBehaviour
 	{
 		if (!GameMenu.IsMapOn() || Selector.OnUnit)
 		{
-			SpriteRenderer component = GetComponent<SpriteRenderer>();
-			component.enabled = false;
+			GetComponent<SpriteRenderer>().enabled = false;
 		}
 	}
 

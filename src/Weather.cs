@@ -311,14 +311,10 @@ public class Weather
         // Run before the next UpdateWeatherAndMap so that previousTurn holds the last turn's
         // conditions for the change test.
         month--;
-        // s is built but never displayed or returned.
-        string s = string.Empty;
         for (int i = 0; i < Game.M.weatherZone.GetLength(0); i++)
         {
             previousTurn[i] = Game.M.weatherZone[i, month].condition;
-            s = Utility.String(s, "-", previousTurn[i].ToString());
         }
-        s = Utility.String("Previous ", s);
     }
 
     //-------------------------------------------------------
