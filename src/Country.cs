@@ -541,7 +541,7 @@ public class Country {
       // above it. The +1 avoids dividing by zero.
       float factor = Math.Min((float)manpower / ((1 + maxManpower) * ((float)Game.M.lowManpower / 100f)), 1);
       // Never falls below lowManpowerExperienceModifier.
-      return (int)Math.Max(factor * (long)landTraining, Game.M.lowManpowerExperienceModifier);
+      return (int)Math.Max(factor * landTraining, Game.M.lowManpowerExperienceModifier);
     default:
       return airTraining;
     }

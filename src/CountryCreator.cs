@@ -881,10 +881,8 @@ public class CountryCreator : MonoBehaviour
 			landAirSea.general = general;
 			// Build time is the whole number of days from the current game date to the queue date.
 			// A queue date in the past gives a negative value.
-			TimeSpan timeSpan = queueDateTime.Subtract(Game.M.gameNowDate);
-			int days = timeSpan.Days;
 			// This is only the day count. The calendar date itself is not stored on the unit.
-			landAirSea.buildTime = days;
+			landAirSea.buildTime = queueDateTime.Subtract(Game.M.gameNowDate).Days;
 			if (Game.M.unitNames[selectedCountry, unitKindSelected].Count > 0)
 			{
 				Game.M.buildQueue[selectedCountry].Add(UnitFactory.ProduceMilitaryUnit(selectedCountry, landAirSea, Game.M.unitNames[selectedCountry, unitKindSelected][nameSelected]));

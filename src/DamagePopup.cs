@@ -129,7 +129,7 @@ public class DamagePopup : MonoBehaviour {
             // The next popup is created now, so the popups overlap in time instead of waiting for
             // this one to finish.
             if (location.Count > 0) {
-                Transform loadDamage = (Transform)Instantiate(DamagePrefab, DamagePrefab.position, Quaternion.identity);
+                Instantiate(DamagePrefab, DamagePrefab.position, Quaternion.identity);
             }
         }
         catch {

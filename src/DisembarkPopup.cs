@@ -41,7 +41,7 @@ public class DisembarkPopup : MonoBehaviour {
         transform.position.z);
         // This is checked after the Dequeue, so the chain stops once the last hex is taken.
         if (ItemsInQueue) {
-            Transform loadDisembark = (Transform)Instantiate(loadNextDisembark, loadNextDisembark.position, Quaternion.identity);
+            Instantiate(loadNextDisembark, loadNextDisembark.position, Quaternion.identity);
         }
     }
 

@@ -67,7 +67,7 @@ public static class Game {
 
 	public static int LoadCampaignWhoMovesFirst(string fileName)
 	{
-		Data mTemp = new Data();
+		Data mTemp;
 		IFormatter formatter = new BinaryFormatter();
 		using (Stream stream = new FileStream(String.Format("{0}{1}{2}",DefaultCampaignPath, fileName, CampaignExt), FileMode.Open, FileAccess.Read, FileShare.Read)) {
 			mTemp = (Data)formatter.Deserialize(stream);
@@ -237,8 +237,7 @@ public static class Game {
 
 		M.logisticsNames = File.ReadAllLines(DefaultUserDataPath + "logisticsNames.txt");
 
-		string[] input2 = new string[M.maxCountries];
-		input2 = File.ReadAllLines(DefaultUserDataPath + "countryNames.txt");
+		string[] input2 = File.ReadAllLines(DefaultUserDataPath + "countryNames.txt");
 
 		M.resourceNames = File.ReadAllLines(DefaultUserDataPath + "resourceNames.txt");
 		M.terrainNames = File.ReadAllLines(DefaultUserDataPath + "terrainNames.txt");

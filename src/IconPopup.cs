@@ -61,7 +61,7 @@ public class IconPopup : MonoBehaviour {
         startTime = Time.time;
 
         if (location.Count > 0) {
-            Transform loadicon = (Transform)Instantiate(iconPopup, iconPopup.position, Quaternion.identity);
+            Instantiate(iconPopup, iconPopup.position, Quaternion.identity);
         }
     }
 

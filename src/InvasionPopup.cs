@@ -40,7 +40,7 @@ public class InvasionPopup : MonoBehaviour {
         transform.position.z);
         // This is checked after the Dequeue, so the chain stops once the last hex is taken.
         if (ItemsInQueue) {
-            Transform loadInvasion = (Transform)Instantiate(loadNextDisembark, loadNextDisembark.position, Quaternion.identity);
+            Instantiate(loadNextDisembark, loadNextDisembark.position, Quaternion.identity);
         }
     }
 

@@ -1617,12 +1617,8 @@ public class LandObj : MonoBehaviour
         Mesh mesh = GetComponent<MeshFilter>().mesh;
 
 
-        Vector3[] vertices = mesh.vertices;
-        Vector2[] uvs = new Vector2[vertices.Length];
-
-
-        // The existing UV array replaces the new one, so the mesh must have at least four UVs.
-        uvs = mesh.uv;
+        // The mesh must have at least four UVs.
+        Vector2[] uvs = mesh.uv;
 
         uvs[0] = new Vector2(bottomLeftUVX, bottomLeftUVY);
         uvs[1] = new Vector2(bottomRightUVX, bottomRightUVY);

@@ -1095,12 +1095,10 @@ public class NavalObj : MonoBehaviour {
             {
                 if (Game.M.country[invaderCountry].IsAllied(Game.M.map[x, y].owner))
                 {
-                    int friendlyControll = Game.M.country[Game.M.map[x, y].owner].Controller;
-                    Game.M.map[x, y].control = friendlyControll;
+                    Game.M.map[x, y].control = Game.M.country[Game.M.map[x, y].owner].Controller;
                 }
                 else {
-                    int invaderControll = Game.M.country[invaderCountry].Controller;
-                    Game.M.map[x, y].control = invaderControll;
+                    Game.M.map[x, y].control = Game.M.country[invaderCountry].Controller;
                 }
             }
         }
@@ -1138,11 +1136,8 @@ public class NavalObj : MonoBehaviour {
         float uvX4 = ((float)tileTypeX - 1) / (float)numtilesX;
         float uvY4 = ((float)numtilesY - tileTypeY + 1) / (float)numtilesY;
         Mesh msh = GetComponent<MeshFilter>().mesh;
-        Vector3[] vertices = msh.vertices;
-        Vector2[] uvs = new Vector2[vertices.Length];
-        // The mesh's own uv array replaces the one just allocated. The mesh must have at least
-        // four vertices in the order written below.
-        uvs = msh.uv;
+        // The mesh must have at least four vertices in the order written below.
+        Vector2[] uvs = msh.uv;
         uvs[0] = new Vector2(uvX1, uvY1);
         uvs[1] = new Vector2(uvX2, uvY2);
         uvs[2] = new Vector2(uvX3, uvY3);
