@@ -241,8 +241,8 @@ public class Combat : MonoBehaviour {
             Hex.MapXY defAirDefenseHex = Hex.Null;
             Hex.MapXY attEscortVectorHex = Hex.Null;
             Hex.MapXY attBomberVectorHex = Hex.Null;
-            float welleslyLevyModifier = 0;
-            float aaEnhancementModifier = 0;
+            float attackerSupportModifier = 0;
+            float defenderSupportModifier = 0;
 
 
             attBomberVectorHex = MapFind.BomberOverEnemyHex(defXPos, defYPos, Game.M.map[defXPos, defYPos].control);
@@ -318,8 +318,8 @@ public class Combat : MonoBehaviour {
                 // Bombers only add ground support if they survived the interception. The modifier
                 // is their ground bombing value scaled by the target hex's air strike modifier.
                 if (Game.M.map[attBomberVectorHex.x,attBomberVectorHex.y].air.health > 0) {
-                    welleslyLevyModifier = Game.M.map[attBomberVectorHex.x,attBomberVectorHex.y].air.eGroundBombing *
-                                           Game.M.map[Mouse.X,Mouse.Y].HexAirStrikeModifier();
+                    attackerSupportModifier = Game.M.map[attBomberVectorHex.x,attBomberVectorHex.y].air.eGroundBombing *
+                                              Game.M.map[Mouse.X,Mouse.Y].HexAirStrikeModifier();
                 }
             }
 
@@ -358,8 +358,8 @@ public class Combat : MonoBehaviour {
                 // The defending bombers' support is computed the same way and only while they
                 // still have health. It feeds LandVsLand as the defender's modifier.
                 if (Game.M.map[defBomberVectorHex.x,defBomberVectorHex.y].air.health > 0) {
-                    aaEnhancementModifier = Game.M.map[defBomberVectorHex.x, defBomberVectorHex.y].air.eGroundBombing *
-                                            Game.M.map[Mouse.X,Mouse.Y].HexAirStrikeModifier();
+                    defenderSupportModifier = Game.M.map[defBomberVectorHex.x, defBomberVectorHex.y].air.eGroundBombing *
+                                              Game.M.map[Mouse.X,Mouse.Y].HexAirStrikeModifier();
                 }
             }
 
@@ -371,7 +371,7 @@ public class Combat : MonoBehaviour {
             // The odds are read before LandVsLand applies losses. Read afterwards, they would
             // reflect the damaged units and could change whether a shatter is checked.
             float landOddsFloat = Damage.LandOddsFloat(landAttackStack, Mouse.X, Mouse.Y); //Set odds before fighting
-            battleDamage.LandVsLand(landAttackStack, Mouse.X, Mouse.Y, welleslyLevyModifier, aaEnhancementModifier,attEscortVectorHex,attBomberVectorHex,defAirDefenseHex,defBomberVectorHex);
+            battleDamage.LandVsLand(landAttackStack, Mouse.X, Mouse.Y, attackerSupportModifier, defenderSupportModifier,attEscortVectorHex,attBomberVectorHex,defAirDefenseHex,defBomberVectorHex);
 
 
             // Only a land hex is marked contested. The contested marker is created once per hex,

@@ -10,7 +10,7 @@ public class LandObj : MonoBehaviour
     int pathC = 0;
     bool unitMoving = false;
     List<Hex.MapXY> path;
-    string killOrRetreatUnitWithOverrun = string.Empty;
+    string overrunMessage = string.Empty;
     public Texture[] images = new Texture[2];
     public Sprite[] specialtyImage = null;
     public Sprite[] supplyStatus = null;
@@ -319,13 +319,13 @@ public class LandObj : MonoBehaviour
                     // undo.
                     canUndo = false;
                     // combat log
-                    if (killOrRetreatUnitWithOverrun.Length > 0)
+                    if (overrunMessage.Length > 0)
                     {
-                        killOrRetreatUnitWithOverrun += "\n" + Game.M.map[path[pathC].x, path[pathC].y].air.name + " OVERRUN at " + path[pathC].x + ", " + path[pathC].y;
+                        overrunMessage += "\n" + Game.M.map[path[pathC].x, path[pathC].y].air.name + " OVERRUN at " + path[pathC].x + ", " + path[pathC].y;
                     }
                     else
                     {
-                        killOrRetreatUnitWithOverrun = Game.M.map[path[pathC].x, path[pathC].y].air.name + " OVERRUN at " + path[pathC].x + ", " + path[pathC].y;
+                        overrunMessage = Game.M.map[path[pathC].x, path[pathC].y].air.name + " OVERRUN at " + path[pathC].x + ", " + path[pathC].y;
                     }
 
                     ReportManager.CombatLogCreateAirOverrun(path[pathC].x, path[pathC].y,
@@ -358,13 +358,13 @@ public class LandObj : MonoBehaviour
                 if (Game.M.map[path[pathC].x, path[pathC].y].IsPort())
                 {
                     // combat log
-                    if (killOrRetreatUnitWithOverrun.Length > 0)
+                    if (overrunMessage.Length > 0)
                     {
-                        killOrRetreatUnitWithOverrun += "\n" + "Enemy fleet force out of port at " + path[pathC].x + ", " + path[pathC].y;
+                        overrunMessage += "\n" + "Enemy fleet force out of port at " + path[pathC].x + ", " + path[pathC].y;
                     }
                     else
                     {
-                        killOrRetreatUnitWithOverrun = "Enemy fleet force out of port at  " + path[pathC].x + ", " + path[pathC].y;
+                        overrunMessage = "Enemy fleet force out of port at  " + path[pathC].x + ", " + path[pathC].y;
                     }
                     canUndo = false;
                     Game.M.map[path[pathC].x, path[pathC].y].AIMoveNavalRetreatOn();
@@ -460,9 +460,9 @@ public class LandObj : MonoBehaviour
         // Candidate hexes are every hex within air transport range that is all land, held by a
         // country at war with this unit's owner, in weather zone 0, empty and passable, and only
         // while the paratrooper has not moved.
-        var lorAH = Hex.BreadthAreaSimple(xPos, yPos, Game.M.airTransportRange);
-        var lor = new List<Hex.MapXY>();
-        foreach (var XY in lorAH)
+        var hexesInRange = Hex.BreadthAreaSimple(xPos, yPos, Game.M.airTransportRange);
+        var dropCandidates = new List<Hex.MapXY>();
+        foreach (var XY in hexesInRange)
         {
             if (Game.M.map[XY.x, XY.y].tile == Game.M.allLand &&
                 Game.M.country[Game.M.map[xPos, yPos].land.owner].politics.atWar[Game.M.map[XY.x, XY.y].control] &&
@@ -471,13 +471,13 @@ public class LandObj : MonoBehaviour
                 Game.M.map[XY.x, XY.y].HasEmptyLand &&
                 !Game.M.map[XY.x, XY.y].IsImpassable())
             {
-                lor.Add(XY);
+                dropCandidates.Add(XY);
             }
         }
 
         // The first candidate next to a friendly unit with a beachhead gather order is chosen; the
         // inner break leaves only the inner loop, so the validity check stops the outer loop.
-        foreach (var XY in lor)
+        foreach (var XY in dropCandidates)
         {
             var adj = Hex.Get6HexArea(XY.x, XY.y);
             foreach (var XY2 in adj)
@@ -781,13 +781,13 @@ public class LandObj : MonoBehaviour
         Game.M.map[xPos, yPos].UpdateUnits();
 
         // combat log
-        if (killOrRetreatUnitWithOverrun.Length > 0)
+        if (overrunMessage.Length > 0)
         {
-            MessageManager.SendGUIMessage(killOrRetreatUnitWithOverrun);
+            MessageManager.SendGUIMessage(overrunMessage);
         }
         // Undo and message state are reset so they do not carry into the next move.
         canUndo = true;
-        killOrRetreatUnitWithOverrun = string.Empty;
+        overrunMessage = string.Empty;
     }
 
     bool SetControlAndRailImage(int x,
@@ -1149,12 +1149,12 @@ public class LandObj : MonoBehaviour
                 }
 
 
-                var lAOR = Game.M.map[xPos, yPos].land.moveLeft;
+                var moveLeft = Game.M.map[xPos, yPos].land.moveLeft;
 
                 // check if path is longer then move left.
                 for (int i = path.Count - 1; i > -1; i--)
                 {
-                    if (path[i].g > lAOR || Game.M.map[path[i].x, path[i].y].HasLand)
+                    if (path[i].g > moveLeft || Game.M.map[path[i].x, path[i].y].HasLand)
                     {
                         path.RemoveAt(i);
                     }
@@ -2436,7 +2436,7 @@ public class LandObj : MonoBehaviour
         {
             minOdds = AI.AttackPermission[4];
         }
-        bool ignoreOddsWorts = true;
+        bool noTargetAtOdds = true;
 
         // On a repeat attack the target found earlier stays in the static attackHex.
         if (!AI.RepeatAttack)
@@ -2453,13 +2453,13 @@ public class LandObj : MonoBehaviour
                     {
                         highestOdds = odds;
                         attackHex = XY;
-                        ignoreOddsWorts = false;
+                        noTargetAtOdds = false;
                     }
                 }
             }
 
             // if shoot ignore odds, we got stronghold to attack
-            if (ignoreOddsWorts)
+            if (noTargetAtOdds)
             {
                 // With no neighbour at the needed odds, the first stronghold at odds of at least 1
                 // is attacked.
@@ -2480,7 +2480,7 @@ public class LandObj : MonoBehaviour
 
         // Slow execution, which calls air support, applies when the best odds are less than one
         // above the minimum or when a stronghold fallback was used.
-        slowExecute = (highestOdds < minOdds + 1 || ignoreOddsWorts);
+        slowExecute = (highestOdds < minOdds + 1 || noTargetAtOdds);
 
         // attack first stringer nearby
         if (Hex.IsValidMapXY(attackHex))
@@ -2494,7 +2494,7 @@ public class LandObj : MonoBehaviour
             if (slowExecute || Game.M.map[xPos, yPos].land.gather.g == 106)
             {
                 // check combat odds, check to see if its a bonus city defend or the big one
-                if (Game.M.map[attackHex.x, attackHex.y].IsObjective(Game.M.moveOrderTurn) || ignoreOddsWorts)
+                if (Game.M.map[attackHex.x, attackHex.y].IsObjective(Game.M.moveOrderTurn) || noTargetAtOdds)
                 {
                     AI.CallAirStike(attackHex.x, attackHex.y, 3);
                 }
