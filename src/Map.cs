@@ -33,8 +33,7 @@ public class Map
     public int detectionLevel;
     public uint updateFlag;
     /// <summary>
-    /// These constants are indexes into Game.M.flagBit for updateFlag. Several of them are also
-    /// passed as tileProp bit numbers further down, so changing a value changes both uses.
+    /// These constants are indexes into Game.M.flagBit for updateFlag.
     /// </summary>
     const int Tile             =  0;
     const int MajorCapital     =  4;
@@ -180,7 +179,7 @@ public class Map
     public bool IsAIOrderInvasion() { return GetAIOrder() == 10; }
     /// <summary>
     /// Map layer numbers select which field is read. Layer 12 reads tile, the same as layer 6.
-    /// Unknown layers return the Tile constant, which is 0.
+    /// Unknown layers return 0.
     /// </summary>
     public int MapValue(int mapNum) {
         switch(mapNum) {
@@ -196,7 +195,7 @@ public class Map
             case 10: return movePath;
             case 11: return border;
             case 12: return tile;
-            default: return Tile;
+            default: return 0;
         }
     }
     /// <summary>
@@ -525,10 +524,9 @@ public class Map
     public string TerrainName() { return IsLand() ? Game.M.terrainNames[Game.M.terrainType[terrain]] : (IsBeach() ? "Beach" : "Ocean"); }
     public string WeatherZoneName() { return Game.M.weatherZoneNames[weather.zoneID]; }
     /// <summary>
-    /// Bit 13 on terrain or bit 11 on resource marks an airfield. The Contested constant is used
-    /// here as a tileProp bit number, not as an updateFlag index.
+    /// Bit 13 on terrain or bit 11 on resource marks an airfield.
     /// </summary>
-    public bool IsValidAirField() { return Utility.IsBitOn(Game.M.tileProp[terrain], 13) || Utility.IsBitOn(Game.M.tileProp[resource], Contested); }
+    public bool IsValidAirField() { return Utility.IsBitOn(Game.M.tileProp[terrain], 13) || Utility.IsBitOn(Game.M.tileProp[resource], 11); }
     /// <summary>
     /// There are two routes. A main supply source allows an allied cooperating or own-neutral
     /// controller. A port supply source needs an engineer-specialty land unit and the player's own
@@ -548,7 +546,7 @@ public class Map
         }
         return (false);
     }
-    public bool IsBuiltOrUrbanAirField() { return Utility.IsBitOn(Game.M.tileProp[resource], Contested); }
+    public bool IsBuiltOrUrbanAirField() { return Utility.IsBitOn(Game.M.tileProp[resource], 11); }
     /// <summary>
     /// x and y must be this hex's own coordinates. At least one of the six neighbours must be
     /// water.
@@ -693,11 +691,7 @@ public class Map
     public bool MayDestroyOnOccupy() { return Utility.IsBitOn(Game.M.tileProp[resource], 8); }
     public bool IsMajorPort() { return Utility.IsBitOn(Game.M.tileProp[resource], 9) && portSize >= 5; }
     public bool IsMinorPort() { return Utility.IsBitOn(Game.M.tileProp[resource], 9) && portSize < 5; }
-    /// <summary>
-    /// The PortSuppression constant is used here as a tileProp bit number on resource, not as the
-    /// updateFlag bit.
-    /// </summary>
-    public bool IsRugged() { return Utility.IsBitOn(Game.M.tileProp[terrain], 14) || Utility.IsBitOn(Game.M.tileProp[resource], PortSuppression); }
+    public bool IsRugged() { return Utility.IsBitOn(Game.M.tileProp[terrain], 14) || Utility.IsBitOn(Game.M.tileProp[resource], 12); }
     /// <summary>
     /// The cost applies only to ZoC hexes that are not flagged contested.
     /// </summary>
