@@ -296,9 +296,9 @@ public class Combat : MonoBehaviour {
                     battleDamage.AirVsAir(ref Game.M.map[attEscortVectorHex.x,attEscortVectorHex.y].air, ref Game.M.map[defAirDefenseHex.x,defAirDefenseHex.y].air);
                     //Bombers fight air defense
                     battleDamage.BmbAirVsAir(ref Game.M.map[attBomberVectorHex.x,attBomberVectorHex.y].air, ref Game.M.map[defAirDefenseHex.x,defAirDefenseHex.y].air);
-                    ObjectManager.SetDamagePopup(attEscortVectorHex.x, attEscortVectorHex.y, 8);
-                    ObjectManager.SetDamagePopup(defAirDefenseHex.x, defAirDefenseHex.y, 8);
-                    ObjectManager.SetDamagePopup(attBomberVectorHex.x, attBomberVectorHex.y,9);
+                    ObjectManager.SetDamagePopup(attEscortVectorHex.x, attEscortVectorHex.y, DamagePopup.EscortIntercept);
+                    ObjectManager.SetDamagePopup(defAirDefenseHex.x, defAirDefenseHex.y, DamagePopup.EscortIntercept);
+                    ObjectManager.SetDamagePopup(attBomberVectorHex.x, attBomberVectorHex.y,DamagePopup.BomberSupport);
 
                     
                 }
@@ -311,8 +311,8 @@ public class Combat : MonoBehaviour {
                     battleDamage.BmbAirVsAir(ref Game.M.map[attBomberVectorHex.x,attBomberVectorHex.y].air, ref Game.M.map[defAirDefenseHex.x, defAirDefenseHex.y].air);
                     Game.M.map[defAirDefenseHex.x,defAirDefenseHex.y].air.UseSuppressionToAttack();
                     Game.M.map[attBomberVectorHex.x, attBomberVectorHex.y].air.UseSuppressionToAttack();
-                    ObjectManager.SetDamagePopup(defAirDefenseHex.x, defAirDefenseHex.y, 8);
-                    ObjectManager.SetDamagePopup(attBomberVectorHex.x, attBomberVectorHex.y, 9);
+                    ObjectManager.SetDamagePopup(defAirDefenseHex.x, defAirDefenseHex.y, DamagePopup.EscortIntercept);
+                    ObjectManager.SetDamagePopup(attBomberVectorHex.x, attBomberVectorHex.y, DamagePopup.BomberSupport);
                 }
 
                 // Bombers only add ground support if they survived the interception. The modifier
@@ -340,9 +340,9 @@ public class Combat : MonoBehaviour {
                     battleDamage.AirVsAir(ref Game.M.map[attEscortVectorHex.x,attEscortVectorHex.y].air, ref Game.M.map[defAirDefenseHex.x,defAirDefenseHex.y].air);
                     //Air defense fights defensive bombers
                     battleDamage.AirVsAirBmb(ref Game.M.map[attEscortVectorHex.x,attEscortVectorHex.y].air, ref Game.M.map[defBomberVectorHex.x,defBomberVectorHex.y].air);
-                    ObjectManager.SetDamagePopup(attEscortVectorHex.x, attEscortVectorHex.y, 8);
-                    ObjectManager.SetDamagePopup(defAirDefenseHex.x, defAirDefenseHex.y, 8);
-                    ObjectManager.SetDamagePopup(defBomberVectorHex.x, defBomberVectorHex.y, 9);
+                    ObjectManager.SetDamagePopup(attEscortVectorHex.x, attEscortVectorHex.y, DamagePopup.EscortIntercept);
+                    ObjectManager.SetDamagePopup(defAirDefenseHex.x, defAirDefenseHex.y, DamagePopup.EscortIntercept);
+                    ObjectManager.SetDamagePopup(defBomberVectorHex.x, defBomberVectorHex.y, DamagePopup.BomberSupport);
                 }
 
                 // Attacking escorts engage the defender's bombers even when no interceptors are
@@ -350,9 +350,9 @@ public class Combat : MonoBehaviour {
                 if (Hex.IsValidMapXY(attEscortVectorHex) && !Hex.IsValidMapXY(defAirDefenseHex)) {
                     //Air defense fights defensive bombers
                     battleDamage.AirVsAirBmb(ref Game.M.map[attEscortVectorHex.x, attEscortVectorHex.y].air, ref Game.M.map[defBomberVectorHex.x, defBomberVectorHex.y].air);
-                    ObjectManager.SetDamagePopup(attEscortVectorHex.x, attEscortVectorHex.y, 8);
+                    ObjectManager.SetDamagePopup(attEscortVectorHex.x, attEscortVectorHex.y, DamagePopup.EscortIntercept);
                     Game.M.map[defBomberVectorHex.x, defBomberVectorHex.y].air.UseSuppressionToAttack();
-                    ObjectManager.SetDamagePopup(defBomberVectorHex.x, defBomberVectorHex.y, 9);
+                    ObjectManager.SetDamagePopup(defBomberVectorHex.x, defBomberVectorHex.y, DamagePopup.BomberSupport);
                 }
 
                 // The defending bombers' support is computed the same way and only while they
@@ -393,7 +393,7 @@ public class Combat : MonoBehaviour {
                 Game.M.map[landAttackStack[i].x,landAttackStack[i].y].land.UseOilToAttack();
                 // Attacker damage is shown per stack entry. LandAttackerDamage is indexed in the
                 // same order as landAttackStack.
-                ObjectManager.SetDamagePopup(landAttackStack[i].x, landAttackStack[i].y, 3, battleDamage.LandAttackerDamage[i].ToString());
+                ObjectManager.SetDamagePopup(landAttackStack[i].x, landAttackStack[i].y, DamagePopup.LandADamage, battleDamage.LandAttackerDamage[i].ToString());
             }
 
 
@@ -427,7 +427,7 @@ public class Combat : MonoBehaviour {
                     // The unit is sent to the force pool rather than left on the map with leftover
                     // health.
                     Game.M.map[Mouse.X, Mouse.Y].land.DestroyToForcePoolOn(); Game.M.map[Mouse.X,Mouse.Y].UpdateLandOn();
-                    ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, 2, Damage.ALandDamage.ToString());
+                    ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, DamagePopup.LandDDamage, Damage.ALandDamage.ToString());
                 }
                 else if(battleDamage.LandDefenderRetreat) {//Retreat
                     Game.M.map[Mouse.X, Mouse.Y].aa = 0;
@@ -466,14 +466,14 @@ public class Combat : MonoBehaviour {
                                 escapedSurrenderedDamage = Game.M.map[Mouse.X, Mouse.Y].land.health;
 								Game.M.country[Game.M.map[Mouse.X, Mouse.Y].land.owner].gameStats.LandLoss(Game.M.map[Mouse.X,Mouse.Y].land.health);
                                 Game.M.map[Mouse.X, Mouse.Y].land.DestroyToForcePoolOn(); Game.M.map[Mouse.X, Mouse.Y].UpdateLandOn();
-                                ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, 2, Damage.ALandDamage.ToString());
+                                ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, DamagePopup.LandDDamage, Damage.ALandDamage.ToString());
                             }
                         } else if(battleDamage.LandDefenderTenacityHold) {
                             ReportManager.GlobalAdd(Game.M.country[Game.M.map[Mouse.X, Mouse.Y].land.owner].name + "'s " + Game.M.map[Mouse.X, Mouse.Y].land.name + " REFUSES TO SURRENDER" );
                             military = ReportManager.RefuseSurrender;
                              ReportManager.BattleShowLandCombatMaker(Mouse.X, Mouse.Y, "Land Combat", Hex.IsValidMapXY(attBomberVectorHex), Hex.IsValidMapXY(defBomberVectorHex), false, false, false, false);
 
-                            ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, 2, Damage.ALandDamage.ToString());
+                            ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, DamagePopup.LandDDamage, Damage.ALandDamage.ToString());
                             Game.M.map[Mouse.X, Mouse.Y].UpdateLandOn();
                         } else {
                             military = ReportManager.Surrender;
@@ -482,7 +482,7 @@ public class Combat : MonoBehaviour {
                             escapedSurrenderedDamage = Game.M.map[Mouse.X, Mouse.Y].land.health;
 							Game.M.country[Game.M.map[Mouse.X, Mouse.Y].land.owner].gameStats.LandLoss(Game.M.map[Mouse.X,Mouse.Y].land.health);
                             Game.M.map[Mouse.X, Mouse.Y].land.DestroyToForcePoolOn(); Game.M.map[Mouse.X, Mouse.Y].UpdateLandOn();
-                            ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, 2, Damage.ALandDamage.ToString());
+                            ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, DamagePopup.LandDDamage, Damage.ALandDamage.ToString());
                         }
 
                     } else { //There was a clear path so normal retreat
@@ -491,15 +491,15 @@ public class Combat : MonoBehaviour {
                         // the icon popup.
                         Game.M.map[Mouse.X, Mouse.Y].AIRetreatLandOn(); Game.M.map[Mouse.X, Mouse.Y].UpdateLandOn();
                         ReportManager.BattleShowLandCombatMaker(Mouse.X, Mouse.Y, "Land Combat", Hex.IsValidMapXY(attBomberVectorHex), Hex.IsValidMapXY(defBomberVectorHex), true, false, false, false);
-                        ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, 2, Damage.ALandDamage.ToString());
-                        ObjectManager.InstantiateIconPopup(bestHex.x, bestHex.y, 1);
+                        ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, DamagePopup.LandDDamage, Damage.ALandDamage.ToString());
+                        ObjectManager.InstantiateIconPopup(bestHex.x, bestHex.y, IconPopup.Retreat);
                     }
                 }
                 else {//Hold
                     military = ReportManager.Holds;
                     //Do no damage, did before reaching if statement
                     ReportManager.BattleShowLandCombatMaker(Mouse.X, Mouse.Y, "Land Combat", Hex.IsValidMapXY(attBomberVectorHex), Hex.IsValidMapXY(defBomberVectorHex), false, false, false, false);
-                    ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, 2, Damage.ALandDamage.ToString());
+                    ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, DamagePopup.LandDDamage, Damage.ALandDamage.ToString());
                     Game.M.map[Mouse.X, Mouse.Y].UpdateLandOn();
                 }
             }
@@ -507,7 +507,7 @@ public class Combat : MonoBehaviour {
                 military = ReportManager.Destroyed;
                 ReportManager.BattleShowLandCombatMaker(Mouse.X, Mouse.Y, "Land Combat", Hex.IsValidMapXY(attBomberVectorHex), Hex.IsValidMapXY(defBomberVectorHex), false, false, true, false);
                 Game.M.map[Mouse.X,Mouse.Y].UpdateLandOn();
-                ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, 2, Damage.ALandDamage.ToString());
+                ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, DamagePopup.LandDDamage, Damage.ALandDamage.ToString());
             }			
             // In this log the D-prefixed totals are listed as attacker losses and the A-prefixed
             // totals as defender losses. The defender land figure adds any surrendered health to
@@ -551,9 +551,9 @@ public class Combat : MonoBehaviour {
 
             if (Hex.IsValidMapXY(attEscortVectorHex) && Hex.IsValidMapXY(defAirDefenseHex)) {
                 battleDamage.AirVsAir(ref Game.M.map[attEscortVectorHex.x,attEscortVectorHex.y].air, ref Game.M.map[defAirDefenseHex.x,defAirDefenseHex.y].air);
-                ObjectManager.SetDamagePopup(attEscortVectorHex.x, attEscortVectorHex.y, 8);
+                ObjectManager.SetDamagePopup(attEscortVectorHex.x, attEscortVectorHex.y, DamagePopup.EscortIntercept);
                 battleDamage.BmbAirVsAir(ref Game.M.map[Selector.X,Selector.Y].air, ref Game.M.map[defAirDefenseHex.x,defAirDefenseHex.y].air);
-                ObjectManager.SetDamagePopup(defAirDefenseHex.x, defAirDefenseHex.y, 8);
+                ObjectManager.SetDamagePopup(defAirDefenseHex.x, defAirDefenseHex.y, DamagePopup.EscortIntercept);
                 Game.M.map[attEscortVectorHex.x,attEscortVectorHex.y].UpdateAirOn();
 
                 Game.M.map[attEscortVectorHex.x,attEscortVectorHex.y].air.UseSuppressionToAttack();
@@ -571,7 +571,7 @@ public class Combat : MonoBehaviour {
                 Game.M.map[defAirDefenseHex.x,defAirDefenseHex.y].air.UseSuppressionToAttack();
                 Game.M.map[defAirDefenseHex.x,defAirDefenseHex.y].air.UseOilToDefendOverFriendlyLand();
                 Game.M.map[defAirDefenseHex.x,defAirDefenseHex.y].air.Use1OP();
-                ObjectManager.SetDamagePopup(defAirDefenseHex.x, defAirDefenseHex.y, 8);
+                ObjectManager.SetDamagePopup(defAirDefenseHex.x, defAirDefenseHex.y, DamagePopup.EscortIntercept);
             }
 
 
@@ -586,23 +586,23 @@ public class Combat : MonoBehaviour {
                 // mission image: 2 for ground strike, 3 for airfield strike, 1 for naval strike,
                 // and 4 or more for strategic bombing. AllFlagsOff after a hit keeps the later
                 // branches from also firing.
-                if (CanLandAttack() && Game.M.map[Selector.X, Selector.Y].air.MissionImage == 2) {
+                if (CanLandAttack() && Game.M.map[Selector.X, Selector.Y].air.MissionImage == (int)ButtonMissionFlag.LandStrike) {
                     battleDamage.AirVsLandOrAirfield(ref Game.M.map[Selector.X,Selector.Y].air, ref Game.M.map[Mouse.X,Mouse.Y].land, Game.M.map[Mouse.X,Mouse.Y].aa, Game.M.map[Mouse.X,Mouse.Y].HexAirStrikeModifier(),	Game.M.map[Mouse.X,Mouse.Y].IsBeach(),Hex.HasEnemyUnitsNextToHex(Mouse.X,Mouse.Y,Game.M.map[Mouse.X,Mouse.Y].land.owner));
-                    ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, 7, Damage.ALandDamage.ToString());
+                    ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, DamagePopup.BombDamage, Damage.ALandDamage.ToString());
                     ReportManager.BattleShowAirCombatMaker(Selector.X, Selector.Y, Mouse.X, Mouse.Y, "Ground Strike", 2);
                     typeOfAttack = "Ground Strike";
                     AllFlagsOff();// Mission bombing
                 }
 
-                if (CanAirfieldAttack() && Game.M.map[Selector.X, Selector.Y].air.MissionImage == 3) {
+                if (CanAirfieldAttack() && Game.M.map[Selector.X, Selector.Y].air.MissionImage == (int)ButtonMissionFlag.AirfieldStrike) {
                     battleDamage.AirVsLandOrAirfield(ref Game.M.map[Selector.X,Selector.Y].air, ref Game.M.map[Mouse.X,Mouse.Y].air, Game.M.map[Mouse.X,Mouse.Y].aa, 1f, false,false);
-                    ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, 7, Damage.AAirDamage.ToString());
+                    ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, DamagePopup.BombDamage, Damage.AAirDamage.ToString());
                     ReportManager.BattleShowAirCombatMaker(Selector.X, Selector.Y, Mouse.X, Mouse.Y, "Airfield Strike", 3);
                     typeOfAttack = "Airfield Strike";
                     AllFlagsOff();// Mission bombing
                 }
 
-                if (CanAttackNavalFleetCVorSurface() && Game.M.map[Selector.X,Selector.Y].air.MissionImage == 1) {//Precision strike against ships
+                if (CanAttackNavalFleetCVorSurface() && Game.M.map[Selector.X,Selector.Y].air.MissionImage == (int)ButtonMissionFlag.Attack) {//Precision strike against ships
                     // A naval air strike first has to find the fleet. If it misses, no damage is
                     // applied, but the attempt is still logged and the flags are cleared.
                     if(MapFind.AttackerSpotsEnemyAir(Selector.X,Selector.Y,Mouse.X,Mouse.Y)){
@@ -611,10 +611,10 @@ public class Combat : MonoBehaviour {
                         Game.M.map[Mouse.X, Mouse.Y].naval.MaxIDLevel();
                         battleDamage.AirVsNaval(ref Game.M.map[Selector.X,Selector.Y].air, ref Game.M.map[Mouse.X,Mouse.Y].naval.group, Game.M.map[Mouse.X,Mouse.Y].aa, Game.M.map[Mouse.X,Mouse.Y].IsPort());
                         ReportManager.BattleShowAirCombatMaker(Selector.X, Selector.Y, Mouse.X, Mouse.Y, "Naval Air Strike", 1);
-                        ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, 0, Damage.AttackerNavalCombatText);
+                        ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, DamagePopup.AirToNavalDamage, Damage.AttackerNavalCombatText);
                         typeOfAttack = "Naval Air Strike";
                     } else {
-                        ObjectManager.InstantiateIconPopup(Mouse.X, Mouse.Y, 0);
+                        ObjectManager.InstantiateIconPopup(Mouse.X, Mouse.Y, IconPopup.SearchPlane);
                         typeOfAttack = "Naval Air Strike";
 						ReportManager.CombatLogAddText("<b>Attacking Units</b>");
 						ReportManager.CombatLogAddText("  " + Game.M.map[Selector.X,Selector.Y].air.name);
@@ -624,10 +624,10 @@ public class Combat : MonoBehaviour {
                     AllFlagsOff();// No more attacks
                 }
 
-                if (CanStratAttack() && Game.M.map[Selector.X, Selector.Y].air.MissionImage >= 4) {
+                if (CanStratAttack() && Game.M.map[Selector.X, Selector.Y].air.MissionImage >= (int)ButtonMissionFlag.StratBomb) {
                     battleDamage.StrategicBombing(ref Game.M.map[Selector.X,Selector.Y].air, Mouse.X, Mouse.Y, Game.M.map[Mouse.X,Mouse.Y].HexAirStrikeModifier());
                     GUIInfoGame.NewUpdate();
-                    ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, 5, Damage.AMissionDamage.ToString());
+                    ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, DamagePopup.StratDamage, Damage.AMissionDamage.ToString());
                     ReportManager.BattleShowAirCombatMaker(Selector.X, Selector.Y, Mouse.X, Mouse.Y, "Strategic Bombing", 4);
                     typeOfAttack = "Strategic Bombing";
                     AllFlagsOff();// Mission bombing
@@ -646,7 +646,7 @@ public class Combat : MonoBehaviour {
             }
             Game.M.map[Selector.X,Selector.Y].UpdateUnits();
             Game.M.map[Mouse.X,Mouse.Y].UpdateUnits();
-            ObjectManager.SetDamagePopup(Selector.X, Selector.Y, 4, Damage.DAirDamage.ToString());
+            ObjectManager.SetDamagePopup(Selector.X, Selector.Y, DamagePopup.AirDamage, Damage.DAirDamage.ToString());
             
             if(Game.M.map[Selector.X, Selector.Y].air.health < 1 || Game.M.map[Selector.X, Selector.Y].air.moveLeft == 0){rend.enabled = false;}
 
@@ -695,9 +695,9 @@ public class Combat : MonoBehaviour {
                         // first. The carrier group then fights those interceptors.
                         if (Hex.IsValidMapXY(defenderEscortHex) && Hex.IsValidMapXY(defenderInterceptorHex)) {
                             battleDamage.AirVsAir(ref Game.M.map[defenderEscortHex.x,defenderEscortHex.y].air, ref Game.M.map[defenderInterceptorHex.x,defenderInterceptorHex.y].air);
-                            ObjectManager.SetDamagePopup(defenderEscortHex.x, defenderEscortHex.y, 8);
+                            ObjectManager.SetDamagePopup(defenderEscortHex.x, defenderEscortHex.y, DamagePopup.EscortIntercept);
                             battleDamage.CVVsAir(ref Game.M.map[Selector.X,Selector.Y].naval.group, ref Game.M.map[defenderInterceptorHex.x,defenderInterceptorHex.y].air);
-                            ObjectManager.SetDamagePopup(defenderInterceptorHex.x, defenderInterceptorHex.y, 8);
+                            ObjectManager.SetDamagePopup(defenderInterceptorHex.x, defenderInterceptorHex.y, DamagePopup.EscortIntercept);
                             Game.M.map[defenderEscortHex.x,defenderEscortHex.y].UpdateAirOn();
 
                             Game.M.map[defenderEscortHex.x,defenderEscortHex.y].air.UseSuppressionToAttack();
@@ -713,7 +713,7 @@ public class Combat : MonoBehaviour {
                             battleDamage.CVVsAir(ref Game.M.map[Selector.X,Selector.Y].naval.group, ref Game.M.map[defenderInterceptorHex.x,defenderInterceptorHex.y].air);
                             Game.M.map[defenderInterceptorHex.x,defenderInterceptorHex.y].air.UseSuppressionToAttack();
                             Game.M.map[defenderInterceptorHex.x,defenderInterceptorHex.y].air.UseOilToDefendOverFriendlyLand();
-                            ObjectManager.SetDamagePopup(defenderInterceptorHex.x, defenderInterceptorHex.y, 8);
+                            ObjectManager.SetDamagePopup(defenderInterceptorHex.x, defenderInterceptorHex.y, DamagePopup.EscortIntercept);
                             Game.M.map[defenderInterceptorHex.x,defenderInterceptorHex.y].UpdateAirOn();
                         }
 
@@ -730,8 +730,8 @@ public class Combat : MonoBehaviour {
                                     battleDamage.SeaNavAirVsSeaNavAir(ref Game.M.map[Selector.X, Selector.Y].naval.group, ref Game.M.map[Mouse.X, Mouse.Y].naval.group);
                                     UpdateNaval(Mouse.X, Mouse.Y);
                                     ReportManager.BattleShowCVCombatMaker(Selector.X, Selector.Y, Mouse.X, Mouse.Y, "Carrier Combat", 1);
-                                    ObjectManager.SetDamagePopup(Selector.X, Selector.Y, 0, Damage.DefenderNavalCombatText);
-                                    ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, 0, Damage.AttackerNavalCombatText);
+                                    ObjectManager.SetDamagePopup(Selector.X, Selector.Y, DamagePopup.AirToNavalDamage, Damage.DefenderNavalCombatText);
+                                    ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, DamagePopup.AirToNavalDamage, Damage.AttackerNavalCombatText);
                                     typeOfAttack = "Carrier Combat";
                                     Game.M.map[Selector.X, Selector.Y].naval.RemoveSunkShips(); Game.M.map[Mouse.X, Mouse.Y].naval.RemoveSunkShips();
                                 }
@@ -741,8 +741,8 @@ public class Combat : MonoBehaviour {
                                     battleDamage.SeaNavAirVsSeaSurface(ref Game.M.map[Selector.X, Selector.Y].naval.group, ref Game.M.map[Mouse.X, Mouse.Y].naval.group, Game.M.map[Mouse.X, Mouse.Y].aa, Game.M.map[Mouse.X, Mouse.Y].IsPort());
                                     UpdateNaval(Mouse.X, Mouse.Y);
                                     ReportManager.BattleShowCVCombatMaker(Selector.X, Selector.Y, Mouse.X, Mouse.Y, "Carrier Strike", 1);
-                                    ObjectManager.SetDamagePopup(Selector.X, Selector.Y, 4, Damage.DMissionDamage.ToString());
-                                    ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, 0, Damage.AttackerNavalCombatText);
+                                    ObjectManager.SetDamagePopup(Selector.X, Selector.Y, DamagePopup.AirDamage, Damage.DMissionDamage.ToString());
+                                    ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, DamagePopup.AirToNavalDamage, Damage.AttackerNavalCombatText);
                                     typeOfAttack = "Carrier Strike";
                                     Game.M.map[Selector.X, Selector.Y].naval.RemoveSunkShips(); Game.M.map[Mouse.X, Mouse.Y].naval.RemoveSunkShips();
                                 }
@@ -752,8 +752,8 @@ public class Combat : MonoBehaviour {
                                     battleDamage.SeaNavAirVsSub(ref Game.M.map[Selector.X, Selector.Y].naval.group, ref Game.M.map[Mouse.X, Mouse.Y].naval.group, Game.M.map[Mouse.X, Mouse.Y].aa);
                                     UpdateNaval(Mouse.X, Mouse.Y);
                                     ReportManager.BattleShowCVCombatMaker(Selector.X, Selector.Y, Mouse.X, Mouse.Y, "Carrier Strike", 1);
-                                    ObjectManager.SetDamagePopup(Selector.X, Selector.Y, 4, Damage.DMissionDamage.ToString());
-                                    ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, 0, Damage.AttackerNavalCombatText);
+                                    ObjectManager.SetDamagePopup(Selector.X, Selector.Y, DamagePopup.AirDamage, Damage.DMissionDamage.ToString());
+                                    ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, DamagePopup.AirToNavalDamage, Damage.AttackerNavalCombatText);
                                     typeOfAttack = "Carrier Strike";
                                     Game.M.map[Selector.X, Selector.Y].naval.RemoveSunkShips(); Game.M.map[Mouse.X, Mouse.Y].naval.RemoveSunkShips();
                                 }
@@ -770,8 +770,8 @@ public class Combat : MonoBehaviour {
                                 battleDamage.SeaNavAirVsSeaSurface(ref Game.M.map[Selector.X, Selector.Y].naval.group, ref Game.M.map[Mouse.X, Mouse.Y].naval.group, Game.M.map[Mouse.X, Mouse.Y].aa, Game.M.map[Mouse.X, Mouse.Y].IsPort());
                                 UpdateNaval(Mouse.X, Mouse.Y);
                                 ReportManager.BattleShowCVCombatMaker(Selector.X, Selector.Y, Mouse.X, Mouse.Y, "Carrier Strike", 1);
-                                ObjectManager.SetDamagePopup(Selector.X, Selector.Y, 4, Damage.DMissionDamage.ToString());
-                                ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, 0, Damage.AttackerNavalCombatText);
+                                ObjectManager.SetDamagePopup(Selector.X, Selector.Y, DamagePopup.AirDamage, Damage.DMissionDamage.ToString());
+                                ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, DamagePopup.AirToNavalDamage, Damage.AttackerNavalCombatText);
                                 typeOfAttack = "Carrier Strike";
                                 Game.M.map[Selector.X, Selector.Y].naval.RemoveSunkShips(); Game.M.map[Mouse.X, Mouse.Y].naval.RemoveSunkShips();
                             }
@@ -805,8 +805,8 @@ public class Combat : MonoBehaviour {
 
                             ReportManager.BattleShowNavalCombatMaker(Selector.X, Selector.Y, Mouse.X, Mouse.Y, "Naval Combat");
 
-                            ObjectManager.SetDamagePopup(Selector.X, Selector.Y, 1, Damage.DefenderNavalCombatText);
-                            ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, 1, Damage.AttackerNavalCombatText);
+                            ObjectManager.SetDamagePopup(Selector.X, Selector.Y, DamagePopup.NavalDamage, Damage.DefenderNavalCombatText);
+                            ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, DamagePopup.NavalDamage, Damage.AttackerNavalCombatText);
 
 
                             //Retreat rules, not surrender
@@ -817,7 +817,7 @@ public class Combat : MonoBehaviour {
                             // health 4 stays.
                             if (defFleetHealth < (defendersOriginalHealth/2) && defFleetHealth > 0) {
                                 ReportManager.CombatLogAddText("Defenders <color=yellow>RETREAT</color>");
-                                ObjectManager.InstantiateIconPopup(Mouse.X, Mouse.Y, 3);
+                                ObjectManager.InstantiateIconPopup(Mouse.X, Mouse.Y, IconPopup.RetreatNaval);
                                 Game.M.map[Mouse.X, Mouse.Y].AIMoveNavalRetreatOn();
                             }
                         }
@@ -833,11 +833,11 @@ public class Combat : MonoBehaviour {
                     // defender's identification level for later attempts.
                     Game.M.map[Selector.X,Selector.Y].naval.UseOperationPoint(1);
                     if(Game.M.map[Mouse.X,Mouse.Y].naval.IncreaseIDLevelFromSearch()){
-                        ObjectManager.InstantiateIconPopup(Mouse.X, Mouse.Y, 4);
+                        ObjectManager.InstantiateIconPopup(Mouse.X, Mouse.Y, IconPopup.SearchSpotting);
                         typeOfAttack = "Enemy Fleet Spotted";
                         ReportManager.CombatLogAddText("Fleet's reconnaissance level increased");
                     } else {
-                        ObjectManager.InstantiateIconPopup(Mouse.X, Mouse.Y, 0);
+                        ObjectManager.InstantiateIconPopup(Mouse.X, Mouse.Y, IconPopup.SearchPlane);
                         typeOfAttack = "Enemy Fleet Not Found";}
                     ReportManager.CombatLogAddText(Game.M.map[Mouse.X,Mouse.Y].naval.IDText());
 
@@ -863,9 +863,9 @@ public class Combat : MonoBehaviour {
 
                 if (Hex.IsValidMapXY(attEscortVectorHex) && Hex.IsValidMapXY(defAirDefenseHex)) {
                     battleDamage.AirVsAir(ref Game.M.map[attEscortVectorHex.x,attEscortVectorHex.y].air, ref Game.M.map[defAirDefenseHex.x,defAirDefenseHex.y].air);
-                    ObjectManager.SetDamagePopup(attEscortVectorHex.x, attEscortVectorHex.y, 8);
+                    ObjectManager.SetDamagePopup(attEscortVectorHex.x, attEscortVectorHex.y, DamagePopup.EscortIntercept);
                     battleDamage.CVVsAir(ref Game.M.map[Selector.X,Selector.Y].naval.group, ref Game.M.map[defAirDefenseHex.x,defAirDefenseHex.y].air);
-                    ObjectManager.SetDamagePopup(defAirDefenseHex.x, defAirDefenseHex.y, 8);
+                    ObjectManager.SetDamagePopup(defAirDefenseHex.x, defAirDefenseHex.y, DamagePopup.EscortIntercept);
                     Game.M.map[attEscortVectorHex.x,attEscortVectorHex.y].UpdateAirOn();
 
                     Game.M.map[attEscortVectorHex.x,attEscortVectorHex.y].air.UseSuppressionToAttack();
@@ -881,7 +881,7 @@ public class Combat : MonoBehaviour {
                     battleDamage.CVVsAir(ref Game.M.map[Selector.X,Selector.Y].naval.group, ref Game.M.map[defAirDefenseHex.x,defAirDefenseHex.y].air);
                     Game.M.map[defAirDefenseHex.x,defAirDefenseHex.y].air.UseSuppressionToAttack();
                     Game.M.map[defAirDefenseHex.x,defAirDefenseHex.y].air.UseOilToDefendOverFriendlyLand();
-                    ObjectManager.SetDamagePopup(defAirDefenseHex.x, defAirDefenseHex.y, 8);
+                    ObjectManager.SetDamagePopup(defAirDefenseHex.x, defAirDefenseHex.y, DamagePopup.EscortIntercept);
                     Game.M.map[defAirDefenseHex.x, defAirDefenseHex.y].UpdateAirOn();
                 }
 
@@ -893,8 +893,8 @@ public class Combat : MonoBehaviour {
                     UpdateNaval(Mouse.X, Mouse.Y);
                     ReportManager.BattleShowCVCombatMaker(Selector.X, Selector.Y, Mouse.X, Mouse.Y, "Carrier Strike", 2);
                     Game.M.map[Mouse.X,Mouse.Y].land.UseSuppressionToDefend();
-                    ObjectManager.SetDamagePopup(Selector.X, Selector.Y, 4, Damage.DMissionDamage.ToString());
-                    ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, 7, Damage.ALandDamage.ToString());
+                    ObjectManager.SetDamagePopup(Selector.X, Selector.Y, DamagePopup.AirDamage, Damage.DMissionDamage.ToString());
+                    ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, DamagePopup.BombDamage, Damage.ALandDamage.ToString());
                     typeOfAttack = "Carrier Strike";
                     Game.M.replay.AddAttackOther(Mouse.X, Mouse.Y);
                 }
@@ -904,8 +904,8 @@ public class Combat : MonoBehaviour {
                     UpdateNaval(Mouse.X, Mouse.Y);
                     ReportManager.BattleShowCVCombatMaker(Selector.X, Selector.Y, Mouse.X, Mouse.Y, "Carrier Strike", 3);
                     Game.M.map[Mouse.X,Mouse.Y].air.UseSuppressionToDefend();
-                    ObjectManager.SetDamagePopup(Selector.X, Selector.Y, 4, Damage.DMissionDamage.ToString());
-                    ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, 7, Damage.AAirDamage.ToString());
+                    ObjectManager.SetDamagePopup(Selector.X, Selector.Y, DamagePopup.AirDamage, Damage.DMissionDamage.ToString());
+                    ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, DamagePopup.BombDamage, Damage.AAirDamage.ToString());
                     typeOfAttack = "Carrier Strike";
                     Game.M.replay.AddAttackOther(Mouse.X, Mouse.Y);
                 }
@@ -916,8 +916,8 @@ public class Combat : MonoBehaviour {
                     battleDamage.SeaNavAirStrategicBombing(ref Game.M.map[Selector.X,Selector.Y].naval.group, Mouse.X, Mouse.Y, Game.M.map[Mouse.X,Mouse.Y].aa, Game.M.map[Mouse.X,Mouse.Y].weather.CombatModifier());
                     UpdateNaval(Mouse.X, Mouse.Y);
                     ReportManager.BattleShowCVCombatMaker(Selector.X, Selector.Y, Mouse.X, Mouse.Y, "Carrier Strike", 4);
-                    ObjectManager.SetDamagePopup(Selector.X, Selector.Y, 4, Damage.DMissionDamage.ToString());
-                    ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, 5, Damage.AMissionDamage.ToString());
+                    ObjectManager.SetDamagePopup(Selector.X, Selector.Y, DamagePopup.AirDamage, Damage.DMissionDamage.ToString());
+                    ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, DamagePopup.StratDamage, Damage.AMissionDamage.ToString());
                     typeOfAttack = "Carrier Strike";
                     Game.M.replay.AddAttackOther(Mouse.X, Mouse.Y);
                 }
@@ -1101,8 +1101,8 @@ public class Combat : MonoBehaviour {
             Game.M.map[attEscortVectorHex.x,attEscortVectorHex.y].air.UseSuppressionToAttack();
             Game.M.map[defAirDefenseHex.x,defAirDefenseHex.y].air.UseSuppressionToAttack();
             success = resupplyDamage.InterceptorVsAirTransport(ref Game.M.map[attEscortVectorHex.x,attEscortVectorHex.y].air, ref Game.M.map[defAirDefenseHex.x,defAirDefenseHex.y].air);
-			ObjectManager.SetDamagePopup(defAirDefenseHex.x, defAirDefenseHex.y, 4, Damage.DAirDamage.ToString());
-			ObjectManager.SetDamagePopup(attEscortVectorHex.x, attEscortVectorHex.y, 4, Damage.AAirDamage.ToString());
+			ObjectManager.SetDamagePopup(defAirDefenseHex.x, defAirDefenseHex.y, DamagePopup.AirDamage, Damage.DAirDamage.ToString());
+			ObjectManager.SetDamagePopup(attEscortVectorHex.x, attEscortVectorHex.y, DamagePopup.AirDamage, Damage.AAirDamage.ToString());
         }
 
 
@@ -1118,8 +1118,8 @@ public class Combat : MonoBehaviour {
             text = "AIR RESUPPLY - FAILURE";
             ReportManager.BattleShowAirCombatMaker(Selector.X, Selector.Y, selectorX, selectorY, text, 3);
 
-            if (Hex.IsValidMapXY(defAirDefenseHex)) { ObjectManager.SetDamagePopup(defAirDefenseHex.x, defAirDefenseHex.y, 8, string.Empty); }
-            ObjectManager.SetDamagePopup(selectorX, selectorY, 4, "1");
+            if (Hex.IsValidMapXY(defAirDefenseHex)) { ObjectManager.SetDamagePopup(defAirDefenseHex.x, defAirDefenseHex.y, DamagePopup.EscortIntercept, string.Empty); }
+            ObjectManager.SetDamagePopup(selectorX, selectorY, DamagePopup.AirDamage, "1");
 
             Game.M.country[Game.M.map[Selector.X, Selector.Y].control].airTransports--;
 			Game.M.country[Game.M.map[Selector.X, Selector.Y].control].logisticsUsed -= Game.M.kind.ConstructionLogisticsCost((int)Unit.ConstructionKind.AirTransport);
@@ -1128,7 +1128,7 @@ public class Combat : MonoBehaviour {
         else {
 			ReportManager.GlobalAdd(Game.M.allianceNames[Game.M.moveOrderTurn] + " Resupply Complete");
             ReportManager.BattleShowAirCombatMaker(Selector.X, Selector.Y, selectorX, selectorY, text, 3);
-            ObjectManager.SetDamagePopup(selectorX, selectorY, 6, string.Empty);
+            ObjectManager.SetDamagePopup(selectorX, selectorY, DamagePopup.Paradrop, string.Empty);
 
             // On success the air transport's suppression is removed from the unit at the selected
             // hex.
@@ -1183,8 +1183,8 @@ public class Combat : MonoBehaviour {
             // Here the interceptor is passed first and the escort second, the reverse of the order
             // used in AirResupply.
             success = paraDamage.InterceptorVsAirTransport(ref Game.M.map[defAirDefenseHex.x, defAirDefenseHex.y].air, ref Game.M.map[attEscortVectorHex.x, attEscortVectorHex.y].air);
-			ObjectManager.SetDamagePopup(attEscortVectorHex.x, attEscortVectorHex.y, 4, Damage.DAirDamage.ToString());
-			ObjectManager.SetDamagePopup(defAirDefenseHex.x, defAirDefenseHex.y, 4, Damage.AAirDamage.ToString());
+			ObjectManager.SetDamagePopup(attEscortVectorHex.x, attEscortVectorHex.y, DamagePopup.AirDamage, Damage.DAirDamage.ToString());
+			ObjectManager.SetDamagePopup(defAirDefenseHex.x, defAirDefenseHex.y, DamagePopup.AirDamage, Damage.AAirDamage.ToString());
             ObjectManager.InstantiateDamagePopup();
         }
 
@@ -1202,7 +1202,7 @@ public class Combat : MonoBehaviour {
 
             Game.M.map[defAirDefenseHex.x, defAirDefenseHex.y].air.UseSuppressionToAttack();
             SoundManager.NoRepeat.PlayA2ACombat();
-			ObjectManager.SetDamagePopup(defAirDefenseHex.x, defAirDefenseHex.y, 4, Damage.AAirDamage.ToString());
+			ObjectManager.SetDamagePopup(defAirDefenseHex.x, defAirDefenseHex.y, DamagePopup.AirDamage, Damage.AAirDamage.ToString());
             ObjectManager.InstantiateDamagePopup();
         } else { //not a failure
             ReportManager.BattleShowParadropCombatMaker(x, y, "PARADROP - SUCCESS", true, Hex.IsValidMapXY(attEscortVectorHex), Hex.IsValidMapXY(defAirDefenseHex));

@@ -417,7 +417,7 @@ public class CountryCreator : MonoBehaviour
 					if (Game.M.map[i, j].owner == selectedCountry)
 					{
 						Game.M.map[i, j].control = selectedCountry;
-						MapManager.ChangeSingle(1, i, j);
+						MapManager.ChangeSingle(MapManager.ControlMap, i, j);
 					}
 				}
 			}
@@ -491,7 +491,7 @@ public class CountryCreator : MonoBehaviour
 						if (Game.M.map[k, l].owner == selectedCountry)
 						{
 							Game.M.map[k, l].control = controlChange;
-							MapManager.ChangeSingle(1, k, l, controlChange);
+							MapManager.ChangeSingle(MapManager.ControlMap, k, l, controlChange);
 						}
 					}
 				}

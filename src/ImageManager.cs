@@ -84,7 +84,7 @@ public class ImageManager : MonoBehaviour
     {
         switch (idNum)
         {
-            case 1:
+            case MapManager.ControlMap:
                 if (mapCheck[idNum - 1])
                 {
                     return Control;
@@ -93,62 +93,62 @@ public class ImageManager : MonoBehaviour
                 {
                     break;
                 }
-            case 2:
+            case MapManager.TerrainMap:
                 if (mapCheck[idNum - 1])
                 {
                     return Terrain;
                 }
                 break;
-            case 3:
+            case MapManager.ResourceMap:
                 if (mapCheck[idNum - 1])
                 {
                     return Resource;
                 }
                 break;
-            case 4:
+            case MapManager.RiverMap:
                 if (mapCheck[idNum - 1])
                 {
                     return Rivers;
                 }
                 break;
-            case 5:
+            case MapManager.WeatherMap:
                 if (mapCheck[idNum - 1])
                 {
                     return Weather;
                 }
                 break;
-            case 6:
+            case MapManager.TileMap:
                 if (mapCheck[idNum - 1])
                 {
                     return Tiles;
                 }
                 break;
-            case 7:
+            case MapManager.LogisticsMap:
                 if (mapCheck[idNum - 1])
                 {
                     return Logistics;
                 }
                 break;
-            case 8:
+            case MapManager.TileFillMap:
                 if (mapCheck[idNum - 1])
                 {
                     return TileFill;
                 }
                 break;
-            case 9:
+            case MapManager.SupplyMap:
                 if (mapCheck[idNum - 1])
                 {
                     return Supply;
                 }
                 break;
-            case 10:
+            case MapManager.MovePathMap:
                 // The move path replacement is used only in game mode.
                 if (mapCheck[idNum - 1] && Game.IsGameMode)
                 {
                     return MovePath;
                 }
                 break;
-            case 11:
+            case MapManager.BorderMap:
                 if (mapCheck[idNum - 1])
                 {
                     return Borders;

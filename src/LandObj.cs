@@ -345,7 +345,7 @@ public class LandObj : MonoBehaviour
                 {
                     canUndo = false;
                     Game.M.map[path[pathC].x, path[pathC].y].resource = 0;
-                    MapManager.ChangeSingle(3,
+                    MapManager.ChangeSingle(MapManager.ResourceMap,
                                             path[pathC].x,
                                             path[pathC].y);
                 }
@@ -394,7 +394,7 @@ public class LandObj : MonoBehaviour
             int controlChange = 0;
             if (SetControlAndRailImage(Mouse.X, Mouse.Y, ref controlChange))
             {
-                MapManager.ChangeSingle(1, Mouse.X, Mouse.Y, controlChange);
+                MapManager.ChangeSingle(MapManager.ControlMap, Mouse.X, Mouse.Y, controlChange);
             }
             // turn off move and suppression
             Game.M.map[Mouse.X, Mouse.Y].land.moveLeft /= 2;
@@ -431,7 +431,7 @@ public class LandObj : MonoBehaviour
             int damage = Game.M.map[xPos, yPos].land.health / 2;
             Game.M.map[xPos, yPos].land.health -= damage;
             Game.M.map[xPos, yPos].land.Suppress(50);
-            ObjectManager.SetDamagePopup(xPos, yPos, 3, damage.ToString());
+            ObjectManager.SetDamagePopup(xPos, yPos, DamagePopup.LandADamage, damage.ToString());
             ObjectManager.InstantiateDamagePopup();
             Game.M.country[owner].gameStats.landHealthLost += damage;
 
@@ -516,7 +516,7 @@ public class LandObj : MonoBehaviour
             int controlChange = 0;
             if (SetControlAndRailImage(m.x, m.y, ref controlChange))
             {
-                MapManager.ChangeSingle(1, m.x, m.y, controlChange);
+                MapManager.ChangeSingle(MapManager.ControlMap, m.x, m.y, controlChange);
             }
             // turn off move and suppression
             Game.M.map[m.x, m.y].land.MoveLeft0();
@@ -543,7 +543,7 @@ public class LandObj : MonoBehaviour
             yPos = m.y;
             // Control is set again to the owner's controller whatever the change just computed,
             // which overrides an allied-city result.
-            MapManager.ChangeSingle(1, xPos, yPos, Game.M.country[owner].Controller);
+            MapManager.ChangeSingle(MapManager.ControlMap, xPos, yPos, Game.M.country[owner].Controller);
 
             Map.SetZoC(xPos, yPos);
 
@@ -558,7 +558,7 @@ public class LandObj : MonoBehaviour
             int damage = Game.M.map[xPos, yPos].land.health / 2;
             Game.M.map[xPos, yPos].land.health -= damage;
             Game.M.map[xPos, yPos].land.Suppress(50);
-            ObjectManager.SetDamagePopup(xPos, yPos, 3, damage.ToString());
+            ObjectManager.SetDamagePopup(xPos, yPos, DamagePopup.LandADamage, damage.ToString());
             ObjectManager.InstantiateDamagePopup();
             Game.M.country[owner].gameStats.landHealthLost += damage;
 
@@ -772,7 +772,7 @@ public class LandObj : MonoBehaviour
         {
             Selector.NewUpdate();
         }
-        MapManager.ChangeListWithGScore(1, control);
+        MapManager.ChangeListWithGScore(MapManager.ControlMap, control);
 
         Map.SetZoC(xPos, yPos);
 
@@ -974,7 +974,7 @@ public class LandObj : MonoBehaviour
         if (Game.M.country[Game.M.map[xPos, yPos].control].politics.atWar[owner])
         {
             Game.M.map[xPos, yPos].control = owner;
-            MapManager.ChangeSingle(1, xPos, yPos);
+            MapManager.ChangeSingle(MapManager.ControlMap, xPos, yPos);
         }
     }
 
@@ -985,7 +985,7 @@ public class LandObj : MonoBehaviour
         var m = Hex.AStarLandRetreat(xPos, yPos);
 
         // instantiate icon for move or stay
-        ObjectManager.InstantiateIconPopup(m.x, m.y, 1);
+        ObjectManager.InstantiateIconPopup(m.x, m.y, IconPopup.Retreat);
 
         // replay
         Game.M.replay.AddRetreatMove(xPos, yPos, m.x, m.y);
@@ -1002,7 +1002,7 @@ public class LandObj : MonoBehaviour
         // set control on move
         int controlChange = 0;
         SetControlAndRailImage(m.x, m.y, ref controlChange);
-        MapManager.ChangeSingle(1, m.x, m.y, controlChange);
+        MapManager.ChangeSingle(MapManager.ControlMap, m.x, m.y, controlChange);
 
 
         Game.M.map[xPos, yPos].UpdateAirOn();
@@ -1277,7 +1277,7 @@ public class LandObj : MonoBehaviour
                         if (!Game.M.country[owner].IsAllied(Game.M.map[XY.x, XY.y].control))
                         {
                             Game.M.map[XY.x, XY.y].resource = 0;
-                            MapManager.ChangeSingle(3,
+                            MapManager.ChangeSingle(MapManager.ResourceMap,
                                                     XY.x,
                                                     XY.y);
                         }
@@ -1312,7 +1312,7 @@ public class LandObj : MonoBehaviour
                 }
 
                 SoundManager.NoRepeat.PlayMovement(Game.M.map[xPos, yPos].land.kind);
-                MapManager.ChangeListWithGScore(1, cC);
+                MapManager.ChangeListWithGScore(MapManager.ControlMap, cC);
                 Map.SetZoC(xPos, yPos);
             }
             else
@@ -1436,7 +1436,7 @@ public class LandObj : MonoBehaviour
             }
             else
             {
-                ChangeUV(19, owner);
+                ChangeUV(Unit.LandDL1Image, owner);
             }
             return;
         }
@@ -1553,7 +1553,7 @@ public class LandObj : MonoBehaviour
                 // ai country make invisible
                 if (Game.IsOpponentAI(Game.M.country[owner].politics.alliance) && Game.IsAITurn())
                 {
-                    ChangeUV(19, owner);
+                    ChangeUV(Unit.LandDL1Image, owner);
                     spriteR[0].sprite = null;
                     spriteR[1].sprite = null;
                 }
@@ -1566,7 +1566,7 @@ public class LandObj : MonoBehaviour
                 // no spot
                 else
                 {
-                    ChangeUV(19, owner);
+                    ChangeUV(Unit.LandDL1Image, owner);
                     spriteR[0].sprite = null;
                     spriteR[1].sprite = null;
                 }

@@ -183,17 +183,17 @@ public class Map
     /// </summary>
     public int MapValue(int mapNum) {
         switch(mapNum) {
-            case 1:  return controllerColor;
-            case 2:  return terrain;
-            case 3:  return resource;
-            case 4:  return river;
-            case 5:  return weather.ZoneInfo;
-            case 6:  return tile;
-            case 7:  return logistics;
-            case 8:  return tileFill;
-            case 9:  return supply.level;
-            case 10: return movePath;
-            case 11: return border;
+            case MapManager.ControlMap: return controllerColor;
+            case MapManager.TerrainMap: return terrain;
+            case MapManager.ResourceMap: return resource;
+            case MapManager.RiverMap: return river;
+            case MapManager.WeatherMap: return weather.ZoneInfo;
+            case MapManager.TileMap: return tile;
+            case MapManager.LogisticsMap: return logistics;
+            case MapManager.TileFillMap: return tileFill;
+            case MapManager.SupplyMap: return supply.level;
+            case MapManager.MovePathMap: return movePath;
+            case MapManager.BorderMap: return border;
             case 12: return tile;
             default: return 0;
         }
@@ -205,17 +205,17 @@ public class Map
     /// </summary>
     public void SetMap(int mapNum, int mapValue) {
         switch(mapNum) {
-            case 1:  control = mapValue; break;
-            case 2:  terrain = mapValue; break;
-            case 3:  resource = mapValue; break;
-            case 4:  river = mapValue; break;
-            case 5:  weather.zoneID = mapValue; break;
-            case 6:  tile = mapValue; break;
-            case 7:  logistics = mapValue; break;
-            case 8:  tileFill = mapValue; break;
-            case 9:  supply.level = mapValue; break;
-            case 10: movePath = mapValue; break;
-            case 11: owner = mapValue; break;
+            case MapManager.ControlMap: control = mapValue; break;
+            case MapManager.TerrainMap: terrain = mapValue; break;
+            case MapManager.ResourceMap: resource = mapValue; break;
+            case MapManager.RiverMap: river = mapValue; break;
+            case MapManager.WeatherMap: weather.zoneID = mapValue; break;
+            case MapManager.TileMap: tile = mapValue; break;
+            case MapManager.LogisticsMap: logistics = mapValue; break;
+            case MapManager.TileFillMap: tileFill = mapValue; break;
+            case MapManager.SupplyMap: supply.level = mapValue; break;
+            case MapManager.MovePathMap: movePath = mapValue; break;
+            case MapManager.BorderMap: owner = mapValue; break;
             default: break;
         }
     }
@@ -291,7 +291,7 @@ public class Map
         // neutral, even when not at war.
         return control > Game.M.none && !Game.M.country[control].politics.atWar[player] && !(Game.M.country[player].politics.alliance == Game.M.country[control].politics.alliance);
     }
-    public bool IsValidAttackHex() { return (movePath >= 7); }
+    public bool IsValidAttackHex() { return (movePath >= (int)Paths.Attack); }
     public bool HasFriendlyUnit()
     {
         // The checks run land, then air, then naval. The first unit owned by the country whose
@@ -667,7 +667,7 @@ public class Map
     public bool IsSupplySource() { return Utility.IsBitOn(Game.M.tileProp[resource], 6); }
     public bool IsNavalLoop() { return Utility.IsBitOn(Game.M.tileProp[resource], 15); }
     public bool IsCanal() { return Utility.IsBitOn(Game.M.tileProp[tile], 16); }
-    public bool IsBlizzardBlocked() { return Utility.IsBitOn(Game.M.tileProp[tile], 17) && weather.Condition == 4; }
+    public bool IsBlizzardBlocked() { return Utility.IsBitOn(Game.M.tileProp[tile], 17) && weather.Condition == Weather.Blizzard; }
     public bool IsFriendlySupplySourceOrPort(int player)
     {
         if (IsSupplySource() && Game.M.country[owner].politics.alliance == Game.M.country[player].politics.alliance && OwnAndControl()) { return (true); }
@@ -757,21 +757,21 @@ public class Map
     /// </summary>
     public bool IsInvasionHex() { return tile > 1 && Game.M.terrainMoveCost[terrain] != Game.M.impassable; }
     public bool IsInvisibleLogistics() { return logistics == invisibleLogistics; }
-    public bool IsClear() { return weather.Condition == 0; }
-    public bool IsClearInSummer() { return weather.Condition == 0 && !weather.IsColdTurn; }
+    public bool IsClear() { return weather.Condition == Weather.Clear; }
+    public bool IsClearInSummer() { return weather.Condition == Weather.Clear && !weather.IsColdTurn; }
     /// <summary>
     /// Only clear or rain on a non-cold turn permits invasion.
     /// </summary>
     public bool WeatherPermitsInvasion() { return weather.Condition < 2 && !weather.IsColdTurn; }
-    public bool IsRain() { return weather.Condition == 1; }
-    public bool IsHeavyRain() { return weather.Condition == 2; }
-    public bool IsSnow() { return weather.Condition == 3; }
-    public bool IsBlizzard() { return weather.Condition == 4; }
-    public bool IsFrozen() { return weather.Condition == 4 && IsWater(); }
+    public bool IsRain() { return weather.Condition == Weather.Rain; }
+    public bool IsHeavyRain() { return weather.Condition == Weather.HeavyRain; }
+    public bool IsSnow() { return weather.Condition == Weather.Snow; }
+    public bool IsBlizzard() { return weather.Condition == Weather.Blizzard; }
+    public bool IsFrozen() { return weather.Condition == Weather.Blizzard && IsWater(); }
     /// <summary>
     /// Clear, rain and snow allow air. Heavy rain and blizzard do not.
     /// </summary>
-    public bool WeatherIsClearForAir() { return weather.Condition == 0 || weather.Condition == 1 || weather.Condition == 3; }
+    public bool WeatherIsClearForAir() { return weather.Condition == Weather.Clear || weather.Condition == Weather.Rain || weather.Condition == Weather.Snow; }
     public void AIClearAction() { AIAction = 0; }
     public void AIExecuteMoveOrdersOn() { AIAction = 98; }
     public void AIExecuteAttackOrdersOn() { AIAction = 99; }

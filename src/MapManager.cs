@@ -225,27 +225,27 @@ public class MapManager : MonoBehaviour
 	/// </summary>
 	public static string GetMapValueName(int map, int value)
 	{
-		if (map == 1)
+		if (map == ControlMap)
 		{
 			return Game.M.country[value].name;
 		}
-		if (map == 2)
+		if (map == TerrainMap)
 		{
 			return Game.M.terrainNames[Game.M.terrainType[value]];
 		}
-		if (map == 3)
+		if (map == ResourceMap)
 		{
 			return Game.M.resourceNames[value];
 		}
-		if (map == 4)
+		if (map == RiverMap)
 		{
 			return string.Empty;
 		}
-		if (map == 7)
+		if (map == LogisticsMap)
 		{
 			return Game.M.logisticsNames[Game.M.logisticsType[value]];
 		}
-		if (map == 5)
+		if (map == WeatherMap)
 		{
 			return Game.M.weatherZoneNames[value];
 		}

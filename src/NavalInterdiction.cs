@@ -39,12 +39,12 @@ public class NavalInterdiction
             {
                 damage.AirVsAir(ref Game.M.map[airS1.x, airS1.y].air, ref Game.M.map[airD2.x, airD2.y].air);
                 Game.M.map[airS1.x, airS1.y].air.UseSuppressionToAttack();
-                ObjectManager.SetDamagePopup(airS1.x, airS1.y, 8);
+                ObjectManager.SetDamagePopup(airS1.x, airS1.y, DamagePopup.EscortIntercept);
                 // With an escort, the escort fights the interceptor first, then the interceptor
                 // still fights the attacker.
                 damage.AirVsAir(ref Game.M.map[ix, iy].air, ref Game.M.map[airD2.x, airD2.y].air);
                 Game.M.map[airD2.x, airD2.y].air.UseSuppressionToAttack();
-                ObjectManager.SetDamagePopup(airD2.x, airD2.y, 8);
+                ObjectManager.SetDamagePopup(airD2.x, airD2.y, DamagePopup.EscortIntercept);
                 Game.M.map[airS1.x, airS1.y].UpdateAirOn();
                 Game.M.map[airS1.x, airS1.y].air.UseSuppressionToAttack();
                 Game.M.map[airS1.x, airS1.y].air.UseOilToAttack();
@@ -59,7 +59,7 @@ public class NavalInterdiction
                 //Intercepting defender only
                 damage.AirVsAir(ref Game.M.map[ix, iy].air, ref Game.M.map[airD2.x, airD2.y].air);
                 Game.M.map[airD2.x, airD2.y].air.UseSuppressionToAttack();
-                ObjectManager.SetDamagePopup(airD2.x, airD2.y, 8);
+                ObjectManager.SetDamagePopup(airD2.x, airD2.y, DamagePopup.EscortIntercept);
             }
             // The fleet is attacked only if the attacker survived the air combat.
             if (Game.M.map[ix, iy].air.health > 0)
@@ -67,8 +67,8 @@ public class NavalInterdiction
                 Game.M.map[dx, dy].naval.MaxIDLevel();
                 damage.AirVsNaval(ref Game.M.map[ix, iy].air, ref defFleet, 0, false);
                 ReportManager.BattleShowAirCombatMaker(ix, iy, dx, dy, "Naval Air Interdiction", 1);
-                ObjectManager.SetDamagePopup(ix, iy, 4, Damage.DAirDamage.ToString());
-                ObjectManager.SetDamagePopup(dx, dy, 0, Damage.AttackerNavalCombatText);
+                ObjectManager.SetDamagePopup(ix, iy, DamagePopup.AirDamage, Damage.DAirDamage.ToString());
+                ObjectManager.SetDamagePopup(dx, dy, DamagePopup.AirToNavalDamage, Damage.AttackerNavalCombatText);
                 text = "Naval Air Interdiction";
                 Game.M.replay.AddAttackOther(dx, dy);
                 Game.M.map[ix, iy].UpdateUnits();
@@ -86,7 +86,7 @@ public class NavalInterdiction
         else
         {
             // Not spotted: only an icon is shown, no combat log is created, and false is returned.
-            ObjectManager.InstantiateIconPopup(dx, dy, 0);
+            ObjectManager.InstantiateIconPopup(dx, dy, IconPopup.SearchPlane);
         }
         return close;
     }
@@ -134,8 +134,8 @@ public class NavalInterdiction
                 text = "Surface Interdiction";
             }
             ReportManager.BattleShowNavalCombatMaker(ix, iy, dx, dy, "Naval Combat");
-            ObjectManager.SetDamagePopup(ix, iy, 1, Damage.DefenderNavalCombatText);
-            ObjectManager.SetDamagePopup(dx, dy, 1, Damage.AttackerNavalCombatText);
+            ObjectManager.SetDamagePopup(ix, iy, DamagePopup.NavalDamage, Damage.DefenderNavalCombatText);
+            ObjectManager.SetDamagePopup(dx, dy, DamagePopup.NavalDamage, Damage.AttackerNavalCombatText);
             int num3 = Game.M.map[dx, dy].naval.TotalCurrentHealthOfNavalShipsOnly();
             // Retreat happens when surviving health falls below half of the pre-battle maximum but
             // above zero, e.g. max 10, current 4 retreats while 0 does not. Integer halving means
@@ -143,7 +143,7 @@ public class NavalInterdiction
             if (num3 < num2 / 2 && num3 > 0)
             {
                 ReportManager.CombatLogAddText("Defenders <color=yellow>RETREAT</color>");
-                ObjectManager.InstantiateIconPopup(dx, dy, 3);
+                ObjectManager.InstantiateIconPopup(dx, dy, IconPopup.RetreatNaval);
                 Game.M.map[dx, dy].AIMoveNavalRetreatOn();
                 Selector.NullUpdate();
             }
@@ -157,7 +157,7 @@ public class NavalInterdiction
         else
         {
             //ICON 2
-            ObjectManager.InstantiateIconPopup(dx, dy, 2);
+            ObjectManager.InstantiateIconPopup(dx, dy, IconPopup.Interdiction);
             text = "Enemy Fleet Spotted";
             ReportManager.CombatLogAddText(Game.M.map[dx, dy].naval.IDText());
         }
@@ -194,8 +194,8 @@ public class NavalInterdiction
             {
                 damage.SeaNavAirVsSeaNavAir(ref Game.M.map[ix, iy].naval.group, ref defFleet);
                 ReportManager.BattleShowCVCombatMaker(ix, iy, dx, dy, "Carrier Interdiction", 1);
-                ObjectManager.SetDamagePopup(ix, iy, 0, Damage.DefenderNavalCombatText);
-                ObjectManager.SetDamagePopup(dx, dy, 0, Damage.AttackerNavalCombatText);
+                ObjectManager.SetDamagePopup(ix, iy, DamagePopup.AirToNavalDamage, Damage.DefenderNavalCombatText);
+                ObjectManager.SetDamagePopup(dx, dy, DamagePopup.AirToNavalDamage, Damage.AttackerNavalCombatText);
                 Game.M.map[ix, iy].naval.RemoveSunkShips();
                 Game.M.map[dx, dy].naval.RemoveSunkShips();
             }
@@ -203,20 +203,20 @@ public class NavalInterdiction
             {
                 damage.SeaNavAirVsSeaSurface(ref Game.M.map[ix, iy].naval.group, ref defFleet, 0, false);
                 ReportManager.BattleShowCVCombatMaker(ix, iy, dx, dy, "Carrier Interdiction", 1);
-                ObjectManager.SetDamagePopup(ix, iy, 4, Damage.DMissionDamage.ToString());
-                ObjectManager.SetDamagePopup(dx, dy, 0, Damage.AttackerNavalCombatText);
+                ObjectManager.SetDamagePopup(ix, iy, DamagePopup.AirDamage, Damage.DMissionDamage.ToString());
+                ObjectManager.SetDamagePopup(dx, dy, DamagePopup.AirToNavalDamage, Damage.AttackerNavalCombatText);
                 Game.M.map[ix, iy].naval.RemoveSunkShips();
                 Game.M.map[dx, dy].naval.RemoveSunkShips();
             }
             // This runs for every spotted target, after any carrier-specific report.
             ReportManager.BattleShowNavalCombatMaker(ix, iy, dx, dy, "Naval Air Interdiction");
-            ObjectManager.SetDamagePopup(ix, iy, 1, Damage.DefenderNavalCombatText);
-            ObjectManager.SetDamagePopup(dx, dy, 1, Damage.AttackerNavalCombatText);
+            ObjectManager.SetDamagePopup(ix, iy, DamagePopup.NavalDamage, Damage.DefenderNavalCombatText);
+            ObjectManager.SetDamagePopup(dx, dy, DamagePopup.NavalDamage, Damage.AttackerNavalCombatText);
             int num3 = Game.M.map[dx, dy].naval.TotalCurrentHealthOfNavalShipsOnly();
             if (num3 < num2 / 2 && num3 > 0)
             {
                 ReportManager.CombatLogAddText("Defenders <color=yellow>RETREAT</color>");
-                ObjectManager.InstantiateIconPopup(dx, dy, 3);
+                ObjectManager.InstantiateIconPopup(dx, dy, IconPopup.RetreatNaval);
                 Game.M.map[dx, dy].AIMoveNavalRetreatOn();
             }
             // Repeated removal is harmless when a branch above already removed sunk ships, and is
@@ -229,7 +229,7 @@ public class NavalInterdiction
         else
         {
             //ICON 2
-            ObjectManager.InstantiateIconPopup(dx, dy, 2);
+            ObjectManager.InstantiateIconPopup(dx, dy, IconPopup.Interdiction);
             text = "Enemy Fleet Spotted";
             ReportManager.CombatLogAddText(Game.M.map[dx, dy].naval.IDText());
         }

@@ -203,7 +203,7 @@ public class NavalObj : MonoBehaviour {
                     ReportManager.GlobalAdd("Invaders destroyed");
                     ReportManager.CombatLogAddText(Utility.String("\n<b>Attacker Losses</b>\nAir: <color=yellow>", Damage.DAirDamage.ToString(), "</color>\nLand: <color=yellow>", Damage.DLandDamage.ToString(), "</color>\n\n<b>Defender Losses</b>\nAir: <color=yellow>", Damage.AAirDamage.ToString() + "</color>\nLand: <color=yellow>", Damage.ALandDamage.ToString(), "</color>INVASION FORCE DESTROYED"));
                 }
-                ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, 2, Damage.AMissionDamage.ToString()); 
+                ObjectManager.SetDamagePopup(Mouse.X, Mouse.Y, DamagePopup.LandDDamage, Damage.AMissionDamage.ToString()); 
                 ObjectManager.InstantiateDamagePopup();
 
                 // Any landing ends the fleet's movement and its night move for the turn.
@@ -591,15 +591,15 @@ public class NavalObj : MonoBehaviour {
         // row of the counter sheet.
         if (Game.M.map[xPos,yPos].naval.IsNightMove())
 		{
-            ChangeUV(18,Game.M.map[xPos, yPos].naval.owner());
+            ChangeUV(Unit.FleetMarkerNightImage,Game.M.map[xPos, yPos].naval.owner());
 		}
 		else if (Game.M.map[xPos,yPos].naval.IsSubFleet())
 		{
-            ChangeUV(16,Game.M.map[xPos, yPos].naval.owner());
+            ChangeUV(Unit.SubGroupImage,Game.M.map[xPos, yPos].naval.owner());
         }
 		else
         {
-            ChangeUV(17,Game.M.map[xPos, yPos].naval.owner());
+            ChangeUV(Unit.FleetMarkerImage,Game.M.map[xPos, yPos].naval.owner());
         }
 	}
     void AIMoveAndCombatWithCost_G(Hex.MapXY m, Hex.MapXY enemy,bool moveGather)
@@ -899,7 +899,7 @@ public class NavalObj : MonoBehaviour {
                         {
                             SetInvasionHexController(invadeX, invadeY, invader.owner);
                         }
-                        MapManager.ChangeSingle(1, invadeX, invadeY);
+                        MapManager.ChangeSingle(MapManager.ControlMap, invadeX, invadeY);
                         Game.M.map[xPos, yPos].naval.group.RemoveAt(index);
                         ReportManager.ClearBattleShowAndAddTitle();
                         string moveName = "Invasion";
@@ -927,7 +927,7 @@ public class NavalObj : MonoBehaviour {
                         {
                             Game.M.map[invadeX, invadeY].land.SetOnTheBeachG();
                         }
-                        ObjectManager.SetDamagePopup(invadeX, invadeY, 2, Damage.AMissionDamage.ToString());
+                        ObjectManager.SetDamagePopup(invadeX, invadeY, DamagePopup.LandDDamage, Damage.AMissionDamage.ToString());
                         ObjectManager.InstantiateDamagePopup();
                         
 
@@ -1102,7 +1102,7 @@ public class NavalObj : MonoBehaviour {
                 }
             }
         }
-        MapManager.ChangeSingle(1, x, y);
+        MapManager.ChangeSingle(MapManager.ControlMap, x, y);
     }
 
     void ChangeUV(int tileTypeX, int tileTypeY) {

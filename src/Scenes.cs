@@ -22,7 +22,7 @@ public static class Scenes
 	/// <summary>
 	/// Map sheets: 16 x 16 cells of 90 x 76 pixels, a cell for each entry of the scan tables (256).
 	/// </summary>
-	static readonly Texture2D mapSheet = new Texture2D(16 * 90, 16 * 76);
+	static readonly Texture2D mapSheet = new Texture2D(16 * MapManager.TileWidth, 16 * MapManager.TileHeight);
 
 	/// <summary>
 	/// Counter sheets: a column for each unit image (kind + 1, up to 21) and a row for each country.
@@ -156,7 +156,7 @@ public static class Scenes
 		Add<CountryCreator>("CountryCreator");
 		Add<MapLabelEditor>("MapLabelEditor").mapLabelObject = objects.mapLabelObject;
 		// One palette for each paintable layer (the editor's map menu: Control to TileFill).
-		for (int n = 1; n <= 8; n++)
+		for (int n = 1; n <= MapManager.MapCount; n++)
 		{
 			Add<TileCreator>("TileCreator " + n).mapNumber = n;
 		}

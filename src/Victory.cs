@@ -19,7 +19,7 @@ public class Victory
     {
         // Points are only added on the first move-order turn, so each location scores once per
         // game turn rather than once per move phase.
-        if (Game.M.moveOrderTurn == 1)
+        if (Game.M.moveOrderTurn == (int)Alliance.Axis)
         {
             foreach (Hex.MapXY loc in locations)
             {
@@ -75,22 +75,22 @@ public class Victory
                 }
 
                 // Any alliance other than 1 is counted as Allied, including alliance 0.
-                if (Game.M.country[i].politics.alliance == 1) axisVPs += Game.M.victory[i].victoryPoints;
+                if (Game.M.country[i].politics.alliance == (int)Alliance.Axis) axisVPs += Game.M.victory[i].victoryPoints;
                 else alliedVPs += Game.M.victory[i].victoryPoints;
             }
 
             // The surrender check runs for inactive countries too, so an inactive but
             // unsurrendered country still keeps its alliance eligible.
-            if (!Game.M.country[i].politics.surrendered && Game.M.country[i].politics.alliance == 1) flag1 = true;
-            if (!Game.M.country[i].politics.surrendered && Game.M.country[i].politics.alliance == 2) flag2 = true;
+            if (!Game.M.country[i].politics.surrendered && Game.M.country[i].politics.alliance == (int)Alliance.Axis) flag1 = true;
+            if (!Game.M.country[i].politics.surrendered && Game.M.country[i].politics.alliance == (int)Alliance.Allies) flag2 = true;
         }
 
         box1 = Utility.String(box1, "\n<b>Axis total VPs:\nAllies total VPs:</b>\n");
         box2 = Utility.String(box2, "\n", GUIX.GoldColor(axisVPs), "\n", GUIX.GoldColor(alliedVPs), "\n");
 
         // A tie leaves winner empty, so no scenario victory line is drawn.
-        if ((flag1) && (axisVPs > alliedVPs)) winner = Utility.String("<size=30>Scenario Victory ", winner, Game.M.allianceNames[1], "</size>");
-        if ((flag2) && (alliedVPs > axisVPs)) winner = Utility.String("<size=30>Scenario Victory ", winner, Game.M.allianceNames[2], "</size>");
+        if ((flag1) && (axisVPs > alliedVPs)) winner = Utility.String("<size=30>Scenario Victory ", winner, Game.M.allianceNames[(int)Alliance.Axis], "</size>");
+        if ((flag2) && (alliedVPs > axisVPs)) winner = Utility.String("<size=30>Scenario Victory ", winner, Game.M.allianceNames[(int)Alliance.Allies], "</size>");
 
         // The three boxes overlap horizontally, with columns starting at x, x+250 and x+500, so
         // the text lines up as a table.
