@@ -1,4 +1,4 @@
-// MissionImage values (mission + 1), as the air branch of Combat tests them with literals.
+// MissionImage values (mission + 1), as Combat tests them.
 public enum ButtonMissionFlag
 {
 	Attack = 1,
