@@ -895,7 +895,7 @@ public class AI : MonoBehaviour
                 Production(player);
                 FillSupplyTruckBuildWithExtraPPOver1000(player);
                 AssignEscorts(player);
-                DeclwarWarOnNewEnemies(player);
+                DeclareWarOnNewEnemies(player);
             }
            
 
@@ -3626,15 +3626,15 @@ public class AI : MonoBehaviour
     /// Declares war on every non-neutral country not allied and not already at war. Index 0 is
     /// skipped.
     /// </summary>
-    private void DeclwarWarOnNewEnemies(int actingCounty)
+    private void DeclareWarOnNewEnemies(int actingCountry)
     {
         for (int i = 1; i < Game.M.maxCountries; i++)
         {
-            if (Game.M.country[actingCounty].IsNotNeutral() &&
-                !Game.M.country[actingCounty].politics.atWar[i] && Game.M.country[i].IsNotNeutral() &&
-                !Game.M.country[i].IsAllied(actingCounty))
+            if (Game.M.country[actingCountry].IsNotNeutral() &&
+                !Game.M.country[actingCountry].politics.atWar[i] && Game.M.country[i].IsNotNeutral() &&
+                !Game.M.country[i].IsAllied(actingCountry))
             {
-                Politics.DeclareWarAI(actingCounty, i);
+                Politics.DeclareWarAI(actingCountry, i);
             }
         }
     }
@@ -3642,11 +3642,11 @@ public class AI : MonoBehaviour
     /// <summary>
     /// Offers surrender talks to every enemy able to negotiate. Index 0 is skipped.
     /// </summary>
-    private void ForceSurrender(int actingCounty)
+    private void ForceSurrender(int actingCountry)
     {
         for (int i = 1; i < Game.M.maxCountries; i++)
         {
-            if (Game.M.country[actingCounty].politics.atWar[i] &&
+            if (Game.M.country[actingCountry].politics.atWar[i] &&
                 Game.M.country[i].politics.MayNegotiateSurrender())
             {
                 Game.M.country[i].politics.CheckSurrender(i, 0, true);
@@ -4528,11 +4528,11 @@ public class AI : MonoBehaviour
             score = (friendlyCVStats.eNavalAir + enemyDefenseTerrainCV) / enemyCVStats.eNavalAir;
         }
 
-        bool hexesMayCounterattack = EnemyBmBThreat(enemyX, enemyY) <= Game.M.map[x, y].naval.Count &&
+        bool fewEnemyBombers = EnemyBmBThreat(enemyX, enemyY) <= Game.M.map[x, y].naval.Count &&
                                      !(EnemyBmBThreat(enemyX, enemyY) > MaxAcceptableEnemyBombers);
         if (ratioScore >= FleetRatioDominating && score >= 1f)
         {
-            if (hexesMayCounterattack || SafeIntCover(enemyX, enemyY) || friendlyCVGroupCount > 0)
+            if (fewEnemyBombers || SafeIntCover(enemyX, enemyY) || friendlyCVGroupCount > 0)
             {
                 return true;
             }
@@ -4540,7 +4540,7 @@ public class AI : MonoBehaviour
 
         if (ratioScore >= 1.5f && score >= 1.3f)
         {
-            if (hexesMayCounterattack || SafeIntCover(enemyX, enemyY) || friendlyCVGroupCount > 0)
+            if (fewEnemyBombers || SafeIntCover(enemyX, enemyY) || friendlyCVGroupCount > 0)
             {
                 return true;
             }
@@ -4548,7 +4548,7 @@ public class AI : MonoBehaviour
 
         if (ratioScore >= FleetRatioParity && score >= FleetRatioSuperior)
         {
-            if (hexesMayCounterattack || SafeIntCover(enemyX, enemyY) || friendlyCVGroupCount > 0)
+            if (fewEnemyBombers || SafeIntCover(enemyX, enemyY) || friendlyCVGroupCount > 0)
             {
                 return true;
             }
@@ -4556,7 +4556,7 @@ public class AI : MonoBehaviour
 
         if (score >= FleetRatioDominating)
         {
-            if (hexesMayCounterattack || SafeIntCover(enemyX, enemyY) || friendlyCVGroupCount > 0)
+            if (fewEnemyBombers || SafeIntCover(enemyX, enemyY) || friendlyCVGroupCount > 0)
             {
                 return true;
             }
@@ -4615,12 +4615,12 @@ public class AI : MonoBehaviour
             score = (friendlyCVStats.eNavalAir + enemyDefenseTerrainCV) / enemyCVStats.eNavalAir;
         }
 
-        bool hexesMayCounterattack = EnemyBmBThreat(enemyX, enemyY) <= Game.M.map[x, y].naval.Count &&
+        bool fewEnemyBombers = EnemyBmBThreat(enemyX, enemyY) <= Game.M.map[x, y].naval.Count &&
                                      !(EnemyBmBThreat(enemyX, enemyY) > MaxAcceptableEnemyBombers);
 
         if (ratioScore >= FleetRatioAdvantage && score >= 1f)
         {
-            if (hexesMayCounterattack || SafeIntCover(enemyX, enemyY) || friendlyCVGroupCount > 0)
+            if (fewEnemyBombers || SafeIntCover(enemyX, enemyY) || friendlyCVGroupCount > 0)
             {
                 return true;
             }

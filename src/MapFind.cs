@@ -1001,8 +1001,8 @@ public class MapFind {
 				d = Hex.EucDistance (x, y, l.x, l.y);
 				List<Hex.MapXY> area = Hex.BreadthAreaSameLandMass (l.x, l.y, Game.M.AI_TacticalRange);
 				bool ok = false;
-					foreach (Hex.MapXY lavender in area) {
-						if (Game.M.map [lavender.x, lavender.y].HasLandUnit () && Game.M.map [lavender.x, lavender.y].land.owner == Game.M.map [x, y].land.owner) {
+					foreach (Hex.MapXY near in area) {
+						if (Game.M.map [near.x, near.y].HasLandUnit () && Game.M.map [near.x, near.y].land.owner == Game.M.map [x, y].land.owner) {
 							ok = true;
 							break;
 						}
