@@ -801,7 +801,7 @@ public class AI : MonoBehaviour
         }
 
         // F11 paints the front orders onto the map using movePath codes. Objective hexes get 16,
-        // and other orders reuse the GameCycle colour codes.
+        // and weak, defend, attack and assault fronts get 12, 13, 14 and 15.
         if (UnityEngine.Input.GetKeyUp(KeyCode.F11))
         {
             showMapOrders = !showMapOrders;
@@ -820,17 +820,17 @@ public class AI : MonoBehaviour
                         {
                             if (frontLineOrders[x, y] == WeakFrontID)
                             {
-                                Game.M.map[x, y].movePath = DestroyLand;
+                                Game.M.map[x, y].movePath = 12;
                             }
 
                             if (frontLineOrders[x, y] == DefendFrontID)
                             {
-                                Game.M.map[x, y].movePath = RetreatLand;
+                                Game.M.map[x, y].movePath = 13;
                             }
 
                             if (frontLineOrders[x, y] == AttackFrontID)
                             {
-                                Game.M.map[x, y].movePath = StrategicMove;
+                                Game.M.map[x, y].movePath = 14;
                             }
 
                             if (frontLineOrders[x, y] == AssaultFrontID)
@@ -1213,7 +1213,7 @@ public class AI : MonoBehaviour
         }
 
         // SetSurrender
-        else if (round == UseSpecialSupplySuppressionLevelAttack)
+        else if (round == 15)
         {
             foreach (int player in GameCycle.ActionList)
             {
@@ -1341,7 +1341,7 @@ public class AI : MonoBehaviour
                 Utility.String(phaseNames[round], ": ", unitsLeft.ToString(), " units remaining to execute orders"),
                 SuperStyle.Typewriter);
         }
-        else if (round > UseSpecialSupplySuppressionLevelAttack)
+        else if (round > 15)
         {
             GUI.Box(turnProcessText, Utility.String(phaseNames[round]), SuperStyle.Typewriter);
         }
@@ -2087,8 +2087,8 @@ public class AI : MonoBehaviour
                     }
                 }
 
-                // A StrategicMove map order marks the whole tactical area for retreat.
-                if (Game.M.map[x, y].GetAIOrder() == StrategicMove)
+                // A Retreat map order (14) marks the whole tactical area for retreat.
+                if (Game.M.map[x, y].GetAIOrder() == 14)
                 {
                     list = Hex.BreadthAreaSimple(x, y, Game.M.AI_TacticalRange);
                     foreach (Hex.MapXY hex in list)
@@ -2406,7 +2406,7 @@ public class AI : MonoBehaviour
                     {
                         if (MapFind.HaveBomberSupport(x, y) && UnderMaxAirCover(x, y))
                         {
-                            objBomber.Add(Hex.ConvertMapXY(x, y, MinAirSuperiorityEffToFly));
+                            objBomber.Add(Hex.ConvertMapXY(x, y, 50));
                         }
 
                         if (HasMaxAirCover(x, y))
@@ -2446,7 +2446,7 @@ public class AI : MonoBehaviour
 
                         if (HasMaxAirCover(x, y))
                         {
-                            objBomber.Add(Hex.ConvertMapXY(x, y, ExecuteAttack));
+                            objBomber.Add(Hex.ConvertMapXY(x, y, 99));
                         }
 
                         if (mixedLandUnits)
@@ -2478,7 +2478,7 @@ public class AI : MonoBehaviour
 
                     if (HasMaxAirCover(x, y))
                     {
-                        objBomber.Add(Hex.ConvertMapXY(x, y, ExecuteOrders));
+                        objBomber.Add(Hex.ConvertMapXY(x, y, 98));
                     }
                 }
                 else if (score > 0 || (score2 == 0 && score3 > 0))
@@ -2492,7 +2492,7 @@ public class AI : MonoBehaviour
 
                     if (HasMaxAirCover(x, y))
                     {
-                        objBomber.Add(Hex.ConvertMapXY(x, y, AdvanceAfterCombat));
+                        objBomber.Add(Hex.ConvertMapXY(x, y, 97));
                     }
                 }
             }
@@ -3948,7 +3948,7 @@ public class AI : MonoBehaviour
                 {
                     if (Game.M.map[x, y].IsAI_G_OrderGarrison())
                     {
-                        objGarrisonLand.Add(Hex.ConvertMapXY(x, y, RetreatLand));
+                        objGarrisonLand.Add(Hex.ConvertMapXY(x, y, 13));
                     }
                     else if (Game.M.map[x, y].IsAI_D_OrderGarrison())
                     {
@@ -3956,7 +3956,7 @@ public class AI : MonoBehaviour
                     }
                     else if (Game.M.map[x, y].IsAI_A_OrderGarrison())
                     {
-                        objGarrisonLand.Add(Hex.ConvertMapXY(x, y, DestroyLand));
+                        objGarrisonLand.Add(Hex.ConvertMapXY(x, y, 12));
                     }
                     else if (Game.M.map[x, y].IsAI_HQ_OrderGarrison())
                     {
