@@ -843,7 +843,7 @@ public class AI : MonoBehaviour
                     }
                 }
 
-                MapManager.ChangeList(10, list);
+                MapManager.ChangeList(MapManager.MovePathMap, list);
                 MovePathToggle.On();
             }
             else
@@ -857,7 +857,7 @@ public class AI : MonoBehaviour
                         if (frontLineOrders[x, y] > 0)
                         {
                             Game.M.map[x, y].movePath = 0;
-                            MapManager.ChangeSingle(10, x, y);
+                            MapManager.ChangeSingle(MapManager.MovePathMap, x, y);
                         }
                     }
                 }
@@ -3307,7 +3307,7 @@ public class AI : MonoBehaviour
         //Remove AmphibConstruction if -
         if (Game.M.country[player].amphibs < 0)
         {
-            UnitFactory.Frame frame = Game.M.kind.ConvertConstruction(1);
+            UnitFactory.Frame frame = Game.M.kind.ConvertConstruction((int)Unit.ConstructionKind.Amphibious);
             Game.M.country[player].PPSaved -= frame.PP * Math.Abs(Game.M.country[player].amphibs);
             Game.M.country[player].PPSaved = Math.Max(0, Game.M.country[player].PPSaved);
         }
@@ -3362,11 +3362,11 @@ public class AI : MonoBehaviour
             for (int i = 0; i < Game.M.country[player].PPSaved / 3; i++)
             {
                 UnitFactory.Frame construction =
-                    Game.M.kind.ConvertConstruction(3);
+                    Game.M.kind.ConvertConstruction((int)Unit.ConstructionKind.Lorry);
                 if (UnitFactory.CheckCostToBuild(player, construction))
                 {
                     Game.M.buildQueue[player].Add(UnitFactory.ProduceConstruction(player, construction,
-                        Game.M.kind.constructionName[3], true, false));
+                        Game.M.kind.constructionName[(int)Unit.ConstructionKind.Lorry], true, false));
                 }
             }
         }
@@ -3520,21 +3520,21 @@ public class AI : MonoBehaviour
                 for (int i = 0; i < Game.M.researchNames.Length; i++)
                 {
                     if (Game.M.research[player].centers > 0 &&
-                        Game.M.research[player].field[i, 2] <
-                        Game.M.researchMaxInvestment + Game.M.research[player].field[i, 0] &&
-                        Game.M.research[player].field[i, 0] < 6 &&
+                        Game.M.research[player].field[i, Research.Investment] <
+                        Game.M.researchMaxInvestment + Game.M.research[player].field[i, Research.Level] &&
+                        Game.M.research[player].field[i, Research.Level] < 6 &&
                         UnityEngine.Random.Range(0, 100) <
                         Game.M.research[player].AIMaxInvestment[i] * 20)
                     {
-                        Game.M.research[player].field[i, 2]++;
+                        Game.M.research[player].field[i, Research.Investment]++;
                         Game.M.research[player].centers--;
                     }
 
-                    if (Game.M.research[player].field[i, 0] == 6
-                        && Game.M.research[player].field[i, 2] > 0)
+                    if (Game.M.research[player].field[i, Research.Level] == 6
+                        && Game.M.research[player].field[i, Research.Investment] > 0)
                     {
-                        Game.M.research[player].centers += Game.M.research[player].field[i, 2];
-                        Game.M.research[player].field[i, 2] = 0;
+                        Game.M.research[player].centers += Game.M.research[player].field[i, Research.Investment];
+                        Game.M.research[player].field[i, Research.Investment] = 0;
                     }
                 }
             }

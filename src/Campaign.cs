@@ -520,7 +520,7 @@ public class Campaign {
         }
         if (if_Surrender > -1) {
             string temp = "True";
-            if (if_Surrender == 2) { temp = "False"; }
+            if (if_Surrender == CheckFalseSurrender) { temp = "False"; }
             GUI.Box(new Rect(x + 50f, y + ys * 7f, 150f, 20f), "if_Surrender - " + temp);
             if_Surrender = GUIX.ButtonIncDec(if_Surrender, x, y + ys * 7f, true, 1, 2);
         }
@@ -568,10 +568,10 @@ public class Campaign {
         if (xyArea.Count > 0) {
             string temp = "   AI Order = N/A";
             if (xyAreaIndex >= xyArea.Count) { xyAreaIndex = xyArea.Count - 1; }
-            if (xyArea[xyAreaIndex].g == -3) { temp = "   Obj = trueAxis"; }
-            if (xyArea[xyAreaIndex].g == -1) { temp = "   Obj = falseAxis"; }
-            if (xyArea[xyAreaIndex].g == -4) { temp = "   Obj = trueAllies"; }
-            if (xyArea[xyAreaIndex].g == -2) { temp = "   Obj = falseAllies"; }
+            if (xyArea[xyAreaIndex].g == axisTrue) { temp = "   Obj = trueAxis"; }
+            if (xyArea[xyAreaIndex].g == axisFalse) { temp = "   Obj = falseAxis"; }
+            if (xyArea[xyAreaIndex].g == alliedTrue) { temp = "   Obj = trueAllies"; }
+            if (xyArea[xyAreaIndex].g == alliedFalse) { temp = "   Obj = falseAllies"; }
             GUI.Box(new Rect(x + 50f, y + ys * 21f, 500f, 20f), "xyArea (" + (xyAreaIndex + 1) + ") - " + xyArea[xyAreaIndex].x + ", " + xyArea[xyAreaIndex].y + temp +"    Total locations " + xyArea.Count);
             xyAreaIndex = GUIX.ButtonIncDec(xyAreaIndex, x, y + ys * 21f, true, 0, xyArea.Count - 1);
             Hex.MapXY mapxy = xyArea[xyAreaIndex];

@@ -178,7 +178,7 @@ public partial class EditorMenu : MonoBehaviour {
           {
             undoRedoValue = Game.M.map[Mouse.X, Mouse.Y].control;
             Game.M.map[Mouse.X, Mouse.Y].control = playerSelected;
-            MapManager.ChangeSingle(1, Mouse.X, Mouse.Y);
+            MapManager.ChangeSingle(MapManager.ControlMap, Mouse.X, Mouse.Y);
             // An undo entry is pushed only when the value really changed, so holding the button
             // over one hex does not fill the undo stack with repeats.
             if (undoRedoValue != playerSelected)
@@ -190,7 +190,7 @@ public partial class EditorMenu : MonoBehaviour {
           if (changeOwnerMap)
           {
             Game.M.map[Mouse.X, Mouse.Y].owner = playerSelected;   //owner
-            MapManager.ChangeSingle(1, Mouse.X, Mouse.Y);
+            MapManager.ChangeSingle(MapManager.ControlMap, Mouse.X, Mouse.Y);
 
             if (changeBorders)
             {
@@ -211,7 +211,7 @@ public partial class EditorMenu : MonoBehaviour {
               if (!Game.M.map[mapDrawCoordinates[i].x, mapDrawCoordinates[i].y].IsOpenSea())
                 Game.M.map[mapDrawCoordinates[i].x, mapDrawCoordinates[i].y].control = playerSelected;
 
-            MapManager.ChangeList(1, mapDrawCoordinates);
+            MapManager.ChangeList(MapManager.ControlMap, mapDrawCoordinates);
           }
 
           if (changeOwnerMap)
@@ -223,7 +223,7 @@ public partial class EditorMenu : MonoBehaviour {
                 Game.M.map[mapDrawCoordinates[i].x, mapDrawCoordinates[i].y].owner = playerSelected;   //owner
                 // This refreshes each painted hex, so the brushed hexes' owner display is updated
                 // by that call.
-                MapManager.ChangeSingle(1, mapDrawCoordinates[i].x, mapDrawCoordinates[i].y);
+                MapManager.ChangeSingle(MapManager.ControlMap, mapDrawCoordinates[i].x, mapDrawCoordinates[i].y);
 
                 if (changeBorders)
                 {
@@ -239,7 +239,7 @@ public partial class EditorMenu : MonoBehaviour {
         if (!changeControlMap && !changeOwnerMap && !changeBorders)
         {
           Game.M.map[Mouse.X, Mouse.Y].border = TileCreator.ManualBorderID;   //process border
-          MapManager.ChangeSingle(11, Mouse.X, Mouse.Y);
+          MapManager.ChangeSingle(MapManager.BorderMap, Mouse.X, Mouse.Y);
         }
       }
 
@@ -249,7 +249,7 @@ public partial class EditorMenu : MonoBehaviour {
         {
           undoRedoValue = Game.M.map[Mouse.X, Mouse.Y].terrain;
           Game.M.map[Mouse.X, Mouse.Y].terrain = terrainSelected;
-          MapManager.ChangeSingle(2, Mouse.X, Mouse.Y);
+          MapManager.ChangeSingle(MapManager.TerrainMap, Mouse.X, Mouse.Y);
           if (undoRedoValue != terrainSelected)
             undo.Push(2, Hex.ConvertMapXY(Mouse.X, Mouse.Y, undoRedoValue));
         }
@@ -262,7 +262,7 @@ public partial class EditorMenu : MonoBehaviour {
             if (Game.M.map[xy.x, xy.y].IsLand())
               Game.M.map[xy.x, xy.y].terrain = terrainSelected;
 
-          MapManager.ChangeList(2, mapDrawCoordinates);
+          MapManager.ChangeList(MapManager.TerrainMap, mapDrawCoordinates);
         }
       }
 
@@ -285,7 +285,7 @@ public partial class EditorMenu : MonoBehaviour {
         // added to the undo stack.
         if (undoRedoValue != resourceSelected && undoRedoValue > -1)
           undo.Push(3, Hex.ConvertMapXY(Mouse.X, Mouse.Y, undoRedoValue));
-        MapManager.ChangeSingle(3, Mouse.X, Mouse.Y);
+        MapManager.ChangeSingle(MapManager.ResourceMap, Mouse.X, Mouse.Y);
       }
 
       if (menuController2ndRow == 5) //weather
@@ -296,14 +296,14 @@ public partial class EditorMenu : MonoBehaviour {
           Game.M.map[Mouse.X, Mouse.Y].weather.zoneID = weatherSelected;
           if (undoRedoValue != weatherSelected)
             undo.Push(5, Hex.ConvertMapXY(Mouse.X, Mouse.Y, undoRedoValue));
-          MapManager.ChangeSingle(5, Mouse.X, Mouse.Y);
+          MapManager.ChangeSingle(MapManager.WeatherMap, Mouse.X, Mouse.Y);
         }
         else
         {
           mapDrawCoordinates = new List<Hex.MapXY>(Hex.Get7HexArea(Mouse.X, Mouse.Y));
           foreach (Hex.MapXY xy in mapDrawCoordinates)
             Game.M.map[xy.x, xy.y].weather.zoneID = weatherSelected;
-          MapManager.ChangeList(5, mapDrawCoordinates);
+          MapManager.ChangeList(MapManager.WeatherMap, mapDrawCoordinates);
         }
       }
 
@@ -333,14 +333,14 @@ public partial class EditorMenu : MonoBehaviour {
               Game.M.country[Game.M.map[Mouse.X, Mouse.Y].owner].RemoveCapitol();
             }
             Game.M.map[Mouse.X, Mouse.Y].supply.level = 0;
-            MapManager.ChangeSingle(9, Mouse.X, Mouse.Y);
+            MapManager.ChangeSingle(MapManager.SupplyMap, Mouse.X, Mouse.Y);
           }
 
           // Painting ocean recalculates borders, since coastlines change which hexes border each
           // other.
           if (tileSelected == Game.M.ocean)
             AddBorders(Mouse.X, Mouse.Y);
-          MapManager.ChangeSingle(6, Mouse.X, Mouse.Y);
+          MapManager.ChangeSingle(MapManager.TileMap, Mouse.X, Mouse.Y);
           if (TileCreator.eraseHexInfo)
             EraseMapInfo(Mouse.X, Mouse.Y);
         }
@@ -369,10 +369,10 @@ public partial class EditorMenu : MonoBehaviour {
                 Game.M.map[xy.x, xy.y].terrain = Game.M.none;
                 Game.M.map[xy.x, xy.y].river = Game.M.none;
                 Game.M.map[xy.x, xy.y].logistics = Game.M.none;
-                MapManager.ChangeSingle(1, xy.x, xy.y);
-                MapManager.ChangeSingle(2, xy.x, xy.y);
-                MapManager.ChangeSingle(4, xy.x, xy.y);
-                MapManager.ChangeSingle(7, xy.x, xy.y);
+                MapManager.ChangeSingle(MapManager.ControlMap, xy.x, xy.y);
+                MapManager.ChangeSingle(MapManager.TerrainMap, xy.x, xy.y);
+                MapManager.ChangeSingle(MapManager.RiverMap, xy.x, xy.y);
+                MapManager.ChangeSingle(MapManager.LogisticsMap, xy.x, xy.y);
                 AddBorders(xy.x, xy.y);
               }
             }
@@ -387,8 +387,8 @@ public partial class EditorMenu : MonoBehaviour {
 
           // Supply is refreshed before tiles, matching the single-hex order where layer 9 is
           // redrawn before layer 6.
-          MapManager.ChangeList(9, mapDrawCoordinates);
-          MapManager.ChangeList(6, mapDrawCoordinates);
+          MapManager.ChangeList(MapManager.SupplyMap, mapDrawCoordinates);
+          MapManager.ChangeList(MapManager.TileMap, mapDrawCoordinates);
         }
       }
 
@@ -402,7 +402,7 @@ public partial class EditorMenu : MonoBehaviour {
           Game.M.map[Mouse.X, Mouse.Y].river = riverSelected;
           if (undoRedoValue != riverSelected)
             undo.Push(4, Hex.ConvertMapXY(Mouse.X, Mouse.Y, undoRedoValue));
-          MapManager.ChangeSingle(4, Mouse.X, Mouse.Y);
+          MapManager.ChangeSingle(MapManager.RiverMap, Mouse.X, Mouse.Y);
         }
         else
         {
@@ -423,13 +423,13 @@ public partial class EditorMenu : MonoBehaviour {
           {
             undoRedoValue = Game.M.map[Mouse.X, Mouse.Y].logistics;
             Game.M.map[Mouse.X, Mouse.Y].logistics = tileSelected;
-            MapManager.ChangeSingle(7, Mouse.X, Mouse.Y);
+            MapManager.ChangeSingle(MapManager.LogisticsMap, Mouse.X, Mouse.Y);
           }
           if (Game.M.map[Mouse.X, Mouse.Y].IsWater() && Game.M.logisticsTileType[tileSelected] == 1)
           {
             undoRedoValue = Game.M.map[Mouse.X, Mouse.Y].logistics;
             Game.M.map[Mouse.X, Mouse.Y].logistics = tileSelected;
-            MapManager.ChangeSingle(7, Mouse.X, Mouse.Y);
+            MapManager.ChangeSingle(MapManager.LogisticsMap, Mouse.X, Mouse.Y);
           }
           // Index 0 clears logistics on any hex, and index 7 is placed with no land or water
           // check.
@@ -437,14 +437,14 @@ public partial class EditorMenu : MonoBehaviour {
           {
             undoRedoValue = Game.M.map[Mouse.X, Mouse.Y].logistics;
             Game.M.map[Mouse.X, Mouse.Y].logistics = 0;
-            MapManager.ChangeSingle(7, Mouse.X, Mouse.Y);
+            MapManager.ChangeSingle(MapManager.LogisticsMap, Mouse.X, Mouse.Y);
           }
 
           if (tileSelected == 7)
           {
             undoRedoValue = Game.M.map[Mouse.X, Mouse.Y].logistics;
             Game.M.map[Mouse.X, Mouse.Y].logistics = tileSelected;
-            MapManager.ChangeSingle(7, Mouse.X, Mouse.Y);
+            MapManager.ChangeSingle(MapManager.LogisticsMap, Mouse.X, Mouse.Y);
           }
 
           // undoRedoValue stays -1 when no branch above wrote, so rejected placements push nothing
@@ -466,14 +466,14 @@ public partial class EditorMenu : MonoBehaviour {
           Game.M.map[Mouse.X, Mouse.Y].tileFill = tileFillSelected;
           if (undoRedoValue != tileFillSelected)
             undo.Push(8, Hex.ConvertMapXY(Mouse.X, Mouse.Y, undoRedoValue));
-          MapManager.ChangeSingle(8, Mouse.X, Mouse.Y);
+          MapManager.ChangeSingle(MapManager.TileFillMap, Mouse.X, Mouse.Y);
         }
         else //draw larger tiles
         {
           mapDrawCoordinates = new List<Hex.MapXY>(Hex.Get7HexArea(Mouse.X, Mouse.Y));
           foreach (Hex.MapXY xy in mapDrawCoordinates)
             Game.M.map[xy.x, xy.y].tileFill = tileFillSelected;
-          MapManager.ChangeList(8, mapDrawCoordinates);
+          MapManager.ChangeList(MapManager.TileFillMap, mapDrawCoordinates);
         }
       }
     }
@@ -522,7 +522,7 @@ public partial class EditorMenu : MonoBehaviour {
               Game.M.map[Mouse.X, Mouse.Y].movePath = 0;
             }
 
-            MapManager.ChangeSingle(10, Mouse.X, Mouse.Y);
+            MapManager.ChangeSingle(MapManager.MovePathMap, Mouse.X, Mouse.Y);
             break;
           case 1:
             Game.M.map[Mouse.X, Mouse.Y].AlliedObjectiveOff();
@@ -536,7 +536,7 @@ public partial class EditorMenu : MonoBehaviour {
             break;
         }
         Game.M.map[Mouse.X, Mouse.Y].movePath = Game.M.none;
-        MapManager.ChangeSingle(10, Mouse.X, Mouse.Y);
+        MapManager.ChangeSingle(MapManager.MovePathMap, Mouse.X, Mouse.Y);
       }
       //press mouse to send orders
       if (Input.GetMouseButtonUp(0) && Mouse.WithinArea(0, 150, Screen.width, Screen.height - 90))
@@ -551,7 +551,7 @@ public partial class EditorMenu : MonoBehaviour {
               Game.M.map[Mouse.X, Mouse.Y].AIOrder[AISide] = AIOption;
               Game.M.map[Mouse.X, Mouse.Y].movePath = AIOption;
             }
-            MapManager.ChangeSingle(10, Mouse.X, Mouse.Y);
+            MapManager.ChangeSingle(MapManager.MovePathMap, Mouse.X, Mouse.Y);
             break;
           case 1:
             Game.M.map[Mouse.X, Mouse.Y].AlliedObjectiveOn();
@@ -559,7 +559,7 @@ public partial class EditorMenu : MonoBehaviour {
             // movePath 39 marks an objective held by both sides, 37 Axis only and 38 Allies only;
             // setting one side's objective goes up to 39 when the other side already has it.
             Game.M.map[Mouse.X, Mouse.Y].movePath = 39;
-            MapManager.ChangeSingle(10, Mouse.X, Mouse.Y);
+            MapManager.ChangeSingle(MapManager.MovePathMap, Mouse.X, Mouse.Y);
             break;
           case 2:
             Game.M.map[Mouse.X, Mouse.Y].AxisObjectiveOn();
@@ -567,7 +567,7 @@ public partial class EditorMenu : MonoBehaviour {
               Game.M.map[Mouse.X, Mouse.Y].movePath = 39;
             else
               Game.M.map[Mouse.X, Mouse.Y].movePath = 37;
-            MapManager.ChangeSingle(10, Mouse.X, Mouse.Y);
+            MapManager.ChangeSingle(MapManager.MovePathMap, Mouse.X, Mouse.Y);
             break;
           case 3:
             Game.M.map[Mouse.X, Mouse.Y].AlliedObjectiveOn();
@@ -575,7 +575,7 @@ public partial class EditorMenu : MonoBehaviour {
               Game.M.map[Mouse.X, Mouse.Y].movePath = 39;
             else
               Game.M.map[Mouse.X, Mouse.Y].movePath = 38;
-            MapManager.ChangeSingle(10, Mouse.X, Mouse.Y);
+            MapManager.ChangeSingle(MapManager.MovePathMap, Mouse.X, Mouse.Y);
             break;
         }
       }

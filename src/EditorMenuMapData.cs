@@ -51,7 +51,7 @@ public partial class EditorMenu : MonoBehaviour {
 							lastrnd = rnd;
 							// Each changed tile is redrawn one at a time with layer 2, the same
 							// layer the terrain load refreshes with ChangeFull(2).
-							MapManager.ChangeSingle(2, xx, yy);
+							MapManager.ChangeSingle(MapManager.TerrainMap, xx, yy);
 							cntr++;
 						}
 					}
@@ -197,7 +197,7 @@ public partial class EditorMenu : MonoBehaviour {
 				// The number passed to ChangeFull picks which layer is redrawn; each load uses its
 				// own: control 1, terrain 2, resources 3, rivers 4, weather 5, tile 6, logistics
 				// 7, tile fill 8.
-				MapManager.ChangeFull(1);
+				MapManager.ChangeFull(MapManager.ControlMap);
 			}
 
 			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 200, 100, 0x19), "Terrain")) {
@@ -216,7 +216,7 @@ public partial class EditorMenu : MonoBehaviour {
 					MessageManager.SendGUIMessage("Incorrect data size");
 				}
 				MessageManager.SendGUIMessage("Data loaded and map updating");
-				MapManager.ChangeFull(2);
+				MapManager.ChangeFull(MapManager.TerrainMap);
 			}
 
 			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 225, 100, 0x19), "Resources")) {
@@ -235,7 +235,7 @@ public partial class EditorMenu : MonoBehaviour {
 					MessageManager.SendGUIMessage("Incorrect data size");
 				}
 				MessageManager.SendGUIMessage("Data loaded and map updating");
-				MapManager.ChangeFull(3);
+				MapManager.ChangeFull(MapManager.ResourceMap);
 			}
 
 			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 250, 100, 0x19), "Rivers")) {
@@ -254,7 +254,7 @@ public partial class EditorMenu : MonoBehaviour {
 					MessageManager.SendGUIMessage("Incorrect data size");
 				}
 				MessageManager.SendGUIMessage("Data loaded and map updating");
-				MapManager.ChangeFull(4);
+				MapManager.ChangeFull(MapManager.RiverMap);
 			}
 
 			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 275, 100, 0x19), "Weather")) {
@@ -275,7 +275,7 @@ public partial class EditorMenu : MonoBehaviour {
 					MessageManager.SendGUIMessage("Incorrect data size");
 				}
 				MessageManager.SendGUIMessage("Data loaded and map updating");
-				MapManager.ChangeFull(5);
+				MapManager.ChangeFull(MapManager.WeatherMap);
 			}
 
 			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 300, 100, 0x19), "Tile")) {
@@ -294,7 +294,7 @@ public partial class EditorMenu : MonoBehaviour {
 					MessageManager.SendGUIMessage("Incorrect data size");
 				}
 				MessageManager.SendGUIMessage("Data loaded and map updating");
-				MapManager.ChangeFull(6);
+				MapManager.ChangeFull(MapManager.TileMap);
 			}
 
 			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 325, 100, 0x19), "Logistics")) {
@@ -313,7 +313,7 @@ public partial class EditorMenu : MonoBehaviour {
 					MessageManager.SendGUIMessage("Incorrect data size");
 				}
 				MessageManager.SendGUIMessage("Data loaded and map updating");
-				MapManager.ChangeFull(7);
+				MapManager.ChangeFull(MapManager.LogisticsMap);
 			}
 
 			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 350, 100, 0x19), "TileFill")) {
@@ -332,7 +332,7 @@ public partial class EditorMenu : MonoBehaviour {
 					MessageManager.SendGUIMessage("Incorrect data size");
 				}
 				MessageManager.SendGUIMessage("Data loaded and map updating");
-				MapManager.ChangeFull(8);
+				MapManager.ChangeFull(MapManager.TileFillMap);
 			}
 
 			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 375, 100, 0x19), "Map Labels")) {
@@ -356,12 +356,12 @@ public partial class EditorMenu : MonoBehaviour {
 			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 425, 100, 0x19), new GUIContent("Load Map", "Loads map without owners, control, borders or AA"))) {
 				if (imgScan.LoadMapDataFeaturesOnly("mapSave")) {
 					MessageManager.SendGUIMessage("Map Updated");
-					MapManager.ChangeFull(6);
-					MapManager.ChangeFull(2);
-					MapManager.ChangeFull(4);
-					MapManager.ChangeFull(3);
-					MapManager.ChangeFull(7);
-					MapManager.ChangeFull(8);
+					MapManager.ChangeFull(MapManager.TileMap);
+					MapManager.ChangeFull(MapManager.TerrainMap);
+					MapManager.ChangeFull(MapManager.RiverMap);
+					MapManager.ChangeFull(MapManager.ResourceMap);
+					MapManager.ChangeFull(MapManager.LogisticsMap);
+					MapManager.ChangeFull(MapManager.TileFillMap);
 					ObjectManager.CreateMapLabels();
 				} else {
 					MessageManager.SendGUIMessage("File Not Found");

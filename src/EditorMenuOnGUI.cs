@@ -288,17 +288,17 @@ public partial class EditorMenu : MonoBehaviour
         Game.M.battleReportsCurrent.Clear();
         // Index 0 is skipped; this loop and the Chk Control check both treat 0 as no country.
         for (int c = 1; c < Game.M.maxCountries; c++)
-            if (Game.M.country[c].politics.alliance == 1)
+            if (Game.M.country[c].politics.alliance == Politics.Axis)
                 Game.M.country[c].ResetPools();
 
-        GameCycle.SupplyCalc(1);
+        GameCycle.SupplyCalc(Politics.Axis);
 
         // Supply Only Your Units
-        Game.M.moveOrderTurn = 1;
+        Game.M.moveOrderTurn = Politics.Axis;
         GameCycle.SupplyUnits();
         Game.M.moveOrderTurn = 0;
 
-        GameCycle.UpdateSupplySourceImage(1);
+        GameCycle.UpdateSupplySourceImage(Politics.Axis);
 
         MessageManager.SendGUIMessage("Supply Map Complete");
     }
@@ -310,17 +310,17 @@ public partial class EditorMenu : MonoBehaviour
         Game.M.battleReports.Clear();
         Game.M.battleReportsCurrent.Clear();
         for (int c = 1; c < Game.M.maxCountries; c++)
-            if (Game.M.country[c].politics.alliance == 2)
+            if (Game.M.country[c].politics.alliance == Politics.Allies)
                 Game.M.country[c].ResetPools();
 
-        GameCycle.SupplyCalc(2);
+        GameCycle.SupplyCalc(Politics.Allies);
 
         // Supply Only Your Allies
-        Game.M.moveOrderTurn = 2;
+        Game.M.moveOrderTurn = Politics.Allies;
         GameCycle.SupplyUnits();
         Game.M.moveOrderTurn = 0;
 
-        GameCycle.UpdateSupplySourceImage(2);
+        GameCycle.UpdateSupplySourceImage(Politics.Allies);
 
         MessageManager.SendGUIMessage("Supply Map Complete");
     }

@@ -182,7 +182,7 @@ public partial class EditorMenu : MonoBehaviour {
 
         //============================  Redraw Map + User Message
         if (mapDrawCoordinates.Count > 0) {
-			MapManager.ChangeList (1, mapDrawCoordinates); 
+			MapManager.ChangeList (MapManager.ControlMap, mapDrawCoordinates); 
 		}
 		// Setting the menu controller to -1 closes the menu once the update is done.
 		menuController = -1;
@@ -275,7 +275,7 @@ public partial class EditorMenu : MonoBehaviour {
             for (int y = 0; y < Game.M.mapHeight; y++) {
                 if (Game.M.map[x, y].movePath != Game.M.map[x, y].AIOrder[AISide]) {
                     Game.M.map[x, y].movePath = Game.M.map[x, y].AIOrder[AISide];
-                    MapManager.ChangeSingle(10, x, y);
+                    MapManager.ChangeSingle(MapManager.MovePathMap, x, y);
                 }
             }
         }
@@ -290,15 +290,15 @@ public partial class EditorMenu : MonoBehaviour {
             for (int y = 0; y < Game.M.mapHeight; y++) {
                 if (Game.M.map[x, y].IsAxisObjective() && !Game.M.map[x, y].IsAlliedObjective()) {
                     Game.M.map[x, y].movePath = 37;
-                    MapManager.ChangeSingle(10, x, y);
+                    MapManager.ChangeSingle(MapManager.MovePathMap, x, y);
                 }
                 if (Game.M.map[x, y].IsAlliedObjective() && !Game.M.map[x, y].IsAxisObjective()) {
                     Game.M.map[x, y].movePath = 38;
-                    MapManager.ChangeSingle(10, x, y);
+                    MapManager.ChangeSingle(MapManager.MovePathMap, x, y);
                 }
                 if (Game.M.map[x, y].IsAlliedObjective() && Game.M.map[x, y].IsAxisObjective()) {
                     Game.M.map[x, y].movePath = 39;
-                    MapManager.ChangeSingle(10, x, y);
+                    MapManager.ChangeSingle(MapManager.MovePathMap, x, y);
                 }
             }
         }
@@ -312,7 +312,7 @@ public partial class EditorMenu : MonoBehaviour {
             for (int y = 0; y < Game.M.mapHeight; y++) {
                 if (Game.M.map[x, y].movePath > 0) {
                     Game.M.map[x, y].movePath = 0;
-                    MapManager.ChangeSingle(10, x, y);
+                    MapManager.ChangeSingle(MapManager.MovePathMap, x, y);
                 }
             }
         }
@@ -329,7 +329,7 @@ public partial class EditorMenu : MonoBehaviour {
                     Game.M.map[x, y].AlliedObjectiveOn();
                     Game.M.map[x, y].AxisObjectiveOn();
                     Game.M.map[x, y].movePath = AIOption;
-                    MapManager.ChangeSingle(10, x, y);
+                    MapManager.ChangeSingle(MapManager.MovePathMap, x, y);
                 }
             }
         }
@@ -344,7 +344,7 @@ public partial class EditorMenu : MonoBehaviour {
                 Game.M.map[x, y].AlliedObjectiveOff();
                 Game.M.map[x, y].AxisObjectiveOff();
                 Game.M.map[x, y].movePath = Game.M.none;
-                MapManager.ChangeSingle(10, x, y);
+                MapManager.ChangeSingle(MapManager.MovePathMap, x, y);
             }
         }
     }

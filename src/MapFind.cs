@@ -39,9 +39,9 @@ public class MapFind {
 		int closestPlayer = 0;
 		// Only alliances 1 and 2 are searched. Index 0 is skipped, and 0 is returned when no ally
 		// qualifies or for any other alliance value.
-		if (Game.M.country [player].politics.alliance == 1) {
+		if (Game.M.country [player].politics.alliance == Politics.Axis) {
 			for (int i = 1; i <= Game.M.maxMajors; i++) { //start at 1
-				if (i != player && Game.M.country [i].active && !Game.M.country [i].IsNeutral () && Game.M.country [i].politics.alliance == 1 && !Game.M.country [i].politics.surrendered && Game.M.country [i].CapitalExists ()) {
+				if (i != player && Game.M.country [i].active && !Game.M.country [i].IsNeutral () && Game.M.country [i].politics.alliance == Politics.Axis && !Game.M.country [i].politics.surrendered && Game.M.country [i].CapitalExists ()) {
 					d = Hex.PathDistance (Game.M.country [i].Capitol.x, Game.M.country [i].Capitol.y, Game.M.country [player].Capitol.x, Game.M.country [player].Capitol.y);
 					if (d < closestTarget) {
 						closestPlayer = i;
@@ -50,9 +50,9 @@ public class MapFind {
 				}
 			}
 			return closestPlayer;
-		} else if (Game.M.country [player].politics.alliance == 2) {
+		} else if (Game.M.country [player].politics.alliance == Politics.Allies) {
 			for (int i = 1; i <= Game.M.maxMajors; i++) { //start at 1
-				if (i != player && Game.M.country [i].active && !Game.M.country [i].IsNeutral () && Game.M.country [i].politics.alliance == 2 && !Game.M.country [i].politics.surrendered && Game.M.country [i].CapitalExists ()) {
+				if (i != player && Game.M.country [i].active && !Game.M.country [i].IsNeutral () && Game.M.country [i].politics.alliance == Politics.Allies && !Game.M.country [i].politics.surrendered && Game.M.country [i].CapitalExists ()) {
 					d = Hex.PathDistance (Game.M.country [i].Capitol.x, Game.M.country [i].Capitol.y, Game.M.country [player].Capitol.x, Game.M.country [player].Capitol.y);
 					if (d < closestTarget) {
 						closestPlayer = i;

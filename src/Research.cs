@@ -33,15 +33,15 @@ public class Research
 	/// <summary>
 	/// Each of the 17 fields holds three columns: 0 level, 1 progress, 2 invested research centers.
 	/// </summary>
-	public int[,] field = new int[17, 3];
+	public int[,] field = new int[NumOfTech, 3];
 
-	public int[] AIMaxInvestment = new int[17];
+	public int[] AIMaxInvestment = new int[NumOfTech];
 
 	public const int LRSub = 16;
 
 	public const int ASW = 14;
 
-	private static string[] description = new string[17]
+	private static string[] description = new string[NumOfTech]
 	{
 		" - Firearms, artillery, machine guns, assault guns, and infantry tactics.",
 		" - Gun accuracy, barrel size, tank destroyers, and transport.",
@@ -76,17 +76,17 @@ public class Research
 
 	public int FieldLevel(int techArea)
 	{
-		return field[techArea, 0];
+		return field[techArea, Level];
 	}
 
 	public int FieldProgress(int techArea)
 	{
-		return field[techArea, 1];
+		return field[techArea, Progress];
 	}
 
 	public int FieldInvestment(int techArea)
 	{
-		return field[techArea, 2];
+		return field[techArea, Investment];
 	}
 
 	public int Field(int techArea, int LevelProgressInvestment012)
@@ -101,9 +101,9 @@ public class Research
 	/// </summary>
 	public void CombatDiscovery(int whichTech)
 	{
-		if (UnityEngine.Random.Range(0, 100) < Math.Max(4, Game.M.researchAdvanceChance - field[whichTech, 0] * 4))
+		if (UnityEngine.Random.Range(0, 100) < Math.Max(4, Game.M.researchAdvanceChance - field[whichTech, Level] * 4))
 		{
-			field[whichTech, 1] = Math.Min(Game.M.researchTimeCost, field[whichTech, 1] + 1);
+			field[whichTech, Progress] = Math.Min(Game.M.researchTimeCost, field[whichTech, Progress] + 1);
 		}
 	}
 
@@ -121,26 +121,26 @@ public class Research
 		for (int i = 0; i < field.GetLength(0); i++)
 		{
 			// Fields at level 6 or higher stop advancing here.
-			if (field[i, 0] < 6)
+			if (field[i, Level] < 6)
 			{
 				// Every invested center rolls separately. With researchAdvanceChance 40 and level
 				// 2, each roll has a 40 - 18 = 22% chance, and the floor is 4%.
-				for (int j = 0; j < field[i, 2]; j++)
+				for (int j = 0; j < field[i, Investment]; j++)
 				{
-					if (UnityEngine.Random.Range(0, 100) < Math.Max(4, Game.M.researchAdvanceChance - field[i, 0] * 9))
+					if (UnityEngine.Random.Range(0, 100) < Math.Max(4, Game.M.researchAdvanceChance - field[i, Level] * 9))
 					{
 						// The integer Random.Range excludes the upper bound, so a hit adds between
 						// daysPerTurn/2 and daysPerTurn - 1.
-						field[i, 1] += UnityEngine.Random.Range(Game.M.daysPerTurn / 2, Game.M.daysPerTurn);
+						field[i, Progress] += UnityEngine.Random.Range(Game.M.daysPerTurn / 2, Game.M.daysPerTurn);
 					}
 				}
 				// Progress must exceed the cost, not just reach it. Any excess is dropped when
 				// progress resets to 0.
-				if (field[i, 1] > Game.M.researchTimeCost)
+				if (field[i, Progress] > Game.M.researchTimeCost)
 				{
-					field[i, 1] = 0;
-					field[i, 0]++;
-					text = text + Game.M.researchNames[i] + " Advancement -> " + field[i, 0] + "\n";
+					field[i, Progress] = 0;
+					field[i, Level]++;
+					text = text + Game.M.researchNames[i] + " Advancement -> " + field[i, Level] + "\n";
 				}
 			}
 		}
@@ -152,7 +152,7 @@ public class Research
 	/// </summary>
 	public void NewResearcher(int pp)
 	{
-		if ((UnityEngine.Random.Range(0f, 333f) < Math.Sqrt(pp)))
+		if ((UnityEngine.Random.Range(0f, newResearchChanceRange) < Math.Sqrt(pp)))
 		{
 			centers++;
 			NewResearchers++;
@@ -164,9 +164,9 @@ public class Research
 		if (centers > 0)
 		{
 			// The investment cap grows with the field level: researchMaxInvestment + level.
-			if (field[whichTech, 2] < Game.M.researchMaxInvestment + field[whichTech, 0])
+			if (field[whichTech, Investment] < Game.M.researchMaxInvestment + field[whichTech, Level])
 			{
-				field[whichTech, 2]++;
+				field[whichTech, Investment]++;
 				centers--;
 			}
 			else
@@ -178,9 +178,9 @@ public class Research
 
 	public void RemoveInvestment(int whichTech)
 	{
-		if (field[whichTech, 2] > 0)
+		if (field[whichTech, Investment] > 0)
 		{
-			field[whichTech, 2]--;
+			field[whichTech, Investment]--;
 			centers++;
 		}
 	}
@@ -193,8 +193,8 @@ public class Research
 		int num = 0;
 		for (int i = 0; i < field.GetLength(0); i++)
 		{
-			num += field[i, 2];
-			field[i, 2] = 0;
+			num += field[i, Investment];
+			field[i, Investment] = 0;
 		}
 		centers += num;
 	}
@@ -204,7 +204,7 @@ public class Research
 	/// </summary>
 	public string TextLevel2Digit(int fieldSelect)
 	{
-		return (Game.M.researchStartYear % 100 + field[fieldSelect, 0]).ToString();
+		return (Game.M.researchStartYear % 100 + field[fieldSelect, Level]).ToString();
 	}
 
 	public static int ModifierBonus(int field, int level, int stat)
@@ -214,11 +214,11 @@ public class Research
 
 	public static int ModifierBonusOP(int field, int level)
 	{
-		return Game.M.TLS[field, level, 12];
+		return Game.M.TLS[field, level, operationPoints];
 	}
 
 	public static int ModifierBonusRange(int field, int level)
 	{
-		return Game.M.TLS[field, level, 13];
+		return Game.M.TLS[field, level, range];
 	}
 }

@@ -216,7 +216,7 @@ public class SpecialOperations : MonoBehaviour {
                 }
                 // The rail button for anti-air guns is shown only when the hex's supply level
                 // equals 9 and it holds at least one gun.
-                if (Game.M.map[Selector.X, Selector.Y].supply.level == 9 && Game.M.map[Selector.X, Selector.Y].aa > 0) {
+                if (Game.M.map[Selector.X, Selector.Y].supply.level == Supply.MaxSupplyLevel && Game.M.map[Selector.X, Selector.Y].aa > 0) {
                     if (GUI.Button(railAARect, railAAContent, SuperStyle.Button30x30)) {
                         RailAAToQueue();
                     }
@@ -627,7 +627,7 @@ public class SpecialOperations : MonoBehaviour {
             // The tanker is spent and its logistics returned before the sinking roll, so both
             // happen even when the oiler is lost.
             Game.M.country[Game.M.map[Selector.X, Selector.Y].naval.owner()].tankers--;
-            Game.M.country[Game.M.map[Selector.X, Selector.Y].naval.owner()].logisticsUsed -= Game.M.kind.ConstructionLogisticsCost(2);
+            Game.M.country[Game.M.map[Selector.X, Selector.Y].naval.owner()].logisticsUsed -= Game.M.kind.ConstructionLogisticsCost((int)Unit.ConstructionKind.Tanker);
             Game.M.map[Selector.X, Selector.Y].UpdateNavalOn();
             Selector.TankerResupply = false;
             // Random.Range with int bounds returns 0 to 99, so risk is a percent chance: 25 enemy

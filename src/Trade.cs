@@ -37,13 +37,13 @@ public class Trade
 
 	public static int Own => 3;
 
-	public bool IsAgreement => kind == 0;
+	public bool IsAgreement => kind == Agreement;
 
-	public bool IsAlly => kind == 1;
+	public bool IsAlly => kind == Ally;
 
-	public bool IsConquest => kind == 2;
+	public bool IsConquest => kind == Conquest;
 
-	public bool IsOwnAndControl => kind == 3;
+	public bool IsOwnAndControl => kind == Own;
 
 	/// <summary>
 	/// An empty route yields Hex.Null, so check it before indexing the map with start or end.
