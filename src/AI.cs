@@ -307,7 +307,7 @@ public class AI : MonoBehaviour
         round = 0;
     }
 
-    #region AÍ MAP VARIABLES
+    #region AI MAP VARIABLES
 
     //INTERACT
     public static bool IsFirstMoveRound
@@ -657,8 +657,7 @@ public class AI : MonoBehaviour
 
     public static bool IsThreatenedAirfield(int x, int y)
     {
-        bool a = true;
-        return !IsSafe40x(x, y) || enemyThreatLand[x, y] == a;
+        return !IsSafe40x(x, y) || enemyThreatLand[x, y];
     }
 
     public static bool OilReserveCheck(int player)
@@ -1343,7 +1342,7 @@ public class AI : MonoBehaviour
         }
         else if (round > 15)
         {
-            GUI.Box(turnProcessText, Utility.String(phaseNames[round]), SuperStyle.Typewriter);
+            GUI.Box(turnProcessText, phaseNames[round], SuperStyle.Typewriter);
         }
     }
     #endregion

@@ -18,17 +18,17 @@ public partial class EditorMenu : MonoBehaviour {
 
 		if (activeMaps) {
 
-			GUI.Box(new Rect(dataBoxXIndent, dataBoxYIndent, 300, 0x19), "<b>Randomize Terrain</b>");
+			GUI.Box(new Rect(dataBoxXIndent, dataBoxYIndent, 300, 25), "<b>Randomize Terrain</b>");
 
-			GUI.Box(new Rect(dataBoxXIndent, dataBoxYIndent + 40, 300, 0x19), "<b>Left Tile</b>");
-			GUI.Box(new Rect(dataBoxXIndent + 80, dataBoxYIndent + 40, 300, 0x19), "<b>Right Tile</b>");
+			GUI.Box(new Rect(dataBoxXIndent, dataBoxYIndent + 40, 300, 25), "<b>Left Tile</b>");
+			GUI.Box(new Rect(dataBoxXIndent + 80, dataBoxYIndent + 40, 300, 25), "<b>Right Tile</b>");
 
 			trL = GUIX.ButtonIncDecSplit(trL, dataBoxXIndent, dataBoxYIndent + 60, 1, Game.M.terrainType.Length - 1);
 			// The right bound's minimum is trL, so the range never inverts; the left bound's
 			// minimum of 1 keeps terrain 0 out of randomizing.
 			trR = GUIX.ButtonIncDecSplit(trR, dataBoxXIndent + 80, dataBoxYIndent + 60, trL, Game.M.terrainType.Length - 1);
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 160, dataBoxYIndent + 60, 100, 0x19), "Randomize")) {
+			if (GUI.Button(new Rect(dataBoxXIndent + 160, dataBoxYIndent + 60, 100, 25), "Randomize")) {
 				int cntr = 0;
 				int rnd = 0;
 				int lastrnd = 0;
@@ -61,10 +61,10 @@ public partial class EditorMenu : MonoBehaviour {
 
 			GUI.Box(new Rect(dataBoxXIndent, dataBoxYIndent + 100, 300, 40), "Save and load map data to\nMy Games/WarPlan/UserSavedData");
 
-			GUI.Box(new Rect(dataBoxXIndent + 35, dataBoxYIndent + 150, 275, 0x19), "Save");
-			GUI.Box(new Rect(dataBoxXIndent + 135, dataBoxYIndent + 150, 275, 0x19), "Load");
+			GUI.Box(new Rect(dataBoxXIndent + 35, dataBoxYIndent + 150, 275, 25), "Save");
+			GUI.Box(new Rect(dataBoxXIndent + 135, dataBoxYIndent + 150, 275, 25), "Load");
 
-			if (GUI.Button(new Rect(dataBoxXIndent, dataBoxYIndent + 175, 100, 0x19), "Control")) {
+			if (GUI.Button(new Rect(dataBoxXIndent, dataBoxYIndent + 175, 100, 25), "Control")) {
 				List<int> controlList = new List<int>();
 				// Layer files are flattened column by column: x outer, y inner. A 3 x 2 map stores
 				// (0,0),(0,1),(1,0),(1,1),(2,0),(2,1). Every load below walks in the same order,
@@ -79,7 +79,7 @@ public partial class EditorMenu : MonoBehaviour {
 				MessageManager.SendGUIMessage("data saved under \\UserSavedData");
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent, dataBoxYIndent + 200, 100, 0x19), "Terrain")) {
+			if (GUI.Button(new Rect(dataBoxXIndent, dataBoxYIndent + 200, 100, 25), "Terrain")) {
 				List<int> terrainList = new List<int>();
 				for (int vv = 0; vv < Game.M.mapWidth; vv++) {
 					for (int bb = 0; bb < Game.M.mapHeight; bb++) {
@@ -91,7 +91,7 @@ public partial class EditorMenu : MonoBehaviour {
 				MessageManager.SendGUIMessage("data saved under \\UserSavedData");
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent, dataBoxYIndent + 225, 100, 0x19), "Resources")) {
+			if (GUI.Button(new Rect(dataBoxXIndent, dataBoxYIndent + 225, 100, 25), "Resources")) {
 				List<int> resList = new List<int>();
 				for (int vv = 0; vv < Game.M.mapWidth; vv++) {
 					for (int bb = 0; bb < Game.M.mapHeight; bb++) {
@@ -103,7 +103,7 @@ public partial class EditorMenu : MonoBehaviour {
 				MessageManager.SendGUIMessage("data saved under \\UserSavedData");
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent, dataBoxYIndent + 250, 100, 0x19), "Rivers")) {
+			if (GUI.Button(new Rect(dataBoxXIndent, dataBoxYIndent + 250, 100, 25), "Rivers")) {
 				List<int> riverList = new List<int>();
 				for (int vv = 0; vv < Game.M.mapWidth; vv++) {
 					for (int bb = 0; bb < Game.M.mapHeight; bb++) {
@@ -115,7 +115,7 @@ public partial class EditorMenu : MonoBehaviour {
 				MessageManager.SendGUIMessage("data saved under \\UserSavedData");
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent, dataBoxYIndent + 275, 100, 0x19), "Weather")) {
+			if (GUI.Button(new Rect(dataBoxXIndent, dataBoxYIndent + 275, 100, 25), "Weather")) {
 				List<int> weatherList = new List<int>();
 				for (int vv = 0; vv < Game.M.mapWidth; vv++) {
 					for (int bb = 0; bb < Game.M.mapHeight; bb++) {
@@ -127,7 +127,7 @@ public partial class EditorMenu : MonoBehaviour {
 				MessageManager.SendGUIMessage("data saved under \\UserSavedData");
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent, dataBoxYIndent + 300, 100, 0x19), "Tile")) {
+			if (GUI.Button(new Rect(dataBoxXIndent, dataBoxYIndent + 300, 100, 25), "Tile")) {
 				List<int> tileList = new List<int>();
 				for (int vv = 0; vv < Game.M.mapWidth; vv++) {
 					for (int bb = 0; bb < Game.M.mapHeight; bb++) {
@@ -139,7 +139,7 @@ public partial class EditorMenu : MonoBehaviour {
 				MessageManager.SendGUIMessage("data saved under \\UserSavedData");
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent, dataBoxYIndent + 325, 100, 0x19), "Logistics")) {
+			if (GUI.Button(new Rect(dataBoxXIndent, dataBoxYIndent + 325, 100, 25), "Logistics")) {
 				List<int> logList = new List<int>();
 				for (int vv = 0; vv < Game.M.mapWidth; vv++) {
 					for (int bb = 0; bb < Game.M.mapHeight; bb++) {
@@ -151,7 +151,7 @@ public partial class EditorMenu : MonoBehaviour {
 				MessageManager.SendGUIMessage("data saved under \\UserSavedData");
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent, dataBoxYIndent + 350, 100, 0x19), "Tile Fill")) {
+			if (GUI.Button(new Rect(dataBoxXIndent, dataBoxYIndent + 350, 100, 25), "Tile Fill")) {
 				List<int> tileFillList = new List<int>();
 				for (int vv = 0; vv < Game.M.mapWidth; vv++) {
 					for (int bb = 0; bb < Game.M.mapHeight; bb++) {
@@ -163,22 +163,15 @@ public partial class EditorMenu : MonoBehaviour {
 				MessageManager.SendGUIMessage("data saved under \\UserSavedData");
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent, dataBoxYIndent + 375, 100, 0x19), "Map Labels")) {
-				List<int> tileFillList = new List<int>();
-				for (int vv = 0; vv < Game.M.mapWidth; vv++) {
-					for (int bb = 0; bb < Game.M.mapHeight; bb++) {
-						tileFillList.Add(Game.M.map[vv, bb].tileFill);
-					}
-				}
+			if (GUI.Button(new Rect(dataBoxXIndent, dataBoxYIndent + 375, 100, 25), "Map Labels")) {
 				FileManager Store = new FileManager();
 				Store.SaveData_UserSavedLabelData("_mapLabels");
 				MessageManager.SendGUIMessage("data saved under \\UserSavedData");
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 175, 100, 0x19), "Control")) {
-				List<int> controlList = new List<int>();
+			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 175, 100, 25), "Control")) {
 				FileManager Store = new FileManager();
-				controlList = Store.LoadData_UserSavedData("_controlMap");
+				List<int> controlList = Store.LoadData_UserSavedData("_controlMap");
 				// A list shorter than mapWidth * mapHeight throws partway through, leaving the
 				// tiles before that point already overwritten with file values and the rest
 				// unchanged. Extra values in a longer list are ignored.
@@ -200,10 +193,9 @@ public partial class EditorMenu : MonoBehaviour {
 				MapManager.ChangeFull(MapManager.ControlMap);
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 200, 100, 0x19), "Terrain")) {
-				List<int> terrainList = new List<int>();
+			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 200, 100, 25), "Terrain")) {
 				FileManager Store = new FileManager();
-				terrainList = Store.LoadData_UserSavedData("_terrainMap");
+				List<int> terrainList = Store.LoadData_UserSavedData("_terrainMap");
 				try {
 					int cnt = 0;
 					for (int vv = 0; vv < Game.M.mapWidth; vv++) {
@@ -219,10 +211,9 @@ public partial class EditorMenu : MonoBehaviour {
 				MapManager.ChangeFull(MapManager.TerrainMap);
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 225, 100, 0x19), "Resources")) {
-				List<int> resList = new List<int>();
+			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 225, 100, 25), "Resources")) {
 				FileManager Store = new FileManager();
-				resList = Store.LoadData_UserSavedData("_resourceMap");
+				List<int> resList = Store.LoadData_UserSavedData("_resourceMap");
 				try {
 					int cnt = 0;
 					for (int vv = 0; vv < Game.M.mapWidth; vv++) {
@@ -238,10 +229,9 @@ public partial class EditorMenu : MonoBehaviour {
 				MapManager.ChangeFull(MapManager.ResourceMap);
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 250, 100, 0x19), "Rivers")) {
-				List<int> riverList = new List<int>();
+			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 250, 100, 25), "Rivers")) {
 				FileManager Store = new FileManager();
-				riverList = Store.LoadData_UserSavedData("_riverMap");
+				List<int> riverList = Store.LoadData_UserSavedData("_riverMap");
 				try {
 					int cnt = 0;
 					for (int vv = 0; vv < Game.M.mapWidth; vv++) {
@@ -257,10 +247,9 @@ public partial class EditorMenu : MonoBehaviour {
 				MapManager.ChangeFull(MapManager.RiverMap);
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 275, 100, 0x19), "Weather")) {
-				List<int> weatherList = new List<int>();
+			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 275, 100, 25), "Weather")) {
 				FileManager Store = new FileManager();
-				weatherList = Store.LoadData_UserSavedData("_weatherMap");
+				List<int> weatherList = Store.LoadData_UserSavedData("_weatherMap");
 				try {
 					int cnt = 0;
 					for (int vv = 0; vv < Game.M.mapWidth; vv++) {
@@ -278,10 +267,9 @@ public partial class EditorMenu : MonoBehaviour {
 				MapManager.ChangeFull(MapManager.WeatherMap);
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 300, 100, 0x19), "Tile")) {
-				List<int> tileList = new List<int>();
+			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 300, 100, 25), "Tile")) {
 				FileManager Store = new FileManager();
-				tileList = Store.LoadData_UserSavedData("_tileMap");
+				List<int> tileList = Store.LoadData_UserSavedData("_tileMap");
 				try {
 					int cnt = 0;
 					for (int vv = 0; vv < Game.M.mapWidth; vv++) {
@@ -297,10 +285,9 @@ public partial class EditorMenu : MonoBehaviour {
 				MapManager.ChangeFull(MapManager.TileMap);
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 325, 100, 0x19), "Logistics")) {
-				List<int> logList = new List<int>();
+			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 325, 100, 25), "Logistics")) {
 				FileManager Store = new FileManager();
-				logList = Store.LoadData_UserSavedData("_logisticsMap");
+				List<int> logList = Store.LoadData_UserSavedData("_logisticsMap");
 				try {
 					int cnt = 0;
 					for (int vv = 0; vv < Game.M.mapWidth; vv++) {
@@ -316,10 +303,9 @@ public partial class EditorMenu : MonoBehaviour {
 				MapManager.ChangeFull(MapManager.LogisticsMap);
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 350, 100, 0x19), "TileFill")) {
-				List<int> tileFillList = new List<int>();
+			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 350, 100, 25), "TileFill")) {
 				FileManager Store = new FileManager();
-				tileFillList = Store.LoadData_UserSavedData("_tileFillMap");
+				List<int> tileFillList = Store.LoadData_UserSavedData("_tileFillMap");
 				try {
 					int cnt = 0;
 					for (int vv = 0; vv < Game.M.mapWidth; vv++) {
@@ -335,7 +321,7 @@ public partial class EditorMenu : MonoBehaviour {
 				MapManager.ChangeFull(MapManager.TileFillMap);
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 375, 100, 0x19), "Map Labels")) {
+			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 375, 100, 25), "Map Labels")) {
 				FileManager Store = new FileManager();
 				if (Store.LoadData_UserSavedLabelData("_mapLabels")) {
 					MessageManager.SendGUIMessage("Data loaded");
@@ -344,16 +330,16 @@ public partial class EditorMenu : MonoBehaviour {
 				}
 			}
 
-			GUI.Box(new Rect(dataBoxXIndent, dataBoxYIndent + 400, 200, 0x19), "Save and load whole map");
+			GUI.Box(new Rect(dataBoxXIndent, dataBoxYIndent + 400, 200, 25), "Save and load whole map");
 
-			if (GUI.Button(new Rect(dataBoxXIndent, dataBoxYIndent + 425, 100, 0x19), "Save Map")) {
+			if (GUI.Button(new Rect(dataBoxXIndent, dataBoxYIndent + 425, 100, 25), "Save Map")) {
 				imgScan.SaveMapData("mapSave");
 				MessageManager.SendGUIMessage("Map Tile Data Saved");
 			}
 
 			// The features-only load keeps owners, control, borders and AA, so only the feature
 			// layers are redrawn afterwards and labels are rebuilt from the loaded data.
-			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 425, 100, 0x19), new GUIContent("Load Map", "Loads map without owners, control, borders or AA"))) {
+			if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 425, 100, 25), new GUIContent("Load Map", "Loads map without owners, control, borders or AA"))) {
 				if (imgScan.LoadMapDataFeaturesOnly("mapSave")) {
 					MessageManager.SendGUIMessage("Map Updated");
 					MapManager.ChangeFull(MapManager.TileMap);
@@ -368,7 +354,7 @@ public partial class EditorMenu : MonoBehaviour {
 				}
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 325, 200, 0x19), new GUIContent("Save Country Data to File", "Saves main country page but not units"))) {
+			if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 325, 200, 25), new GUIContent("Save Country Data to File", "Saves main country page but not units"))) {
 				// FileMode.Create truncates an existing countryData.txt. One line per country, 16
 				// comma-separated fields; Load Country Data reads them back by the same positions,
 				// so field order here and there must match.
@@ -400,7 +386,7 @@ public partial class EditorMenu : MonoBehaviour {
 				MessageManager.SendGUIMessage("Data saved to UserSavedData\\countryData.txt");
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 355, 200, 0x19), "Clear map text labels")) {
+			if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 355, 200, 25), "Clear map text labels")) {
 				for (int aa = 0; aa < Game.M.map.GetLength(0); aa++) {
 					for (int bb = 0; bb < Game.M.map.GetLength(1); bb++) {
 						Game.M.map[aa, bb].mapLabel.Clear();
@@ -409,7 +395,7 @@ public partial class EditorMenu : MonoBehaviour {
 				MessageManager.SendGUIMessage("Labels Erased");
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 385, 200, 0x19), "Reset map anti-air to default")) {
+			if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 385, 200, 25), "Reset map anti-air to default")) {
 				for (int xx = 0; xx < Game.M.mapWidth; xx++) {
 					for (int yy = 0; yy < Game.M.mapHeight; yy++) {
 						// AA is derived from the tile's resource, so the resource value must be a
@@ -420,7 +406,7 @@ public partial class EditorMenu : MonoBehaviour {
 				MessageManager.SendGUIMessage("All AA reset.");
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 415, 200, 0x19), new GUIContent("Clear Ocean Hexes", "Clear oceans of erroneous data"))) {
+			if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 415, 200, 25), new GUIContent("Clear Ocean Hexes", "Clear oceans of erroneous data"))) {
 				for (int xx = 0; xx < Game.M.mapWidth; xx++) {
 					for (int yy = 0; yy < Game.M.mapHeight; yy++) {
 						// A tile counts as ocean here when both tile and logistics are 0; such
@@ -436,9 +422,9 @@ public partial class EditorMenu : MonoBehaviour {
 
 		}
 
-		GUI.Box(new Rect(dataBoxXIndent + 330, dataBoxYIndent + 325, 170, 0x19), "Default statistic loaders");
+		GUI.Box(new Rect(dataBoxXIndent + 330, dataBoxYIndent + 325, 170, 25), "Default statistic loaders");
 
-		if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 355, 200, 0x19), new GUIContent("Load Default Unit Data", "Loads from file"))) {
+		if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 355, 200, 25), new GUIContent("Load Default Unit Data", "Loads from file"))) {
 
 			string[] stLines = System.IO.File.ReadAllLines(Game.DefaultUserDataPath + "kindDefaultData.txt");
 			string[] stValues;
@@ -460,7 +446,7 @@ public partial class EditorMenu : MonoBehaviour {
 			MessageManager.SendGUIMessage("Unit defaults loaded");
 		}
 
-		if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 385, 200, 0x19), "Load Country Data")) {
+		if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 385, 200, 25), "Load Country Data")) {
 
 			string[] stLines = System.IO.File.ReadAllLines(Game.DefaultUserDataPath + "countryData.txt");
 			string[] stValues;
@@ -505,50 +491,50 @@ public partial class EditorMenu : MonoBehaviour {
 			MessageManager.SendGUIMessage("Country defaults loaded");
 		}
 
-		if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 415, 200, 0x19), "Load Advancement Data")) {
+		if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 415, 200, 25), "Load Advancement Data")) {
 			MessageManager.SendGUIMessage(Game.LoadAdvancementData());
 		}
 
-		GUI.Box(new Rect(dataBoxXIndent + 330, dataBoxYIndent + 475, 170, 0x19), "Loads data from files");
+		GUI.Box(new Rect(dataBoxXIndent + 330, dataBoxYIndent + 475, 170, 25), "Loads data from files");
 
-		if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 505, 200, 0x19), "Load Logistics Names")) {
+		if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 505, 200, 25), "Load Logistics Names")) {
 			MessageManager.SendGUIMessage(Game.LoadLogisticsName());
 		}
 
-		if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 535, 200, 0x19), "Load Terrain Names")) {
+		if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 535, 200, 25), "Load Terrain Names")) {
 			MessageManager.SendGUIMessage(Game.LoadTerrainName());
 		}
 
-		if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 565, 200, 0x19), "Load Research Names")) {
+		if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 565, 200, 25), "Load Research Names")) {
 			MessageManager.SendGUIMessage(Game.LoadAdvancementNames());
 		}
 
-		if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 595, 200, 0x19), "Load Unit Stat Names")) {
+		if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 595, 200, 25), "Load Unit Stat Names")) {
 			MessageManager.SendGUIMessage(Game.LoadUnitStatName());
 		}
 
-		if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 480, 200, 0x19), "Load Alliances")) {
+		if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 480, 200, 25), "Load Alliances")) {
 			MessageManager.SendGUIMessage(Game.LoadAllianceName());
 		}
 
-		if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 505, 200, 0x19), "Load Resource Names")) {
+		if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 505, 200, 25), "Load Resource Names")) {
 			MessageManager.SendGUIMessage(Game.LoadResourceName());
 		}
 
-		if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 535, 200, 0x19), "Load Weather Names")) {
+		if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 535, 200, 25), "Load Weather Names")) {
 			MessageManager.SendGUIMessage(Game.LoadWeatherName());
 		}
 
-		if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 565, 200, 0x19), "Save Unit Names")) {
+		if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 565, 200, 25), "Save Unit Names")) {
 			FileManager Store = new FileManager();
 			Store.SaveUnitNames_UserSavedData();
 		}
 
-		if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 595, 200, 0x19), "Load Unit Names")) {
+		if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 595, 200, 25), "Load Unit Names")) {
 			MessageManager.SendGUIMessage(Game.LoadUnitNames());
 		}
 
-		if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 460, 100, 0x19), new GUIContent("Load Map Full", "Loads all attributes of saved map"))) {
+		if (GUI.Button(new Rect(dataBoxXIndent + 100, dataBoxYIndent + 460, 100, 25), new GUIContent("Load Map Full", "Loads all attributes of saved map"))) {
 
 			// Map, unit and label objects are destroyed before loading so the rebuilt scene has no
 			// leftovers. Destroy takes effect at frame end, after the new maps are created below.
@@ -588,9 +574,9 @@ public partial class EditorMenu : MonoBehaviour {
 
 			////// TILE SIDES //////
 
-			GUI.Box(new Rect(dataBoxXIndent + 300, dataBoxYIndent, 400, 0x19), "<b>Tile Side ID, Terrain, and Resource Properties</b>");
+			GUI.Box(new Rect(dataBoxXIndent + 300, dataBoxYIndent, 400, 25), "<b>Tile Side ID, Terrain, and Resource Properties</b>");
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 25, 100, 0x19), "Load")) {
+			if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 25, 100, 25), "Load")) {
 				// Both files must load for success; && skips the property file when the side file
 				// fails, so the tile ID table can change while properties stay old.
 				if (Game.LoadTileSideData() && Game.LoadTilePropertyData()) {
@@ -600,7 +586,7 @@ public partial class EditorMenu : MonoBehaviour {
 				}
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 400, dataBoxYIndent + 25, 100, 0x19), "Save")) {
+			if (GUI.Button(new Rect(dataBoxXIndent + 400, dataBoxYIndent + 25, 100, 25), "Save")) {
 				List<uint> storeTileData = new List<uint>();
 				for (int aa = 0; aa < Game.M.tileID.Length; aa++) {
 					storeTileData.Add(Game.M.tileID[aa]);
@@ -617,23 +603,23 @@ public partial class EditorMenu : MonoBehaviour {
 
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 25, 100, 0x19), "Reset Sides")) {
+			if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 25, 100, 25), "Reset Sides")) {
 				// Resetting replaces the table with 256 zero entries; nothing is saved until Save
 				// is pressed.
 				Game.M.tileID = new uint[256];
 				MessageManager.SendGUIMessage("Reset to " + Game.M.tileID.Length + " tiles");
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 600, dataBoxYIndent + 25, 100, 0x19), "Reset Properties")) {
+			if (GUI.Button(new Rect(dataBoxXIndent + 600, dataBoxYIndent + 25, 100, 25), "Reset Properties")) {
 				Game.M.tileProp = new uint[256];
 				MessageManager.SendGUIMessage("Reset to " + Game.M.tileProp.Length + " tiles");
 			}
 
 			////// RIVER SIDES //////
 
-			GUI.Box(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 50, 200, 0x19), "<b>River Side IDs File</b>");
+			GUI.Box(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 50, 200, 25), "<b>River Side IDs File</b>");
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 75, 100, 0x19), "Load")) {
+			if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 75, 100, 25), "Load")) {
 				if (Game.LoadRiverPropertyData()) {
 					MessageManager.SendGUIMessage("Rivers Loaded");
 				} else {
@@ -641,7 +627,7 @@ public partial class EditorMenu : MonoBehaviour {
 				}
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 400, dataBoxYIndent + 75, 100, 0x19), "Save")) {
+			if (GUI.Button(new Rect(dataBoxXIndent + 400, dataBoxYIndent + 75, 100, 25), "Save")) {
 				List<uint> storeTileData = new List<uint>();
 				for (int aa = 0; aa < Game.M.riverID.Length; aa++) {
 					storeTileData.Add(Game.M.riverID[aa]);
@@ -651,16 +637,16 @@ public partial class EditorMenu : MonoBehaviour {
 				MessageManager.SendGUIMessage("River Data saved");
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 75, 100, 0x19), "Reset Sides")) {
+			if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 75, 100, 25), "Reset Sides")) {
 				Game.M.riverID = new uint[256];
 				MessageManager.SendGUIMessage("Reset to " + Game.M.riverID.Length + " tiles");
 			}
 
 			////// BORDER SIDES //////
 
-			GUI.Box(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 100, 200, 0x19), "<b>Border Side IDs File</b>");
+			GUI.Box(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 100, 200, 25), "<b>Border Side IDs File</b>");
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 125, 100, 0x19), "Load")) {
+			if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 125, 100, 25), "Load")) {
 				if (Game.LoadBorderPropertyData()) {
 					MessageManager.SendGUIMessage("Borders Loaded");
 				} else {
@@ -668,7 +654,7 @@ public partial class EditorMenu : MonoBehaviour {
 				}
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 400, dataBoxYIndent + 125, 100, 0x19), "Save")) {
+			if (GUI.Button(new Rect(dataBoxXIndent + 400, dataBoxYIndent + 125, 100, 25), "Save")) {
 				List<uint> storeTileData = new List<uint>();
 				for (int aa = 0; aa < Game.M.borderID.Length; aa++) {
 					storeTileData.Add(Game.M.borderID[aa]);
@@ -680,9 +666,9 @@ public partial class EditorMenu : MonoBehaviour {
 
 			////// LOGISTIC SIDES //////
 
-			GUI.Box(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 150, 200, 0x19), "<b>Logistics Sides File</b>");
+			GUI.Box(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 150, 200, 25), "<b>Logistics Sides File</b>");
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 175, 100, 0x19), "Load")) {
+			if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 175, 100, 25), "Load")) {
 				if (Game.LoadLogisticsPropertyData()) {
 					MessageManager.SendGUIMessage("Railroad Loaded");
 				} else {
@@ -690,7 +676,7 @@ public partial class EditorMenu : MonoBehaviour {
 				}
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 400, dataBoxYIndent + 175, 100, 0x19), "Save")) {
+			if (GUI.Button(new Rect(dataBoxXIndent + 400, dataBoxYIndent + 175, 100, 25), "Save")) {
 				List<uint> storeTileData = new List<uint>();
 				for (int aa = 0; aa < Game.M.logisticsID.Length; aa++) {
 					storeTileData.Add(Game.M.logisticsID[aa]);
@@ -700,16 +686,16 @@ public partial class EditorMenu : MonoBehaviour {
 				MessageManager.SendGUIMessage("Railroad Data saved");
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 175, 100, 0x19), "Reset Sides")) {
+			if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 175, 100, 25), "Reset Sides")) {
 				Game.M.logisticsID = new uint[256];
 				MessageManager.SendGUIMessage("Reset to " + Game.M.logisticsID.Length + " tiles");
 			}
 
 			////// TERRAIN SIDES //////
 
-			GUI.Box(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 200, 200, 0x19), "<b>Terrain Side IDs File</b>");
+			GUI.Box(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 200, 200, 25), "<b>Terrain Side IDs File</b>");
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 225, 100, 0x19), "Load")) {
+			if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 225, 100, 25), "Load")) {
 				if (Game.LoadTerrainSideData()) {
 					MessageManager.SendGUIMessage("Terrain Loaded");
 				} else {
@@ -717,7 +703,7 @@ public partial class EditorMenu : MonoBehaviour {
 				}
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 400, dataBoxYIndent + 225, 100, 0x19), "Save")) {
+			if (GUI.Button(new Rect(dataBoxXIndent + 400, dataBoxYIndent + 225, 100, 25), "Save")) {
 				List<uint> storeTileData = new List<uint>();
 				for (int aa = 0; aa < Game.M.terrainID.Length; aa++) {
 					storeTileData.Add(Game.M.terrainID[aa]);
@@ -727,16 +713,16 @@ public partial class EditorMenu : MonoBehaviour {
 				MessageManager.SendGUIMessage("Terrain Data saved");
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 225, 100, 0x19), "Reset Sides")) {
+			if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 225, 100, 25), "Reset Sides")) {
 				Game.M.terrainID = new uint[256];
 				MessageManager.SendGUIMessage("Reset to " + Game.M.terrainID.Length + " tiles");
 			}
 
 			////// TERRAIN FILL SIDES //////
 
-			GUI.Box(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 250, 200, 0x19), "<b>Fill Tile Side IDs File</b>");
+			GUI.Box(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 250, 200, 25), "<b>Fill Tile Side IDs File</b>");
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 275, 100, 0x19), "Load")) {
+			if (GUI.Button(new Rect(dataBoxXIndent + 300, dataBoxYIndent + 275, 100, 25), "Load")) {
 				if (Game.LoadTileFillSideData()) {
 					MessageManager.SendGUIMessage("Tile Fill Loaded");
 				} else {
@@ -744,7 +730,7 @@ public partial class EditorMenu : MonoBehaviour {
 				}
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 400, dataBoxYIndent + 275, 100, 0x19), "Save")) {
+			if (GUI.Button(new Rect(dataBoxXIndent + 400, dataBoxYIndent + 275, 100, 25), "Save")) {
 				List<uint> storeTileData = new List<uint>();
 				for (int aa = 0; aa < Game.M.tileFillID.Length; aa++) {
 					storeTileData.Add(Game.M.tileFillID[aa]);
@@ -754,7 +740,7 @@ public partial class EditorMenu : MonoBehaviour {
 				MessageManager.SendGUIMessage("Tile File Data saved");
 			}
 
-			if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 275, 100, 0x19), "Reset Sides")) {
+			if (GUI.Button(new Rect(dataBoxXIndent + 500, dataBoxYIndent + 275, 100, 25), "Reset Sides")) {
 				Game.M.tileFillID = new uint[256];
 				MessageManager.SendGUIMessage("Reset to " + Game.M.tileFillID.Length + " tiles");
 			}

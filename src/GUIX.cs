@@ -141,9 +141,7 @@ public static class GUIX
     {
         howMuchScreenToShow = howManyItems * heightOfSingleItem;
 
-        bool scroll = (howMuchScreenToShow >= sizeOfVerticalShowArea);
-
-        return scroll;
+        return howMuchScreenToShow >= sizeOfVerticalShowArea;
     }
     #endregion SCROLL BAR
 

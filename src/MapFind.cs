@@ -564,7 +564,7 @@ public class MapFind {
 
 
 
-	public static Hex.MapXY AirInterdiction (int x, int y, bool startMoveOrEndMove) {     // v4
+	public static Hex.MapXY AirInterdiction (int x, int y, bool startMoveOrEndMove) {
 		float bestStrength = 0;
 		Hex.MapXY hex = Hex.Null;
 		if (!Game.M.map [x, y].weather.CanFlyAir ()) {
@@ -595,7 +595,7 @@ public class MapFind {
 
 
 
-	public static Hex.MapXY NavalInterdiction (int x, int y, bool startMoveOrEndMove) {   //v4    v7
+	public static Hex.MapXY NavalInterdiction (int x, int y, bool startMoveOrEndMove) {
 		float bestStrength = 0;
 		float bestStrengthCV = 0;
 		Hex.MapXY hex = Hex.Null;
@@ -792,7 +792,7 @@ public class MapFind {
 	//EnemyLandUnitToGroundStrike
 
 
-	public static Hex.MapXY EnemyLandUnitToGroundStrike (int x, int y) {    // v5
+	public static Hex.MapXY EnemyLandUnitToGroundStrike (int x, int y) {
 		float closest = 1000000f;
 		float d = 0;
 		Hex.MapXY hex = Hex.Null;
@@ -884,7 +884,7 @@ public class MapFind {
 
 
 
-	public static Hex.MapXY EnemyLandUnitToGroundStrikeBeachHead (int x, int y) {    // v5
+	public static Hex.MapXY EnemyLandUnitToGroundStrikeBeachHead (int x, int y) {
 		float closest = 1000000f;
 		float d = 0;
 		Hex.MapXY hex = Hex.Null;
@@ -1604,7 +1604,7 @@ public class MapFind {
 
 
 
-	public static bool AttackerSpotsEnemyAir (int ax, int ay, int dx, int dy) {           // v7
+	public static bool AttackerSpotsEnemyAir (int ax, int ay, int dx, int dy) {
         if(Game.M.map[dx, dy].naval.IsNightMove())
         {
             return false;
@@ -1624,7 +1624,7 @@ public class MapFind {
 
 
 
-	public static bool AttackerSpotsEnemyAirInterdiction (int ax, int ay, int dx, int dy) {          // v7
+	public static bool AttackerSpotsEnemyAirInterdiction (int ax, int ay, int dx, int dy) {
 		List<Hex.MapXY> area = Hex.Get7HexArea (dx, dy);
 		// The A* node distance is halved once, with integer division, if any of the seven hexes
 		// holds allied control. For example, 5 becomes 2. The break stops it from halving more
@@ -1648,7 +1648,7 @@ public class MapFind {
 
 
 
-	public static bool AttackerSpotsEnemyNavalInterdiction (int ax, int ay, int dx, int dy) {  //v7
+	public static bool AttackerSpotsEnemyNavalInterdiction (int ax, int ay, int dx, int dy) {
 		List<Hex.MapXY> area = Hex.Get7HexArea (dx, dy);
 		int dist = Hex.AstarNodeDistance (ax, ay, dx, dy);
 		foreach (Hex.MapXY h in area) {
@@ -1701,9 +1701,7 @@ public class MapFind {
 				if (Game.M.map [areaP [i].x, areaP [i].y].IsLand ()) {
 					if (Game.M.map [areaP [i].x, areaP [i].y].IsFriendlyPort (Game.M.map [x, y].naval.owner ())) {
 						if (Game.M.map [areaP [i].x, areaP [i].y].naval.IsEmpty) {
-							Hex.MapXY sss = areaP [i];
-							sss.g = areaP [i].g;
-							areaS.Add (sss);
+							areaS.Add (areaP [i]);
 						}
 					}
 				} 
@@ -1733,9 +1731,7 @@ public class MapFind {
 			if (Game.M.map [areaP [i].x, areaP [i].y].IsLand ()) {
 				if (Game.M.map [areaP [i].x, areaP [i].y].IsFriendlyPort (Game.M.map [x, y].naval.owner ())) {
 					if (Game.M.map [areaP [i].x, areaP [i].y].naval.IsEmpty) {
-						Hex.MapXY sss = areaP [i];
-						sss.g = areaP [i].g;
-						areaS.Add (sss);
+						areaS.Add (areaP [i]);
 					}
 				}
 			} 
@@ -2023,7 +2019,7 @@ public class MapFind {
 		s = s.OrderBy(i => i.g).ToList();
 		Hex.MapXY obj = Hex.Null;
 
-		switch(s.Count) {                                                      // v12 v15 random selection
+		switch(s.Count) {                                                      // random selection
 		case 0:
 			return Hex.Null;
 		case 1: 

@@ -171,16 +171,14 @@ public class ReportManager
             else
                 attackerDesc = Combat.landAttackStack.Count + unit;
         }
-        string temp = attackerLosses;
         // Attacker losses use the D* damage values and defender losses the A* values.
-        attackerLosses = temp + "\nAir: " + Damage.DAirDamage + "\nLand: " + Damage.DLandDamage;
+        attackerLosses += "\nAir: " + Damage.DAirDamage + "\nLand: " + Damage.DLandDamage;
 
         if (DefGroundSupport)
             defenderDesc = Game.M.map[dx, dy].land.name + " with air support";
         else
             defenderDesc = Game.M.map[dx, dy].land.name;
-        temp = defenderLosses;
-        defenderLosses = temp + "\nAir: " + Damage.AAirDamage + "\nLand: " + Damage.ALandDamage;
+        defenderLosses += "\nAir: " + Damage.AAirDamage + "\nLand: " + Damage.ALandDamage;
 
         // HOLDS appears only when no other outcome is set; several outcome flags can add several
         // tags.
@@ -232,14 +230,12 @@ public class ReportManager
                 defenderDesc = Game.M.map[dx, dy].land.name;
             else
                 defenderDesc = "Enemy Forces";
-            string temp = defenderLosses;
-            defenderLosses = temp + "\nAir: " + Damage.AAirDamage + "\nLand: " + Damage.ALandDamage;
+            defenderLosses += "\nAir: " + Damage.AAirDamage + "\nLand: " + Damage.ALandDamage;
         }
         if (attackKindType == 1)
         {
             defenderDesc = Game.M.map[dx, dy].naval.CombatText();
-            string temp = defenderLosses;
-            defenderLosses = temp + "\nAir: " + Damage.AAirDamage + "\nDamage: " + Damage.ANavalDamage + "\nSunk: " + Damage.ANavalSinks;
+            defenderLosses += "\nAir: " + Damage.AAirDamage + "\nDamage: " + Damage.ANavalDamage + "\nSunk: " + Damage.ANavalSinks;
         }
         if (attackKindType == 4)
         {
@@ -247,8 +243,7 @@ public class ReportManager
                 defenderDesc = "Resources";
             else
                 defenderDesc = Game.M.map[dx, dy].mapLabel.text;
-            string temp = defenderLosses;
-            defenderLosses = temp + "\nAir: " + Damage.AAirDamage + "\nDamage: " + Damage.AMissionDamage;
+            defenderLosses += "\nAir: " + Damage.AAirDamage + "\nDamage: " + Damage.AMissionDamage;
         }
     }
 
@@ -280,8 +275,7 @@ public class ReportManager
         attackerDesc = Game.M.map[ax, ay].naval.CarrierGroupCount() + " CV air strike";
 
         attackerLosses = "<b>Losses:</b>";
-        string temp = attackerLosses;
-        attackerLosses = temp + "\nAir: " + Damage.DAirDamage + "\nDamage: " + Damage.DNavalDamage + "\nSunk: " + Damage.DNavalSinks;
+        attackerLosses += "\nAir: " + Damage.DAirDamage + "\nDamage: " + Damage.DNavalDamage + "\nSunk: " + Damage.DNavalSinks;
 
         defenderLosses = "<b>Losses:</b>";
         if (attackKindType == 3)
@@ -292,20 +286,17 @@ public class ReportManager
         if (attackKindType == 2)
         {
             defenderDesc = Game.M.map[dx, dy].land.name;
-            string temp2 = defenderLosses;
-            defenderLosses = temp2 + "\nAir: " + Damage.AAirDamage + "\nLand: " + Damage.ALandDamage;
+            defenderLosses += "\nAir: " + Damage.AAirDamage + "\nLand: " + Damage.ALandDamage;
         }
         if (attackKindType == 1)
         {
             defenderDesc = Game.M.map[dx, dy].naval.CombatText();
-            string temp2 = defenderLosses;
-            defenderLosses = temp2 + "\nAir: " + Damage.AAirDamage + "\nDamage: " + Damage.ANavalDamage + "\nSunk: " + Damage.ANavalSinks;
+            defenderLosses += "\nAir: " + Damage.AAirDamage + "\nDamage: " + Damage.ANavalDamage + "\nSunk: " + Damage.ANavalSinks;
         }
         if (attackKindType == 4)
         {
             defenderDesc = Game.M.map[dx, dy].mapLabel.text;
-            string temp2 = defenderLosses;
-            defenderLosses = temp2 + "\nAir: " + Damage.AAirDamage + "\nDamage: " + Damage.AMissionDamage;
+            defenderLosses += "\nAir: " + Damage.AAirDamage + "\nDamage: " + Damage.AMissionDamage;
         }
     }
 
@@ -317,13 +308,11 @@ public class ReportManager
         attackerLosses = "<b>Losses:</b>";
         defenderLosses = "<b>Losses:</b>";
 
-        string temp = attackerLosses;
-        attackerLosses = temp + "\nDamage: " + Damage.DNavalDamage + "\nSunk: " + Damage.DNavalSinks;
+        attackerLosses += "\nDamage: " + Damage.DNavalDamage + "\nSunk: " + Damage.DNavalSinks;
 
         defenderDesc = Game.M.map[dx, dy].naval.CombatText();
 
-        temp = defenderLosses;
-        defenderLosses = temp + "\nDamage: " + Damage.ANavalDamage + "\nSunk: " + Damage.ANavalSinks;
+        defenderLosses += "\nDamage: " + Damage.ANavalDamage + "\nSunk: " + Damage.ANavalSinks;
     }
 
     public static void BattleNavalResult(int ax, int ay, string defenderTitle, string attacktitle)
@@ -334,13 +323,11 @@ public class ReportManager
         attackerLosses = "<b>Losses:</b>";
         defenderLosses = "<b>Losses:</b>";
 
-        string temp = attackerLosses;
-        attackerLosses = temp + "\nDamage: " + Damage.DNavalDamage + "\nSunk: " + Damage.DNavalSinks;
+        attackerLosses += "\nDamage: " + Damage.DNavalDamage + "\nSunk: " + Damage.DNavalSinks;
 
         defenderDesc = defenderTitle;
 
-        temp = defenderLosses;
-        defenderLosses = temp + "\nDamage: " + Damage.ANavalDamage + "\nSunk: " + Damage.ANavalSinks;
+        defenderLosses += "\nDamage: " + Damage.ANavalDamage + "\nSunk: " + Damage.ANavalSinks;
     }
 
     public static void CombatLogAddText(string text)

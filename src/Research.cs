@@ -66,7 +66,7 @@ public class Research
 
 	public static string Description(int index)
 	{
-		return Utility.String(Game.M.researchNames[index] + description[index]);
+		return Game.M.researchNames[index] + description[index];
 	}
 
 	public static int SpecsAtLevel(int technology, int level, int spec)
