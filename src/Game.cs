@@ -36,10 +36,10 @@ public static class Game {
 	
 	public static void ConvertStringToBinarySaveGameFile(string filename, string pbemString)
 	{
-		//here we delete old file
-		File.Delete(String.Format("{0}{1}{2}",DefaultSaveGamePath,filename,SaveGameExt));
 		//here we uncompress the saved string back into a bin file
 		var unzipped = Assets.SimpleZip.Zip.DecompressToBytes(pbemString);
+		//here we delete old file
+		File.Delete(String.Format("{0}{1}{2}",DefaultSaveGamePath,filename,SaveGameExt));
 		File.WriteAllBytes(String.Format("{0}{1}{2}",DefaultSaveGamePath,filename,SaveGameExt),unzipped);
 	}
 
@@ -81,6 +81,7 @@ public static class Game {
 	{
 		M = new Data();
 		IFormatter formatter = new BinaryFormatter();
+		formatter.Binder = new SaveGameBinder();
 		using (Stream stream = new FileStream(String.Format("{0}{1}{2}",DefaultSaveGamePath, fileName, SaveGameExt), FileMode.Open, FileAccess.Read, FileShare.Read)) {
 			M = (Data)formatter.Deserialize(stream);
 			stream.Close();

@@ -162,6 +162,12 @@ public class PbemTests : IDisposable
 		string shown = Download("click Reports", "click Message", "screen");
 		Assert.Contains("tooltip \"Message from opponent\"", shown);
 		Assert.Contains("Opponent Message</color>\\nYour move, bob.", shown);
+
+		// A turn that can't be unpacked leaves the one downloaded before (kept when the game was over).
+		string kept = Game.DefaultSaveGamePath + "pbemDownload" + Game.SaveGameExt;
+		File.WriteAllText(kept, "last turn");
+		Assert.ThrowsAny<Exception>(() => Game.ConvertStringToBinarySaveGameFile("pbemDownload", "not a turn"));
+		Assert.Equal("last turn", File.ReadAllText(kept));
 	}
 
 	[Fact]
