@@ -934,9 +934,9 @@ public class CountryCreator : MonoBehaviour
 		scrollPositionQueue = GUIX.BeginScrollView(new Rect(320f, yp1 + ySpacer * 17f, 265f, num3 - 30f), scrollPositionQueue, new Rect(0f, 0f, 265f, num4), false, needScrollbar);
 		queueSelect = GUI.SelectionGrid(new Rect(0f, 0f, 250f, num5), queueSelect, array2, 1, SuperStyle.TextList);
 		GUIX.EndScrollView();
-		// The selection is only reset when it exceeds the count. An index equal to the count
-		// passes this check.
-		if (queueSelect > Game.M.buildQueue[selectedCountry].Count)
+		// A selection past the end of the queue (after a Delete, or another country's shorter
+		// queue) goes back to the first row.
+		if (queueSelect >= Game.M.buildQueue[selectedCountry].Count)
 		{
 			queueSelect = 0;
 		}
@@ -1292,6 +1292,10 @@ public class CountryCreator : MonoBehaviour
 			General item = General.New(generalName, combat, mobility, tenacity);
 			Game.M.general[selectedCountry].Add(item);
 			generalName = string.Empty;
+		}
+		if (selectedGeneralEdit >= Game.M.general[selectedCountry].Count)
+		{
+			selectedGeneralEdit = 0;
 		}
 		GUI.Box(new Rect(300f, Screen.height - 345, 250f, 20f), "<b>Edit Selected General</b>");
 		GUI.Box(new Rect(300f, Screen.height - 325, 100f, 20f), "Name");

@@ -219,9 +219,10 @@ public static class GUIX
     }
 
     /// <summary>
-    /// Special for the Tag window, gives two options for adding a tag.
+    /// Special for the Tag window, gives two options for adding a tag; entered tells whether Ok or
+    /// Enter was pressed.
     /// </summary>
-    public static string TextFieldWithEnterAndButton(Rect loc, string text, int fieldLength)
+    public static string TextFieldWithEnterAndButton(Rect loc, string text, int fieldLength, out bool entered)
     {
         // The Ok button sits 10 units right of the field, 30x30, top-aligned with it.
         Rect locationOk = new Rect(loc.x + 10 + loc.width, loc.y, 30, 30);
@@ -248,6 +249,7 @@ public static class GUIX
             text = GUI.TextField(loc, text, fieldLength);
         }
 
+        entered = activateEnterKey;
         return text;
     }
     #endregion TEXTFIELD

@@ -59,18 +59,18 @@ public class IconPopup : MonoBehaviour {
                                          Game.M.hexMap[loc.x, 
                                                         loc.y].yPosition,-35f );
         startTime = Time.time;
-
-        if (location.Count > 0) {
-            Instantiate(iconPopup, iconPopup.position, Quaternion.identity);
-        }
     }
 
     void Update()
     {
         // Once we finish, "then destroy" our unit container so that we can keep popping out new units to display.
         if (Time.time - duration> startTime) {
-            // The map is shown again as each icon ends, even when more icons are still queued.
+            // The map is shown again as each icon ends, even when more icons are still queued;
+            // the next icon is shown when this one ends.
             GameMenu.MapOn();
+            if (location.Count > 0) {
+                Instantiate(iconPopup, iconPopup.position, Quaternion.identity);
+            }
             Destroy(transform.gameObject);
         }
     }

@@ -827,9 +827,7 @@ public class MapFind {
 
 
 
-		// The third pass starts from a fresh distance. The fourth pass then resets again, so any
-		// hit in the fourth pass overwrites the third pass's choice, and the third pass's hex
-		// survives only when the fourth finds none.
+		// The third pass starts from a fresh distance, and so does each later one.
 		closest = 1000000;
 		foreach (Hex.MapXY h in area) {
 			if (AI.NormalCombatOperations (h.x, h.y) && Game.M.map[h.x, h.y].HasEnemyLand(Game.M.map[x, y].air.owner) && AI.SafeEscortCover(h.x, h.y) && Game.M.map[h.x, h.y].land.IsOilUsingUnitAttacker) {
@@ -839,6 +837,9 @@ public class MapFind {
 					closest = d;
 				}
 			}
+		}
+		if (Hex.IsValidMapXY (hex)) {
+			return hex;
 		}
 		closest = 1000000;
 		foreach (Hex.MapXY h in area) {

@@ -323,7 +323,7 @@ public class ObjectManager : MonoBehaviour
 
     public static void InstantiateIconPopup(int x, int y, int image)
     {
-        // One pending icon: a second call before the next Update replaces the hex and image.
+        // Icons queue: a second call before the next Update is shown when the first one ends.
         IconPopup.Set(x, y, image);
         performObjectFunction = true;
         createIcon = true;

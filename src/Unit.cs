@@ -697,12 +697,12 @@ public class Unit
 
     public float eNavalAir
     {
-        get { return 0.06f * SuppressionFraction * health * ExperienceFraction * (NavalAir + Research.ModifierBonus(techField, techLevel, 8)); }
+        get { return 0.06f * SuppressionFraction * health * ExperienceFraction * (NavalAir + Research.ModifierBonus(techField, techLevel, 7)); }
     }
 
     public float eSurface
     {
-        get { return NavalHitChance * SuppressionFraction * health * ExperienceFraction * (Surface + Research.ModifierBonus(techField, techLevel, 7)); }
+        get { return NavalHitChance * SuppressionFraction * health * ExperienceFraction * (Surface + Research.ModifierBonus(techField, techLevel, 8)); }
     }
 
     public float eAntiSub
@@ -736,7 +736,7 @@ public class Unit
 
     public float nNavalAir
     {
-        get { return 0.06f * SuppressionFraction * generalID * ExperienceFraction * (NavalAir + Research.ModifierBonus(techField, techLevel, 8)); }
+        get { return 0.06f * SuppressionFraction * generalID * ExperienceFraction * (NavalAir + Research.ModifierBonus(techField, techLevel, 7)); }
     }
 
     public float eGroundA
@@ -1378,10 +1378,11 @@ public class Unit
 
     public void GarrisonOn()
     {
-        flags = Game.M.flagBit[Unit.FlagGarrison] | flags;
         // Entering garrison returns a share of logistics and refunds production, and GarrisonOff
-        // reverses both; health or tech changes in between make the two amounts differ.
+        // reverses both; health or tech changes in between make the two amounts differ. Both read
+        // the logistics cost out of garrison.
         Game.M.country[owner].logisticsUsed -= LogisticsCost / Game.M.garrisonLogisticsSaved;
+        flags = Game.M.flagBit[Unit.FlagGarrison] | flags;
         Game.M.country[owner].PPSaved += (Int32)(repairCostPerStrength * health * Game.M.garrisonLorryMultiple) / 100;
         // Changing garrison status uses up all movement for the turn.
         MoveLeft0();

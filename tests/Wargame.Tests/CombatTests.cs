@@ -258,6 +258,19 @@ public class CombatTests
 		Press("Bomb Airfield <b>3</b>");
 		Assert.Equal(2, At(TestCampaign.AxisCarrier).naval.mission);
 		Assert.Equal((int)Paths.Attack, At(TestCampaign.AlliedFighter).movePath);
+
+		// Surface Fleet research raises a ship's surface fire, Naval Bomber research its naval air.
+		Unit cruiser = At(TestCampaign.AxisCruiser).naval.group[0];
+		cruiser.techField = 12;
+		cruiser.techLevel = 0;
+		float surface = cruiser.eSurface;
+		cruiser.techLevel = 3;
+		Assert.True(cruiser.eSurface > surface);
+		cruiser.techField = 9;
+		cruiser.techLevel = 0;
+		float navalAir = cruiser.eNavalAir;
+		cruiser.techLevel = 3;
+		Assert.True(cruiser.eNavalAir > navalAir);
 		GameRun.NoErrors();
 	}
 
@@ -301,6 +314,16 @@ public class CombatTests
 		Assert.Equal(2, line.positionCount);
 		Assert.StartsWith("10, 1 ", LastLog());
 		Assert.Contains(Game.M.battleReportsCurrent.Last().title, new[] { "Surface Interdiction", "Enemy Fleet Spotted" });
+
+		// Two icons queued in one pass show one after the other (2 s for the search plane, then the
+		// retreat), the map hidden while each shows.
+		Play.Commands("wait 5");
+		ObjectManager.InstantiateIconPopup(10, 1, IconPopup.SearchPlane);
+		ObjectManager.InstantiateIconPopup(10, 1, IconPopup.Retreat);
+		Play.Commands("wait 2.5");
+		Assert.False(GameMenu.IsMapOn());
+		Play.Commands("wait 2");
+		Assert.True(GameMenu.IsMapOn());
 		GameRun.NoErrors();
 	}
 
